@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Base for level-wide scripts; levels override the start hook to run setup.
+/// </summary>
+public class LevelBehavior : MonoBehaviour
+{
+	internal virtual void OnLevelStarted()
+	{
+	}
+}
