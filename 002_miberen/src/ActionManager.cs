@@ -114,7 +114,7 @@ public class ActionManager : Actor
         this.StartAction(MoveAction);
     }
 
-    internal void StopCurrentAction(bool canPostponeStop)
+    internal void StopCurrentAction(bool canPostponeStop = false)
     {
         if (ActiveAction != null)
         {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PixelArt.Extensions.Editor;
 using System;
 using Object = UnityEngine.Object;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using LeaderboardCreatorDemo;
 using NFH.IAP;
 using NFH.AppLauncher;
 using System.Runtime.InteropServices;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using LeaderboardCreatorDemo;
 using NFH.IAP;
 
 /// <summary>

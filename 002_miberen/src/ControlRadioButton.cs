@@ -334,7 +334,7 @@ public class ControlRadioButton : Control
          {
             foreach (LevelPackDetails levelPackDetails in levelUnlocker.LevelPackDetails)
             {
-                ControlRadioButton[] unlockables = levelPackDetails.Get_Unlockables();
+                var unlockables = levelPackDetails.Get_Unlockables();
                 foreach (ControlRadioButton unlockable in unlockables)
                 {
                     // The first pack that lists this button is bought and the search stops.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LeaderboardCreatorDemo;
 
 /// <summary>
 /// Class for controling the login window and the leaderboard window

@@ -66,9 +66,9 @@ public class Drawing : TrickItem
         if (pawn is Rottweiler)
         {
             CurrentDrawingAnimation++;
-            // After the frame before Drawing16 is shown, the sequence wraps to Drawing1 and the
+            // After Drawing6 is shown, the sequence wraps to Drawing1 and the
             // next use is prefixed with a cleaning animation.
-            if (CurrentDrawingAnimation >= ItemAnimationState.Drawing16)
+            if (CurrentDrawingAnimation >= ItemAnimationState.DrawingSmeared)
             {
                 ResetCurrentAnimation();
 

@@ -223,7 +223,6 @@ public class GameInfo : Actor
     {
         base.Update();
 
-        if (GameMode == GameMode.LIVE)
         {
             if (!GameEnded && !GameEnding)
             {
@@ -582,11 +581,11 @@ public class GameInfo : Actor
 
     /// <summary>
     /// Maps the scene build index to the saved-progress level index. The offset depends on the app
-    /// build: -1 for MultiScreen_V1, +16 otherwise.
+    /// build: -1 for NFH1, +16 otherwise.
     /// </summary>
     internal int GetLevelIndex()
     {
-        if (BuildSettings.Instance.GetCurrentAppName() == APPNAME.MultiScreen_V1)
+        if (BuildSettings.Instance.GetCurrentAppName() == NFH.AppLauncher.AppName.NFH1)
         {
             return SceneManager.GetActiveScene().buildIndex - 1;
         }

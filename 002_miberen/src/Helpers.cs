@@ -454,6 +454,25 @@ internal static class Helpers
 
 	internal static readonly float BaseResolutionWidth = 800f;
 
+	/// <summary>
+	/// Scales a rect laid out for BaseResolutionWidth x BaseResolutionHeight to the screen.
+	/// </summary>
+	internal static void AdjustRectangle(ref Rect rect)
+	{
+		AdjustRectangleRelatizeSize(ref rect, BaseResolutionWidth, BaseResolutionHeight);
+	}
+
+	/// <summary>
+	/// Scales a rect laid out for a width x height screen to the screen: x and width by
+	/// Screen.width / width, y and height by Screen.height / height.
+	/// </summary>
+	internal static void AdjustRectangleRelatizeSize(ref Rect rect, float width, float height)
+	{
+		float xRatio = Screen.width / width;
+		float yRatio = Screen.height / height;
+		rect = new Rect(rect.x * xRatio, rect.y * yRatio, rect.width * xRatio, rect.height * yRatio);
+	}
+
 	internal static void ListLoadedTextures()
 	{
 		Texture[] textures = Resources.FindObjectsOfTypeAll(typeof(Texture)) as Texture[];

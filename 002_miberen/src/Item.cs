@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using CoreFramework;
-using FullInspector;
 
 /// <summary>
 /// Scene object that pawns walk to and use, and that Woody primes or rigs with inventory items.
@@ -1278,7 +1276,7 @@ public class Item : Actor {
                 }
 
                 Woody.InvManager.UsedInventory.Item.WoodyPrime(Woody); 
-                if (PrimeOther != ItemAnimationState.None) {
+                if (PrimeOther != ItemAnimationState.NONE) {
                     AnimController.PlayAnimationDirectly(PrimeOther);
                 }
             } else if(Woody.InvManager.UsedInventory.Item.DoublePrimingItem) {
@@ -1288,7 +1286,7 @@ public class Item : Actor {
                     ElephantBehaviorAux = false;
                     AddInventoryToObject(InventoryToAdd, 1, InventoryType.IT2_Rat, "MOUSE_NAME", "RAT2_DESC", "SNAKE_INV_NAME", "SNAKE_INV_DESC", string.Empty, false, true);
                     WoodyPrime(Woody);
-                    if (PrimeOther != ItemAnimationState.None) {
+                    if (PrimeOther != ItemAnimationState.NONE) {
                         GameInfo.Instance.Woody.AnimController.PlayAnimationSequence(WoodyPrimeAnimation);
                         Woody.InvManager.RemoveInventory(Woody.InvManager.UsedInventory.Type);
                     }
@@ -1305,7 +1303,7 @@ public class Item : Actor {
         } else if (Woody.InvManager.UsedInventory != null && Woody.InvManager.UsedInventory.Item != null && Woody.InvManager.UsedInventory.Item.RequirePriming && !Woody.InvManager.UsedInventory.Item.Primed && Woody.InvManager.UsedInventory.Item.RequirePrimingOnlyWhenTricked && Tricked) {
             if(Woody.InvManager.UsedInventory.Item.PrimingItem == this) {
                 Woody.InvManager.UsedInventory.Item.WoodyPrime(Woody);
-                if (PrimeOther != ItemAnimationState.None) {
+                if (PrimeOther != ItemAnimationState.NONE) {
                     AnimController.PlayAnimationDirectly(PrimeOther);
                 }
             } else {
@@ -2215,7 +2213,7 @@ public class Item : Actor {
         }
     }
     internal void ChangeAnimationWhenAngry() {
-        if(ChangeItemAnimationWhenAngry && ItemAnimationWhenAngry != ItemAnimationState.None) {
+        if(ChangeItemAnimationWhenAngry && ItemAnimationWhenAngry != ItemAnimationState.NONE) {
             AnimController.PlayAnimationDirectly(ItemAnimationWhenAngry);
         }
     }

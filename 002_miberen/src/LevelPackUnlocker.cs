@@ -44,7 +44,7 @@ public class LevelPackUnlocker : MonoBehaviour
 
 			for (int l = 0; l < LevelPacks[pack].Unlockables.Length; l ++)
 			{
-				LevelPacks[pack].Unlockables[l].IsEnabled = enable;
+				LevelPacks[pack].Unlockables[l].SetLocked(!enable);
 			}
 		}
 	}

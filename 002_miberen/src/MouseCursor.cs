@@ -123,7 +123,7 @@ public class MouseCursor : MonoBehaviour
 			zone = hitInfo.collider.GetComponent<Zone>();
 			// The action is chosen only while Woody is idle and holds no inventory item; in other
 			// states just the hovered item is recorded here.
-			if (Woody.State == WoodyState.Normal)
+			if (Woody.State == WoodyState.Hover)
 			{
 				Woody.HoverItem = item;
 				if (Woody.InvManager.CurrentInventory == null)

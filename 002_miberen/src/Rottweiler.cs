@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CoreFramework;
 using UnityEngine;
 
 public class Rottweiler : Pawn

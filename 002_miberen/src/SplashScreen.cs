@@ -13,7 +13,7 @@ public class SplashScreen : MonoBehaviour
 
 	private void OnGUI()
 	{
-		Helpers.SetGUIDepth(GUIDepth.UIBase);
+		Helpers.SetGUIDepth(GUIDepth.BackHUD);
 		// Layout and input events are skipped; the image is drawn only on Repaint.
 		if (Event.current.type != UnityEngine.EventType.Repaint)
 		{

@@ -296,11 +296,11 @@ public class TrickItem : Item
 			{
 				// Grab-directly items go straight into Woody's inventory under the same type they
 				// require.
-				Woody.AddInventory(new Inventory
+				Woody.AddInventory(new Inventory[] { new Inventory
 				{
 					Item = this,
 					Type = RequiredInventory
-				});
+				} });
 			}
 			if (TrickedObject != null)
 			{
@@ -331,7 +331,7 @@ public class TrickItem : Item
 				}
 				if (!name.Equals("ValveMain"))
 				{
-					GetTricked();
+					GetTricked(true);
 				}
 				if (name != null && name.Equals("Cow") && Woody.InvManager.UsedInventory.Type == InventoryType.IT2_Knife && CowBehaviorCrap != null && CowBehaviorCrap.GetComponent<Collider>().enabled)
 				{

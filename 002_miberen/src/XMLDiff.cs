@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using UnityEngine.Events;
 using System;
 using System.Linq;
 using System.Xml.Linq;

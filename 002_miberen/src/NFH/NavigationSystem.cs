@@ -79,7 +79,7 @@ class Step
         if (targetDoor is Transition)
         {
             IsTransition = true;
-            TargetDoor = Target = TargetTransition = targetDoor as Transition;
+            Target = TargetDoor = TargetTransition = targetDoor as Transition;
         }
         else
         {

@@ -48,7 +48,7 @@ namespace galrerel
         
         public static void DisplaySystemDialog(string title, string message)
         {
-            DisplaySystemDialog(title, message, Language.Get("T_INFO_OK"), null, null, null);
+            DisplaySystemDialog(title, message, LocalizationManager.GetString("T_INFO_OK"), null, null, null);
         }
         
         public static void DisplaySystemDialog(string title, string message, string buttonText, Action buttonAction)
@@ -116,11 +116,11 @@ namespace galrerel
         
         public static string GetDefaultInfoText(string customText)
         {
-            string infoText = Language.Get("T_INFO_COPYRIGHT") + "\n";
-            infoText += Language.Get("T_INFO_VENDOR") + "\n";
-            infoText += Language.Get("T_APPNAME") + "\n";
-            infoText += Language.Get("T_INFO_SUPPORT_EMAIL") + "\n";
-            infoText += Language.Get("v.") + GetVersionNumber() + "\n\n";
+            string infoText = LocalizationManager.GetString("T_INFO_COPYRIGHT") + "\n";
+            infoText += LocalizationManager.GetString("T_INFO_VENDOR") + "\n";
+            infoText += LocalizationManager.GetString("T_APPNAME") + "\n";
+            infoText += LocalizationManager.GetString("T_INFO_SUPPORT_EMAIL") + "\n";
+            infoText += LocalizationManager.GetString("v.") + GetVersionNumber() + "\n\n";
             if (!String.IsNullOrEmpty(customText))
             {
                 infoText += customText + "\n\n";
@@ -141,7 +141,7 @@ namespace galrerel
                 {
                     infoText += "\n\n";
                 }
-                infoText += Language.Get(disclaimerMacro);
+                infoText += LocalizationManager.GetString(disclaimerMacro);
                 isFirstMacro = false;
             }
             return infoText;

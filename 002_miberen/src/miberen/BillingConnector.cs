@@ -37,7 +37,7 @@ namespace miberen {
 		public override bool Create () {
 			int i = 0;
 			while(true){
-				string identifier = Utility.GetStringProperty( BillingManager.BACKEND_KEY_CONSUMABLE_ITEM+"."+i, BillingManager.Instance.GetBackendData( ModuleIdentifier ) );
+				string identifier = Utility.GetStringProperty( BillingManager.BACKEND_KEY_CONSUMABLE_ITEM+"."+i, BillingManager.Instance.GetBackendData( ModuleIdentifier ), null );
 				if(string.IsNullOrEmpty(identifier))
 					break;
 				BillingManager.PurchaseItem item = new BillingManager.PurchaseItem(identifier,true);
@@ -48,7 +48,7 @@ namespace miberen {
 			}
 			i = 0;
 			while(true){
-				string identifier = Utility.GetStringProperty( BillingManager.BACKEND_KEY_MANAGED_ITEM+"."+i, BillingManager.Instance.GetBackendData( ModuleIdentifier ) );
+				string identifier = Utility.GetStringProperty( BillingManager.BACKEND_KEY_MANAGED_ITEM+"."+i, BillingManager.Instance.GetBackendData( ModuleIdentifier ), null );
 				if(string.IsNullOrEmpty(identifier))
 					break;
 				BillingManager.PurchaseItem item = new BillingManager.PurchaseItem(identifier,false);
