@@ -51,10 +51,11 @@ namespace UnityEngine
 		/// <summary>Starts a fresh world: no objects, no scenes, time at zero, player prefs read from the given file.</summary>
 		public static void Reset(string playerPrefsFile, string resourcesFolder = null)
 		{
-			foreach (GameObject go in sObjects.ToList()) go.destroyed = true;
+			foreach (GameObject go in sObjects.ToList()) { go.destroyed = true; go.components.ForEach(c => c.destroyed = true); }
 			sObjects.Clear(); sPendingStart.Clear(); sCoroutines.Clear(); sInvokes.Clear(); sDestroys.Clear();
 			sScenes.Clear(); sPendingInput.Clear(); sTriggerPairs.Clear(); sDrawing.Clear();
 			LastFrame = new List<DrawItem>(); OpenedUrls.Clear(); QuitRequested = false; sDeferActivation = 0;
+			Output = null;
 			PlayerPrefsFile = playerPrefsFile;
 			ResourcesFolder = resourcesFolder ?? System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
 			Time.Reset(); Input.Reset(); Screen.width = 1024; Screen.height = 768; GUI.depth = 0;

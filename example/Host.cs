@@ -1,0 +1,117 @@
+// The host's part of the engine: registers the scenes, starts the boot scene, runs frames and
+// delivers the player's commands (tap, press, key, wait, show, add, quit).
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Example
+{
+	public class Host
+	{
+		readonly Action<string> mWrite;
+
+		public Host(Action<string> write)
+		{
+			mWrite = write;
+		}
+
+		/// <summary>A fresh world with the given PlayerPrefs file, at the boot scene.</summary>
+		public void Start(string prefsFile, string firstScene = Scenes.Boot)
+		{
+			Engine.Reset(prefsFile);
+			Engine.Output += mWrite;
+			Scenes.Register();
+			UnityEngine.SceneManagement.SceneManager.LoadScene(firstScene);
+			Engine.Frame();
+		}
+
+		/// <summary>Runs one command; false when the player quits.</summary>
+		public bool Execute(string line)
+		{
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) return true;
+			string rest = line.Trim().Substring(words[0].Length).Trim();
+			switch (words[0])
+			{
+				case "tap":
+					Tap(Number(words[1]), Number(words[2]));
+					break;
+				case "press":
+					DrawItem item = Engine.LastFrame.LastOrDefault(d => d.Text.IndexOf(rest, StringComparison.OrdinalIgnoreCase) >= 0);
+					if (item == null) { mWrite("nothing drawn matches '" + rest + "'"); break; }
+					Tap(item.Rect.center.x, item.Rect.center.y);
+					break;
+				case "key":
+					Engine.Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+					RunInput();
+					break;
+				case "wait":
+					Engine.Run(Number(words[1]));
+					break;
+				case "show":
+					mWrite("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + ", " + Engine.LastFrame.Count + " items drawn:");
+					foreach (DrawItem d in Engine.LastFrame) mWrite("  " + d);
+					break;
+				case "add":
+					Add(words[1], words.Skip(2).ToArray());
+					break;
+				case "quit":
+					return false;
+				default:
+					mWrite("unknown command: " + words[0]);
+					break;
+			}
+			return !Engine.QuitRequested;
+		}
+
+		static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+		void Tap(float x, float y)
+		{
+			Engine.Tap(x, y);
+			RunInput();
+		}
+
+		static void RunInput()
+		{
+			while (Engine.InputPending) Engine.Frame();
+		}
+
+		/// <summary>Adds a component on a new object of the current scene with its public fields set as the inspector would.</summary>
+		void Add(string typeName, string[] assignments)
+		{
+			Type type = typeof(Level).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
+			if (type == null) { mWrite("no component type " + typeName); return; }
+			Engine.BuildAndActivate(() =>
+			{
+				Component component = new GameObject(typeName).AddComponent(type);
+				foreach (string assignment in assignments)
+				{
+					int eq = assignment.IndexOf('=');
+					FieldInfo field = type.GetField(assignment.Substring(0, eq), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					if (field == null) { mWrite("no field " + assignment.Substring(0, eq)); continue; }
+					field.SetValue(component, Value(field.FieldType, assignment.Substring(eq + 1)));
+				}
+			});
+			Engine.Frame();
+		}
+
+		static object Value(Type type, string text)
+		{
+			if (type.IsArray)
+			{
+				string[] parts = text.Split(',');
+				Array array = Array.CreateInstance(type.GetElementType(), parts.Length);
+				for (int i = 0; i < parts.Length; i++) array.SetValue(Value(type.GetElementType(), parts[i]), i);
+				return array;
+			}
+			if (type == typeof(TextAsset)) return new TextAsset(File.ReadAllBytes(text.TrimStart('@'))) { name = Path.GetFileNameWithoutExtension(text) };
+			if (type == typeof(string)) return text.StartsWith("@") ? File.ReadAllText(text.Substring(1)) : text;
+			if (type.IsEnum) return Enum.Parse(type, text, true);
+			return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+		}
+	}
+}
