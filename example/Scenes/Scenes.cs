@@ -18,7 +18,18 @@ namespace Example
 			Engine.RegisterScene(Entry, 1, BuildEntry);
 			Engine.RegisterScene(Transition, 2, BuildTransition);
 			Engine.RegisterScene(ObbBoot, 3, BuildObbBoot);
+			RegisterLevels();
+			RegisterDebugScenes();
 		}
+
+		/// <summary>The scenes of the game's levels (Scenes/Levels.cs).</summary>
+		static partial void RegisterLevels();
+		/// <summary>The debug scenes (Scenes/Debug.cs).</summary>
+		static partial void RegisterDebugScenes();
+		/// <summary>The main menu's windows in Entry (Scenes/Menu.cs).</summary>
+		static partial void BuildMainMenu(Level level);
+		/// <summary>The level selection window in Entry (Scenes/LevelSelection.cs).</summary>
+		static partial void BuildLevelSelection(Level level);
 
 		/// <summary>A placeholder picture, as the game loads art.</summary>
 		internal static Texture Art(string path) => Resources.Load<Texture>(path);
@@ -91,6 +102,8 @@ namespace Example
 		{
 			Level level = NewLevel(true);
 			level.GetComponentInChildren<MusicPlayer>().IsEntry = true;
+			BuildMainMenu(level);
+			BuildLevelSelection(level);
 		}
 
 		static void BuildTransition()
