@@ -1,5 +1,5 @@
 // The host's part of the engine: registers the scenes, starts the boot scene, runs frames and
-// delivers the player's commands (tap, press, key, wait, show, add, quit).
+// delivers the player's commands (tap, press, key, wait, show, pause, add, quit).
 using System;
 using System.Globalization;
 using System.IO;
@@ -54,6 +54,11 @@ namespace Example
 				case "show":
 					mWrite("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + ", " + Engine.LastFrame.Count + " items drawn:");
 					foreach (DrawItem d in Engine.LastFrame) mWrite("  " + d);
+					break;
+				case "pause":
+					bool paused = words[1] == "on";
+					Engine.SetPaused(paused);
+					mWrite("[app] " + (paused ? "paused" : "resumed") + ", sound " + (Resources.FindObjectsOfTypeAll(typeof(AudioListener)).Cast<AudioListener>().Any(l => l.enabled) ? "on" : "off"));
 					break;
 				case "add":
 					Add(words[1], words.Skip(2).ToArray());

@@ -54,6 +54,7 @@ public class TemplateLangCreator : MonoBehaviour
     void LoadData()
     {
         DocFile = XDocument.Parse(XmlFile.ToString());
+        OriginalLang = LocalizationManager.GetDictionary();
     }
 
     void LoadNewKeys()
@@ -99,8 +100,6 @@ public class TemplateLangCreator : MonoBehaviour
         List<string> xml = LoadEntries(DocFile);
         List<string> template = new List<string>();
 
-        // OriginalLang is never assigned in this class, so this loop throws NullReferenceException
-        // unless it is filled before Start runs.
         foreach(string key in OriginalLang.Keys)
         {
             int lastEp = KeyIsEpisode(key);

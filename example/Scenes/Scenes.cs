@@ -102,8 +102,11 @@ namespace Example
 		{
 			Level level = NewLevel(true);
 			level.GetComponentInChildren<MusicPlayer>().IsEntry = true;
-			BuildMainMenu(level);
 			BuildLevelSelection(level);
+			BuildMainMenu(level);
+			// The level selection windows close back to the main menu.
+			foreach (GameObject window in new[] { level.LevelSelectionMenu, level.LevelSelectionMenu2 })
+				if (window != null) window.GetComponent<ControlWindow>().MainMenu = level.MainMenu;
 		}
 
 		static void BuildTransition()

@@ -51,11 +51,12 @@ namespace UnityEngine
 		/// <summary>Starts a fresh world: no objects, no scenes, time at zero, player prefs read from the given file.</summary>
 		public static void Reset(string playerPrefsFile, string resourcesFolder = null)
 		{
-			foreach (GameObject go in sObjects.ToList()) { go.destroyed = true; go.components.ForEach(c => c.destroyed = true); }
+			// The old world ends as the application does on quit: OnDisable and OnDestroy, unheard.
+			Output = null;
+			foreach (GameObject go in sObjects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
 			sObjects.Clear(); sPendingStart.Clear(); sCoroutines.Clear(); sInvokes.Clear(); sDestroys.Clear();
 			sScenes.Clear(); sPendingInput.Clear(); sTriggerPairs.Clear(); sDrawing.Clear();
 			LastFrame = new List<DrawItem>(); OpenedUrls.Clear(); QuitRequested = false; sDeferActivation = 0;
-			Output = null;
 			PlayerPrefsFile = playerPrefsFile;
 			ResourcesFolder = resourcesFolder ?? System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
 			Time.Reset(); Input.Reset(); Screen.width = 1024; Screen.height = 768; GUI.depth = 0;
@@ -97,11 +98,10 @@ namespace UnityEngine
 			try { build(); }
 			finally { sDeferActivation--; }
 			foreach (GameObject go in sObjects.Skip(before).ToList())
-				if (!go.destroyed && go.activeInHierarchy)
-				{
-					go.hierActive = true;
-					foreach (Component c in go.components.ToList()) Activate(c);
-				}
+			{
+				go.hierActive = !go.destroyed && go.activeInHierarchy;
+				if (go.hierActive) foreach (Component c in go.components.ToList()) Activate(c);
+			}
 		}
 
 		// ---------- objects ----------

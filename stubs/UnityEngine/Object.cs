@@ -49,7 +49,7 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Instantiate(original, position, rotation);
 
-		public static Object[] FindObjectsOfType(Type type) => Engine.LiveComponents(type, false).ToArray();
+		public static Object[] FindObjectsOfType(Type type) => Engine.LiveComponents(type, false).Cast<Object>().Concat(Engine.LiveObjects().Where(g => g.activeInHierarchy && type.IsInstanceOfType(g))).ToArray();
 		public static T[] FindObjectsOfType<T>() where T : Object => Engine.LiveComponents(typeof(T), false).Cast<T>().ToArray();
 		public static T FindObjectOfType<T>() where T : Object => Engine.LiveComponents(typeof(T), false).Cast<T>().FirstOrDefault();
 		public static Object FindObjectOfType(Type type) => Engine.LiveComponents(type, false).FirstOrDefault();
