@@ -78,6 +78,7 @@ public class TemplateXMLCreator : MonoBehaviour
     void LoadData()
     {
         DocFile = XDocument.Parse(XmlFile.ToString());
+        LangText = LocalizationManager.GetDictionary();
     }
 
     List<XmlContent> LoadEntries(XDocument document)
@@ -109,8 +110,18 @@ public class TemplateXMLCreator : MonoBehaviour
             xmlTxt += i + "<>" + xml[i].text + "\n";
         }
 
-        // Output goes to the Unity console only; no file is written here.
         Debug.Log(xmlTxt);
+
+        // Each key of the loaded language gets the position of its text in the XML.
+        foreach (KeyValuePair<string, string> entry in LangText)
+        {
+            a = SearchString(xml, entry.Value, entry.Key);
+            if (a >= 0)
+                template.Add(new Identifier(entry.Key, a));
+            else
+                MissingStrings += entry.Key + "<>" + entry.Value + "\n";
+        }
+        CreateXML(template);
     }
 
     int SearchString(List<XmlContent> xml, string toSearch, string key)

@@ -86,11 +86,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TemplateXmlCreatorLogsEachTextWithItsIndex()
+		public void TemplateXmlCreatorNumbersEachKeyOfTheLoadedLanguageByItsTextInTheXml()
 		{
-			Run("TemplateXMLCreator", "template.xml", "XmlFile=" + Data("lang.xml"));
+			Run("TemplateXMLCreator", "template.xml", "XmlFile=" + Data("texts.xml"));
 
-			Assert.Contains("[log] 0<>Play\n1<>Options\n2<>Quit\n", Output);
+			string[] ids = XDocument.Load(mOut + "template.xml").Descendants("string").Select(e => e.Attribute("id").Value + "," + e.Attribute("number").Value).ToArray();
+			Assert.Contains("LOADING,0", ids);
+			Assert.Contains("T_APPNAME,1", ids);
+			Assert.DoesNotContain(ids, id => id.StartsWith("RESTART_MESSAGE"));
 		}
 
 		[Fact]
