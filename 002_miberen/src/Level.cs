@@ -77,11 +77,11 @@ public class Level : MonoBehaviour
     
     private readonly SettingKey MusicEnabledKey = SettingKey.MusicEnabled;
     private readonly SettingKey MusicLevelKey = SettingKey.MusicLevel;
-    private readonly int MaxMusicLevel = 10;
+    private readonly int MaxMusicLevel = 1;
 
     private readonly SettingKey AudioEnabledKey;
     private readonly SettingKey AudioLevelKey = SettingKey.AudioLevel;
-    private readonly int MaxAudioLevel = 10;
+    private readonly int MaxAudioLevel = 1;
 
     private readonly SettingKey TimedGameKey = SettingKey.TimedGame;
     private readonly SettingKey TrickCameraKey = SettingKey.TrickCamera;
@@ -433,7 +433,7 @@ public class Level : MonoBehaviour
             return;
         }
 
-        // Defaults when nothing is saved: music and audio on, levels at 10, timed game on, trick
+        // Defaults when nothing is saved: music and audio on, levels at 1 (full), timed game on, trick
         // camera off, language 0, sensibility 0.5.
         MusicEnabled = PlayerPrefs.GetInt(MusicEnabledKey.ToString(), 1) == 1;
         AudioEnabled = PlayerPrefs.GetInt(AudioEnabledKey.ToString(), 1) == 1;

@@ -40,7 +40,7 @@ public class Mobile_EventListeners : MonoBehaviour
 
 	void OnApplicationPause(bool pauseStatus)
 	{
-        BM_OnMenuMobileFocus(pauseStatus);
+        BM_OnMenuMobileFocus(!pauseStatus);
     }
     void OnApplicationFocus(bool hasFocus)
     {

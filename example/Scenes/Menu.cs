@@ -14,27 +14,27 @@ namespace Example
 
 		static partial void BuildMainMenu(Level level)
 		{
-			MusicPlayer music = level.GetComponentInChildren<MusicPlayer>();
-			music.LevelMusicSource.loop = true;
+			// The menu music loops.
+			level.GetComponentInChildren<MusicPlayer>().LevelMusicSource.loop = true;
 			Child<InputManager>(level, "InputManager");
 			Child<MenuMouseController>(level, "MenuMouse").DefaultCursor = Art(MenuArt + "cursor");
 			Child<Mobile_EventListeners>(level, "AudioListener").gameObject.AddComponent<AudioListener>();
-			BuildIntro(level);
+			MenuIntro(level);
 
-			ControlWindow main = Window(null, "MainMenu", "main_background");
+			ControlWindow main = MenuWindow(null, "MainMenu", "main_background");
 			main.FirstWindow = true;
 			main.ConfirmString = "T_MENU_QUIT_CONFIRM";
 			level.MainMenu = main.gameObject;
-			BuildConfirmation(level, main);
+			MenuConfirmation(level, main);
 
-			ControlWindow settings = Window(main, "Settings", "settings_background");
-			BuildSettings(level, settings, main);
-			ControlWindow language = Window(main, "Language", "language_background");
-			BuildLanguages(language, main);
-			ControlWindow credits = Window(main, "Credits", null);
-			BuildCredits(credits);
+			ControlWindow settings = MenuWindow(main, "Settings", "settings_background");
+			MenuSettings(level, settings, main);
+			ControlWindow language = MenuWindow(main, "Language", "language_background");
+			MenuLanguages(language, main);
+			ControlWindow credits = MenuWindow(main, "Credits", null);
+			MenuCredits(credits);
 
-			ControlButton play = MenuButton(main, "Play", "T_PLAY", "T_MENU_PLAY_TIP", 150);
+			ControlButton play = MenuButton(main, "Play", "T_PLAY", "T_MENU_PLAY_TIP", 150, level.LevelSelectionMenu2);
 			// Each edition opens its own level selection window.
 			play.ChangeIfAppSplited = true;
 			play.ObjectsToHandle = new[]
@@ -42,13 +42,13 @@ namespace Example
 				new ControlButton.SplitAppObjectDetails { appName = AppName.NFH1, objectToEnable = level.LevelSelectionMenu, objectToDisable = main.gameObject },
 				new ControlButton.SplitAppObjectDetails { appName = AppName.NFH2, objectToEnable = level.LevelSelectionMenu2, objectToDisable = main.gameObject },
 			};
-			MenuButton(main, "SettingsButton", "T_MENU_SETTINGS", "T_MENU_SETTINGS_TIP", 210).ObjectToEnable = settings.gameObject;
-			MenuButton(main, "LanguageButton", "T_MENU_LANGUAGE", "T_MENU_LANGUAGE_TIP", 270).ObjectToEnable = language.gameObject;
-			MenuButton(main, "CreditsButton", "T_MENU_CREDITS", "T_MENU_CREDITS_TIP", 330).ObjectToEnable = credits.gameObject;
-			ControlButton other = MenuButton(main, "OtherApp", "T_MENU_OTHER_APP", "T_MENU_OTHER_APP_TIP", 390);
+			MenuButton(main, "SettingsButton", "T_MENU_SETTINGS", "T_MENU_SETTINGS_TIP", 210, settings.gameObject);
+			MenuButton(main, "LanguageButton", "T_MENU_LANGUAGE", "T_MENU_LANGUAGE_TIP", 270, language.gameObject);
+			MenuButton(main, "CreditsButton", "T_MENU_CREDITS", "T_MENU_CREDITS_TIP", 330, credits.gameObject);
+			ControlButton other = MenuButton(main, "OtherApp", "T_MENU_OTHER_APP", "T_MENU_OTHER_APP_TIP", 390, null);
 			other.CanLaunchApplication = true;
 			other.AppToLaunch = AppName.NFH1;
-			ControlButton quit = MenuButton(main, "Quit", "T_MENU_QUIT", "T_MENU_QUIT_TIP", 450);
+			ControlButton quit = MenuButton(main, "Quit", "T_MENU_QUIT", "T_MENU_QUIT_TIP", 450, null);
 			quit.RequireConfirmation = true;
 			quit.ConfirmString = "T_MENU_QUIT_CONFIRM";
 			quit.QuitApplication = true;
@@ -59,17 +59,17 @@ namespace Example
 			flags.UnselectedFlag = new Texture2D[flags.LanguageFlagType.Length];
 			for (int i = 0; i < flags.LanguageFlagType.Length; i++)
 			{
-				flags.SelectedFlag[i] = SizedArt(MenuArt + "Flags/small_" + FlagNames[i] + "_selected", 64, 44);
-				flags.UnselectedFlag[i] = SizedArt(MenuArt + "Flags/small_" + FlagNames[i], 64, 44);
+				flags.SelectedFlag[i] = MenuArtSized(MenuArt + "Flags/small_" + FlagNames[i] + "_selected", 64, 44);
+				flags.UnselectedFlag[i] = MenuArtSized(MenuArt + "Flags/small_" + FlagNames[i], 64, 44);
 			}
 
 			SocialButtons social = Child<SocialButtons>(main, "SocialButtons");
-			social.buttonImages = new[] { SizedArt(MenuArt + "social_facebook", 96, 96), SizedArt(MenuArt + "social_twitter", 96, 96) };
+			social.buttonImages = new[] { MenuArtSized(MenuArt + "social_facebook", 96, 96), MenuArtSized(MenuArt + "social_twitter", 96, 96) };
 			social.socialLinks = new[] { "https://www.facebook.com/YOUR_PAGE", "https://twitter.com/YOUR_ACCOUNT" };
 		}
 
 		/// <summary>The logos over the menu on the first visit.</summary>
-		static void BuildIntro(Level level)
+		static void MenuIntro(Level level)
 		{
 			GameIntroAnimation intro = Child<GameIntroAnimation>(level, "Intro");
 			intro.Background = Art("Textures/Intro/background");
@@ -86,12 +86,11 @@ namespace Example
 		}
 
 		/// <summary>The yes/no dialog the quit and reset buttons (and Escape on the main window) ask through.</summary>
-		static void BuildConfirmation(Level level, ControlWindow main)
+		static void MenuConfirmation(Level level, ControlWindow main)
 		{
 			ExitConfirmation confirm = Child<ExitConfirmation>(level, "ExitConfirmation");
 			confirm.AdjustTextSizeWindow = main;
 			confirm.ExitConfirm = Art(MenuArt + "confirm_background");
-			confirm.ExitConfirmOkOnly = Art(MenuArt + "confirm_ok_background");
 			confirm.ExitConfirmRect = new Rect(200, 150, 400, 300);
 			confirm.ExitConfirmMessageRect = new Rect(230, 280, 340, 60);
 			confirm.ExitNoButton = Art(MenuArt + "confirm_no");
@@ -105,7 +104,7 @@ namespace Example
 			director.DirectorRect = new Rect(240, 170, 100, 100);
 		}
 
-		static void BuildSettings(Level level, ControlWindow settings, ControlWindow main)
+		static void MenuSettings(Level level, ControlWindow settings, ControlWindow main)
 		{
 			// Sliders first: the toggles' labels are drawn after theirs.
 			MenuSlider(settings, SettingKey.MusicLevel, "T_MENU_MUSIC_LEVEL", 140);
@@ -116,17 +115,16 @@ namespace Example
 			MenuToggle(settings, SettingKey.TimedGame, "T_MENU_TIMED_GAME", 240, 1);
 			MenuToggle(settings, SettingKey.TrickCamera, "T_MENU_TRICK_CAMERA", 300, 0);
 
-			ControlButton reset = MenuButton(settings, "ResetData", "T_MENU_RESET", null, 400);
+			ControlButton reset = MenuButton(settings, "ResetData", "T_MENU_RESET", null, 400, null);
 			reset.RequireConfirmation = true;
 			reset.ConfirmString = "T_MENU_RESET_CONFIRM";
 			reset.ResetData = true;
-			reset.LevelButtonsGroup = level.LevelSelectionMenu2 != null ? level.LevelSelectionMenu2.GetComponentInChildren<ControlRadioButtonGroup>(true) : Child<ControlRadioButtonGroup>(settings, "LevelButtons");
-			ControlButton back = MenuButton(settings, "Back", "T_MENU_BACK", null, 480);
-			back.ObjectToEnable = main.gameObject;
-			back.SaveSettings = true;
+			// The level selection (built before the menu) reloads its buttons after the reset.
+			reset.LevelButtonsGroup = level.LevelSelectionMenu2.GetComponentInChildren<ControlRadioButtonGroup>(true);
+			MenuButton(settings, "Back", "T_MENU_BACK", null, 480, main.gameObject).SaveSettings = true;
 		}
 
-		static void BuildLanguages(ControlWindow window, ControlWindow main)
+		static void MenuLanguages(ControlWindow window, ControlWindow main)
 		{
 			window.gameObject.AddComponent<MenuLangInitializer>();
 			Language[] languages = (Language[])System.Enum.GetValues(typeof(Language));
@@ -139,17 +137,15 @@ namespace Example
 				flag.Textures = new[] { Art(art), Art(art + "_hover"), Art(art + "_selected") };
 				flag.ScreenRect = new Rect(220 + 130 * (i % 3), 110 + 110 * (i / 3), 100, 80);
 			}
-			ControlButton ok = MenuButton(window, "Apply", "OK_MESSAGE", null, 480);
+			ControlButton ok = MenuButton(window, "Apply", "OK_MESSAGE", null, 480, main.gameObject);
 			ok.ScreenRect.x = ok.TextRect.x = 190;
 			ok.SetLanguage = true;
-			ok.ObjectToEnable = main.gameObject;
-			ControlButton back = MenuButton(window, "Back", "T_MENU_BACK", null, 480);
+			ControlButton back = MenuButton(window, "Back", "T_MENU_BACK", null, 480, main.gameObject);
 			back.ScreenRect.x = back.TextRect.x = 410;
 			back.UnsetLanguage = true;
-			back.ObjectToEnable = main.gameObject;
 		}
 
-		static void BuildCredits(ControlWindow window)
+		static void MenuCredits(ControlWindow window)
 		{
 			Credits credits = window.gameObject.AddComponent<Credits>();
 			credits.NamesFile = Resources.Load<TextAsset>("Credits/CreditsNames");
@@ -166,7 +162,7 @@ namespace Example
 		}
 
 		/// <summary>A window: its background behind its controls; hidden until a button opens it, when it has a parent window.</summary>
-		static ControlWindow Window(ControlWindow mainMenu, string name, string background)
+		static ControlWindow MenuWindow(ControlWindow mainMenu, string name, string background)
 		{
 			ControlWindow window = Child<ControlWindow>(null, name);
 			if (background != null) window.Textures = new[] { Art(MenuArt + background) };
@@ -180,8 +176,8 @@ namespace Example
 			return window;
 		}
 
-		/// <summary>A button of the menu's column; it closes its window when it opens another.</summary>
-		static ControlButton MenuButton(ControlWindow window, string name, string text, string tooltip, float y)
+		/// <summary>A button of the menu's column; one that opens another window closes its own.</summary>
+		static ControlButton MenuButton(ControlWindow window, string name, string text, string tooltip, float y, GameObject opens)
 		{
 			ControlButton button = Child<ControlButton>(window, name);
 			button.Textures = new[] { Art(MenuArt + "button_normal"), Art(MenuArt + "button_hover"), Art(MenuArt + "button_pressed") };
@@ -190,7 +186,11 @@ namespace Example
 			button.TextRect = new Rect(300, y + 10, 200, 30);
 			button.Tooltip = tooltip;
 			button.TooltipRect = new Rect(520, y + 10, 250, 30);
-			button.ObjectToDisable = window.gameObject;
+			if (opens != null)
+			{
+				button.ObjectToEnable = opens;
+				button.ObjectToDisable = window.gameObject;
+			}
 			return button;
 		}
 
@@ -223,7 +223,7 @@ namespace Example
 		}
 
 		/// <summary>A blank placeholder picture with the size the scripts lay their buttons out by.</summary>
-		static Texture2D SizedArt(string path, int width, int height)
+		static Texture2D MenuArtSized(string path, int width, int height)
 		{
 			Texture2D texture = (Texture2D)Art(path);
 			texture.width = width;

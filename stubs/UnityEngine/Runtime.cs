@@ -209,9 +209,10 @@ namespace UnityEngine
 	{
 		static readonly string[] sExtensions = { ".txt", ".xml", ".bytes", ".json", ".csv" };
 
-		/// <summary>A shipped file under Resources becomes a TextAsset; any other path is missing art: a blank texture (a blank clip under Sound/).</summary>
+		/// <summary>A shipped file under Resources becomes a TextAsset; any other path is missing art: a blank texture (a blank clip under Sound/). A folder path (no name) loads nothing.</summary>
 		public static Object Load(string path)
 		{
+			if (Path.GetFileName(path) == "") return null;
 			string root = Path.Combine(Engine.ResourcesFolder, path.Replace('\\', '/'));
 			foreach (string ext in sExtensions)
 				if (File.Exists(root + ext))

@@ -14,12 +14,10 @@ namespace Game.Tests
 	{
 		const string SecondPack = "nfh.02pack_levels";
 
-		/// <summary>Boots to Entry (the store is set up there), then opens the second season's window.</summary>
+		/// <summary>Boots to Entry (the store is set up there), skips the intro and opens this edition's level selection from the main menu.</summary>
 		void OpenSecondSeason(string firstScene = "Boot")
 		{
-			Play(firstScene, "wait 10");
-			Control.SetObjectActive(Level.CurrentLevel.LevelSelectionMenu2, true);
-			Host.Execute("wait 0.2");
+			Play(firstScene, "wait 10", "tap 20 20", "press Play", "wait 0.2");
 		}
 
 		static bool Drawn(string text) => Engine.LastFrame.Any(d => d.Text == text);
