@@ -16,9 +16,10 @@ namespace Example
 			level.LevelSelectionMenu2 = LevelSelectionWindow(level, "LevelSelection2", true, LevelIndices, LevelNames, PurchasePacks.NFH_02_PACK_LEVELS_01, FreeLevels);
 		}
 
-		/// <summary>The saved-progress index of each level the example's second-season window offers (the scene's build index + 15).</summary>
+		/// <summary>The saved-progress index of each level the example's second-season window offers (the scene's build index + 15);
+		/// a window's buttons are in the order of their indices from 18 on, as ControlRadioButtonInitializer counts them.</summary>
 		public static readonly int[] LevelIndices = { 18, 19, 20, 21 };
-		public static readonly string[] LevelNames = { "Level01", "Level02", "Level03", "Level04" };
+		public static readonly string[] LevelNames = { Level01, "Level02", "Level03", "Level04" };
 		/// <summary>How many of the second season's levels are free; the rest are in the pack.</summary>
 		const int FreeLevels = 2;
 

@@ -12,7 +12,7 @@ namespace Example
 	{
 		/// <summary>The first level: a street, a garden, a living room and a bathroom.</summary>
 		public const string Level01 = "Level01";
-		public const int Level01BuildIndex = 4;
+		public const int Level01BuildIndex = 3;
 		/// <summary>The level's index in saved progress (Level.SaveScore keys): the build index + 15 in this edition.</summary>
 		public const int Level01LevelIndex = Level01BuildIndex + 15;
 

@@ -17,7 +17,7 @@ namespace Example
 			Engine.RegisterScene(Boot, 0, BuildBoot);
 			Engine.RegisterScene(Entry, 1, BuildEntry);
 			Engine.RegisterScene(Transition, 2, BuildTransition);
-			Engine.RegisterScene(ObbBoot, 3, BuildObbBoot);
+			Engine.RegisterScene(ObbBoot, 41, BuildObbBoot);
 			RegisterLevels();
 			RegisterDebugScenes();
 		}
@@ -100,6 +100,8 @@ namespace Example
 
 		static void BuildEntry()
 		{
+			// The menu offers what the edition has, which BuildSettings reads.
+			Child<BuildSettings>(null, "BuildSettings");
 			Level level = NewLevel(true);
 			level.GetComponentInChildren<MusicPlayer>().IsEntry = true;
 			BuildLevelSelection(level);

@@ -122,13 +122,13 @@ namespace Game.Tests
 		{
 			OpenSecondSeason("Entry");
 
-			Host.Execute("press level19_normal");
+			Host.Execute("press level18_normal");
 			Host.Execute("press Play");
 			Host.Execute("wait 3");
 
 			Assert.Equal(1, Advertisement.ShownCount);
-			Assert.Equal(Example.Scenes.LevelNames[1], SceneManager.GetActiveScene().name);
-			Assert.True(IndexOf("[ads] ad finished") < IndexOf("[scene] loaded " + Example.Scenes.LevelNames[1]));
+			Assert.Equal(Example.Scenes.LevelNames[0], SceneManager.GetActiveScene().name);
+			Assert.True(IndexOf("[ads] ad finished") < IndexOf("[scene] loaded " + Example.Scenes.LevelNames[0]));
 		}
 
 		[Fact]
@@ -137,7 +137,7 @@ namespace Game.Tests
 			OpenSecondSeason("Entry");
 
 			Host.Execute("press level18_normal");
-			Host.Execute("press level18");
+			Host.Execute("press level18_normal");
 			Host.Execute("wait 3");
 
 			Assert.Equal(Example.Scenes.LevelNames[0], SceneManager.GetActiveScene().name);
