@@ -10,20 +10,30 @@ namespace Example
 {
 	public static partial class Scenes
 	{
-		/// <summary>The first level: a street, a garden, a living room and a bathroom.</summary>
+		/// <summary>The first level: a street, a garden, a living room and a bathroom; Woody can sneak.</summary>
 		public const string Level01 = "Level01";
 		public const int Level01BuildIndex = 3;
 		/// <summary>The level's index in saved progress (Level.SaveScore keys): the build index + 15 in this edition.</summary>
 		public const int Level01LevelIndex = Level01BuildIndex + 15;
+		/// <summary>The same house played the second season's way (Woody.NFH2Path): no sneaking, the anger meter fills by each
+		/// trick's anger, the score counts tricks only, and the scoreboard returns to the second season's level selection.</summary>
+		public const string Level02 = "Level02";
+		public const int Level02BuildIndex = Level01BuildIndex + 1;
+		public const int Level02LevelIndex = Level02BuildIndex + 15;
 
 		static partial void RegisterLevels()
 		{
-			Engine.RegisterScene(Level01, Level01BuildIndex, BuildLevel01);
+			Engine.RegisterScene(Level01, Level01BuildIndex, () => BuildLevel(false));
+			Engine.RegisterScene(Level02, Level02BuildIndex, () => BuildLevel(true));
 		}
 
 		static TextAsset Data(string path) => Resources.Load<TextAsset>(path);
 
-		static void BuildLevel01()
+		/// <summary>The house, in world units along x with the floor at y -1 (the camera shows 13.3 x 10 units, 76.8 pixels a unit):
+		/// street -14..-7 | garden -7..0: gate -6.5, toolbox -4, gnome -2, door -0.8 | living room 0..7: door 0.5, curtain 2,
+		/// sofa 4, rug 5.3, door 6.5 | bathroom 7..14: door 7.5, toothbrush 12. Woody enters the garden; the neighbour brushes his
+		/// teeth, then sits on his sofa, and again. Items and doors have no pictures: a tap on one shows its name in the HUD.</summary>
+		static void BuildLevel(bool secondSeason)
 		{
 			// Reads the edition, so a level started on its own counts its progress as one reached from the menu.
 			Child<BuildSettings>(null, "BuildSettings");
@@ -34,21 +44,16 @@ namespace Example
 			level.StartZoneName = level.EntranceZoneName = "Zone02";
 			level.StartLocationOffset = new Vector3(-3f, -1f, 0f);
 			level.EntranceLocationOffset = new Vector3(-1.5f, -1f, 0f);
-			level.Durations = new int[Level01LevelIndex + 1];
-			level.TricksTotal = new int[Level01LevelIndex + 1];
-			level.MinRatings = new int[Level01LevelIndex + 1];
-			level.Durations[Level01LevelIndex] = 2;
-			level.TricksTotal[Level01LevelIndex] = 2;
-			level.MinRatings[Level01LevelIndex] = 60;
 
 			MusicPlayer music = level.GetComponentInChildren<MusicPlayer>();
+			music.LevelMusicSource.loop = true;
 			music.EntranceSound = Sound("Sound/Music/Entrance");
 			music.Caught = Sound("Sound/Music/Caught");
 			music.Failed = Sound("Sound/Music/Failed");
 			music.SuccessNormal = Sound("Sound/Music/Success");
 			music.SuccessPerfect = Sound("Sound/Music/SuccessPerfect");
 
-			LevelDataGUIRenderer levelData = BuildInGameMenu();
+			LevelDataGUIRenderer levelData = BuildInGameMenu(secondSeason ? Level02LevelIndex : Level01LevelIndex);
 			BuildIntro(level, levelData);
 			BuildExitConfirmation(level);
 
@@ -75,7 +80,6 @@ namespace Example
 			HideItem curtain = NewItem<HideItem>(living, "Curtain", -1.5f, true);
 			curtain.HideString = "I_CURTAIN";
 			curtain.LeaveAnimation = AnimationState.Hide_Out;
-			curtain.HideWoody = true;
 			TrickItem sofa = NewItem<TrickItem>(living, "Sofa", 0.5f, true);
 			sofa.NameString = "I_SOFA";
 			sofa.NameTrickedString = "I_SOFA_SAWN";
@@ -108,7 +112,8 @@ namespace Example
 			toothbrush.BubbleIconPath = "toothbrush";
 			toothbrush.RottweilerUseAnimation = new[] { AnimationState.BrushTeeth };
 
-			Woody woody = BuildWoody(level, garden, sofa);
+			Woody woody = BuildWoody(garden, sofa);
+			woody.NFH2Path = secondSeason;
 			Rottweiler neighbour = BuildNeighbour(bath, woody, toothbrush, sofa);
 			woody.Rott = neighbour;
 
@@ -197,7 +202,7 @@ namespace Example
 			a.ExitDoor = b.ExitDoor = exitDoor;
 		}
 
-		static Woody BuildWoody(Level level, Zone start, TrickItem sawnItem)
+		static Woody BuildWoody(Zone start, TrickItem sawnItem)
 		{
 			Woody woody = Child<Woody>(null, "Woody");
 			woody.tag = "Player";
@@ -222,7 +227,7 @@ namespace Example
 				Loop("woody", AnimationState.Stand_Down, 1), Loop("woody", AnimationState.Stand_Left, 1), Loop("woody", AnimationState.Stand_Right, 1), Loop("woody", AnimationState.Stand_Up, 1),
 				Loop("woody", AnimationState.Walk_Down, 8), Loop("woody", AnimationState.Walk_Left, 8), Loop("woody", AnimationState.Walk_Right, 8), Loop("woody", AnimationState.Walk_Up, 8),
 				Loop("woody", AnimationState.Run_Down, 8), Loop("woody", AnimationState.Run_Left, 8), Loop("woody", AnimationState.Run_Right, 8), Loop("woody", AnimationState.Run_Up, 8),
-				Once("woody", AnimationState.Hello, 4, true), Once("woody", AnimationState.IdleKnock, 6),
+				Once("woody", AnimationState.Hello, 4, true), Once("woody", AnimationState.Entrance, 4), Once("woody", AnimationState.IdleKnock, 6),
 				Once("woody", AnimationState.TakeInventory, 5), Once("woody", AnimationState.WhatsUp, 4), Once("woody", AnimationState.NoNo, 4),
 				Once("woody", AnimationState.SawSofa, 20), Once("woody", AnimationState.MakeTrick, 8), Once("woody", AnimationState.TrickLaugh, 0, false, "woody_tricklaugh"),
 				Once("woody", AnimationState.Hide_In, 4, true), Once("woody", AnimationState.Hide_Out, 4, true),
@@ -390,13 +395,13 @@ namespace Example
 		static Texture[] Buttons(string name) => new[] { Art("Textures/GUI/ingame2/" + name + "_hover"), Art("Textures/GUI/ingame2/" + name + "_normal"), Art("Textures/GUI/ingame2/" + name + "_pressed") };
 
 		/// <summary>The in-game menu: resume, restart and quit (with confirmation) over the level's data; returns the data renderer, which also sizes the HUD's and the intro's text.</summary>
-		static LevelDataGUIRenderer BuildInGameMenu()
+		static LevelDataGUIRenderer BuildInGameMenu(int levelIndex)
 		{
 			InGameMenu menu = Child<InGameMenu>(null, "InGameMenu");
 			menu.tag = "InGameMenu";
 			LevelDataGUIRenderer data = Child<LevelDataGUIRenderer>(menu, "LevelData");
-			data.LevelDelta = -Level01LevelIndex;
-			data.LevelImages = new[] { Art("Textures/LevelImages/level" + Level01LevelIndex) };
+			data.LevelDelta = -levelIndex;
+			data.LevelImages = new[] { Art("Textures/LevelImages/level" + levelIndex) };
 			data.LevelImageRect = new Rect(560, 120, 380, 240);
 			data.TitleRect = new Rect(560, 60, 400, 50);
 			data.BriefingRect = new Rect(560, 380, 400, 160);

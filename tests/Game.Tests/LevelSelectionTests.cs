@@ -144,6 +144,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ReturningFromALevelReopensItsSeasonsWindow()
+		{
+			Level.OpenLevelSelection = true;
+			Level.MenuLoader = 2;
+
+			Play("Entry", "wait 0.5");
+
+			Assert.True(Level.CurrentLevel.LevelSelectionMenu2.activeSelf);
+			Assert.False(Level.CurrentLevel.MainMenu.activeSelf);
+			Assert.False(Level.OpenLevelSelection);
+		}
+
+		[Fact]
 		public void DebugLoaderLoadsByBuildIndexWithItsProgressBar()
 		{
 			Play("DebugMenu", "press S3lect Level", "press L3v3l 1", "wait 0.1");
