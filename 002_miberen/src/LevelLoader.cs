@@ -144,9 +144,8 @@ public class LevelLoader : MonoBehaviour
 		if (IsLoadingLevel)
 		{
 			// IsTransitioning stays true after the transition load finishes, so this branch keeps
-			// drawing; LoadingOperation can be null here after activation is released, and
-			// progress is then read from null.
-			if (IsTransitioning || (LoadingOperation != null && !LoadingOperation.isDone))
+			// drawing while there is an operation; after activation is released it is null.
+			if (LoadingOperation != null && (IsTransitioning || !LoadingOperation.isDone))
 			{
 				GUI.DrawTexture(LoadingRect, LoadingTexture);
 				GUI.DrawTexture(new Rect(ProgressRect.x, ProgressRect.y, ProgressRect.width, ProgressRect.height), ProgressBarEmpty);

@@ -11,8 +11,9 @@ namespace Example
 		static partial void BuildLevelSelection(Level level)
 		{
 			Child<Purchaser>(null, "Purchaser");
-			// The first season's levels are sold in the first edition's pack; this edition sells the second season's last levels.
-			level.LevelSelectionMenu = LevelSelectionWindow(level, "LevelSelection", false, new[] { 0, 1 }, new[] { "Level01", "Level02" }, PurchasePacks.NFH_01_PACK_LEVELS_01, 0);
+			// Level01 is played the first season's way, so returning from it opens the first season's window, which lists it;
+			// the edition sells the second season's last levels.
+			level.LevelSelectionMenu = LevelSelectionWindow(level, "LevelSelection", false, new[] { LevelIndices[0] }, new[] { Level01 }, PurchasePacks.NFH_01_PACK_LEVELS_01, 1);
 			level.LevelSelectionMenu2 = LevelSelectionWindow(level, "LevelSelection2", true, LevelIndices, LevelNames, PurchasePacks.NFH_02_PACK_LEVELS_01, FreeLevels);
 		}
 
@@ -31,7 +32,7 @@ namespace Example
 			window.gameObject.AddComponent<ControlRadioButtonInitializer>().OnVacationSeason = vacationSeason;
 
 			LevelDataGUIRenderer data = Child<LevelDataGUIRenderer>(window, "LevelData");
-			data.MenuNFH2 = true;
+			data.MenuNFH2 = vacationSeason;
 			data.LevelDelta = -indices[0];
 			data.LevelImages = new Texture[indices.Length];
 			for (int i = 0; i < indices.Length; i++) data.LevelImages[i] = Art("Textures/NFH2/MainMenu/LevelImages/level" + indices[i]);
@@ -48,6 +49,13 @@ namespace Example
 			data.TricksPlayedRect = new Rect(60, 560, 200, 30);
 			data.Duration = "T_DURATION_VALUE";
 			data.MinRating = "T_MIN_RATING_VALUE";
+			data.MinRatingTitle = "T_MIN_RATING";
+			data.MinRatingTitleRect = new Rect(60, 600, 200, 30);
+			data.MinRatingRect = new Rect(260, 600, 120, 30);
+			data.DurationTitle = "T_DURATION";
+			data.DurationTitleRect = new Rect(60, 640, 200, 30);
+			data.DurationRect = new Rect(260, 640, 120, 30);
+			data.TotalTricksPlayedRect = new Rect(400, 600, 100, 30);
 			data.NFH2MinTricksRect = new Rect(400, 520, 100, 30);
 			data.NFH2TricksTotalRect = new Rect(400, 560, 100, 30);
 			data.StartTrickRect = new Rect(560, 600, 24, 24);
@@ -90,6 +98,7 @@ namespace Example
 				button.PressedSuffix = "_pressed";
 				button.PathSuffix = "path" + indices[i];
 				button.ScreenRect = new Rect(40 + 110 * i, 120, 100, 100);
+				button.PathRect = new Rect(140 + 110 * i, 165, 10, 10);
 				group.RadioButtons[i] = button;
 				if (i >= free) packed.Add(button);
 			}

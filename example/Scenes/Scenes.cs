@@ -46,6 +46,16 @@ namespace Example
 		{
 			Level level = Child<Level>(null, "Level");
 			level.SettingsDisabled = !withMusic;
+			// Every level's duration (minutes), trick count and minimum rating, by saved index; the first scene's Level seeds them once.
+			level.Durations = new int[22];
+			level.TricksTotal = new int[22];
+			level.MinRatings = new int[22];
+			foreach (int index in new[] { 0, 1, 18, 19, 20, 21 })
+			{
+				level.Durations[index] = 2;
+				level.TricksTotal[index] = 2;
+				level.MinRatings[index] = 60;
+			}
 			level.MyAdManager = Engine.CreatePrefab("AdManager");
 			level.MyAdManager.AddComponent<AdManager>();
 

@@ -157,6 +157,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LeavingALevelGoesThroughTheTransitionScene()
+		{
+			Play(Example.Scenes.Level01, "wait 1");
+
+			Level.CurrentLevel.LevelLoader.LoadLevel("Entry");
+			Host.Execute("wait 3");
+
+			Assert.Equal("Entry", SceneManager.GetActiveScene().name);
+			Assert.True(IndexOf("[scene] loaded Transition") < IndexOf("[scene] loaded Entry"));
+			Assert.Equal(0, Advertisement.ShownCount);
+		}
+
+		[Fact]
+		public void WithAnAdTheTransitionWaitsForTheAdToEnd()
+		{
+			Play(Example.Scenes.Level01, "wait 1");
+
+			Level.CurrentLevel.LevelLoader.LoadLevel("Entry", AdManager.Instance.ShowAd());
+			Host.Execute("wait 0.6");
+			Assert.Equal(Example.Scenes.Level01, SceneManager.GetActiveScene().name);
+			Assert.True(Engine.LastFrame.Any(d => d.Text == "ProgressBarFull"));
+
+			Host.Execute("wait 3");
+			Assert.Equal("Entry", SceneManager.GetActiveScene().name);
+			Assert.True(IndexOf("[ads] ad finished") < IndexOf("[scene] loaded Transition"));
+			Assert.DoesNotContain(Output, l => l.StartsWith("[exception]"));
+		}
+
+		[Fact]
 		public void DebugLoaderLoadsByBuildIndexWithItsProgressBar()
 		{
 			Play("DebugMenu", "press S3lect Level", "press L3v3l 1", "wait 0.1");
