@@ -93,15 +93,11 @@ namespace UnityEngine
 		/// <summary>Runs code that builds objects as a scene would: their Awake/OnEnable come after all fields are set.</summary>
 		public static void BuildAndActivate(Action build)
 		{
-			int before = sObjects.Count;
 			sDeferActivation++;
 			try { build(); }
 			finally { sDeferActivation--; }
-			foreach (GameObject go in sObjects.Skip(before).ToList())
-			{
-				go.hierActive = !go.destroyed && go.activeInHierarchy;
-				if (go.hierActive) foreach (Component c in go.components.ToList()) Activate(c);
-			}
+			if (sDeferActivation == 0)
+				foreach (GameObject go in sObjects.Where(IsLive).ToList()) Sync(go, true);
 		}
 
 		// ---------- objects ----------
@@ -144,19 +140,23 @@ namespace UnityEngine
 		internal static void OnActiveChanged(GameObject root, bool wasActive)
 		{
 			if (sDeferActivation > 0 || !IsLive(root)) return;
-			foreach (GameObject go in root.SelfAndDescendants(true).ToList())
+			foreach (GameObject go in root.SelfAndDescendants(true).ToList()) Sync(go, false);
+		}
+
+		/// <summary>Brings an object's components in line with its activity: Awake/OnEnable when it became active
+		/// (or, after a build, for components added to it), OnDisable and no coroutines when it became inactive.</summary>
+		static void Sync(GameObject go, bool afterBuild)
+		{
+			bool now = go.activeInHierarchy;
+			if (now == go.hierActive && !(afterBuild && now)) return;
+			go.hierActive = now;
+			foreach (Component c in go.components.ToList())
 			{
-				bool now = go.activeInHierarchy;
-				if (now == go.hierActive) continue;
-				go.hierActive = now;
-				foreach (Component c in go.components.ToList())
+				if (now) Activate(c);
+				else
 				{
-					if (now) Activate(c);
-					else
-					{
-						Deactivate(c);
-						if (c is MonoBehaviour m) StopCoroutines(m, co => true);
-					}
+					Deactivate(c);
+					if (c is MonoBehaviour m) StopCoroutines(m, co => true);
 				}
 			}
 		}
@@ -360,6 +360,21 @@ namespace UnityEngine
 			sPendingInput.Enqueue(() => Input.SetTouch(p, TouchPhase.Began));
 			sPendingInput.Enqueue(() => Input.SetTouch(p, TouchPhase.Ended));
 			sPendingInput.Enqueue(() => Input.SetTouch(p, null));
+		}
+
+		/// <summary>A one-finger drag: down at GUI pixel (x, y), then moved by (dx, dy) GUI pixels each frame for the given frames, then up.</summary>
+		public static void Drag(float x, float y, float dx, float dy, int frames)
+		{
+			var p = new Vector2(x, Screen.height - y);
+			sPendingInput.Enqueue(() => Input.SetTouch(p, TouchPhase.Began));
+			for (int i = 1; i <= frames; i++)
+			{
+				var q = p + new Vector2(dx, -dy) * i;
+				sPendingInput.Enqueue(() => Input.SetTouch(q, TouchPhase.Moved));
+			}
+			var end = p + new Vector2(dx, -dy) * frames;
+			sPendingInput.Enqueue(() => Input.SetTouch(end, TouchPhase.Ended));
+			sPendingInput.Enqueue(() => Input.SetTouch(end, null));
 		}
 
 		/// <summary>A key pressed this frame and released the next.</summary>
