@@ -100,7 +100,10 @@ public class Drawing : TrickItem
     protected override bool CanWoodyUse(Pawn pawn)
     {
         if (AnimController.Hidden)
+        {
+            CheckDescriptionTooltip();
             return false;
+        }
         return base.CanWoodyUse(pawn);
     }
 

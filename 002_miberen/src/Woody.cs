@@ -406,6 +406,9 @@ public class Woody : Pawn {
             SearchAnimation = false;
             MovePath.Steps[MoveIndex].Target.OnFinishAnimationCompelted();
         }
+        else if (MovePath != null && MovePath.Steps[MoveIndex].Target is HideItem && (anim == MovePath.Steps[MoveIndex].Target.Animation || anim == ((HideItem)MovePath.Steps[MoveIndex].Target).LeaveAnimation)) {
+            MovePath.Steps[MoveIndex].Target.OnUseAnimationCompleted();
+        }
 
         // Only reached once no chained animation is pending, so UseCompleted marks the real end of
         // the use sequence.

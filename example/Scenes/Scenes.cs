@@ -20,12 +20,15 @@ namespace Example
 			Engine.RegisterScene(ObbBoot, 41, BuildObbBoot);
 			RegisterLevels();
 			RegisterDebugScenes();
+			RegisterCharacterLevels();
 		}
 
 		/// <summary>The scenes of the game's levels (Scenes/Levels.cs).</summary>
 		static partial void RegisterLevels();
 		/// <summary>The debug scenes (Scenes/Debug.cs).</summary>
 		static partial void RegisterDebugScenes();
+		/// <summary>The levels of the other characters and scripted parts (Scenes/Characters.cs).</summary>
+		static partial void RegisterCharacterLevels();
 		/// <summary>The main menu's windows in Entry (Scenes/Menu.cs).</summary>
 		static partial void BuildMainMenu(Level level);
 		/// <summary>The level selection window in Entry (Scenes/LevelSelection.cs).</summary>
