@@ -1,5 +1,5 @@
 // The host's part of the engine: registers the scenes, starts the boot scene, runs frames and
-// delivers the player's commands (tap, press, key, wait, show, pause, add, quit).
+// delivers the player's commands (tap, drag, press, key, wait, show, pause, add, quit).
 using System;
 using System.Globalization;
 using System.IO;
@@ -38,6 +38,10 @@ namespace Example
 			{
 				case "tap":
 					Tap(Number(words[1]), Number(words[2]));
+					break;
+				case "drag":
+					Engine.Drag(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4]), (int)Number(words[5]));
+					RunInput();
 					break;
 				case "press":
 					DrawItem item = Engine.LastFrame.LastOrDefault(d => d.Text.IndexOf(rest, StringComparison.OrdinalIgnoreCase) >= 0);

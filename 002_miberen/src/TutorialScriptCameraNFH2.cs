@@ -278,6 +278,8 @@ public class TutorialScriptCameraNFH2 : MonoBehaviour {
         }
 
         actions[index].Item = null;
+        actions[index].DoorsToUnlock = new Door[0];
+        actions[index].ItemsToUnlock = new Item[0];
         actions[index].MaximumPawnDistanceToAction = 0.0f;
         actions[index].MoveOnly = true;
         actions[index].MoveZone = actions[index - 1].Item.Zone;

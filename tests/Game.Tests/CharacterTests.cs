@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -171,60 +172,176 @@ namespace Game.Tests
 			Assert.True(Drawn("I_saw_norm"));
 		}
 
+		static bool Tricked(string name) => Named<TrickItem>(name).Tricked;
+
 		[Fact]
-		public void ExploreT()
+		public void TheTutorialStepsWoodyThroughWithHintsAndMarkersItsCameraFollowsThePranksAndItEndsWon()
 		{
-			var log = new List<string>();
-			try {
-			Enter(Scenes.Tutorial);
+			Play(Scenes.Tutorial, "wait 1");
+			Assert.False(Drawn("message"));
+			Do("tap 500 300", "wait 2");
 			LevelScript script = Game.LevelScript;
-			Rottweiler n = Game.Rottweiler;
-			Action<string> L = m => log.Add($"{m}: step {script.ActionIndex} W {Woody.Zone.name} {Woody.transform.position.x:0.0} N {n.Zone.name} {n.transform.position.x:0.0} {n.AnimController.CurrentAnimation.Name} cam {Camera.main.transform.position.x:0.0} follow {Woody.IsScriptCameraEnabled()} end {Game.GameEnding} won {Game.Won} " + string.Join(",", Engine.LastFrame.Where(d => d.Text.StartsWith("arrow") || d.Text.StartsWith("sign") || d.Text.StartsWith("camera")).Select(d => d.Text)));
-			L("start");
-			//Do(Tap("GardenDoor")); Do("wait 3"); L("door tapped while locked");
-			Do(TapAt(-2.5f)); Do("wait 2"); L("walked");
-			Do(Tap("Toolbox")); Until(() => Woody.InvManager.InventoryItems.Count == 2); L("searched");
+			Assert.True(Drawn("message") && Drawn("arrow1"));
+			Assert.True(Drawn("Tap the floor to walk there."));
+
+			Do(TapAt(-2.5f), "wait 2");
+			Assert.Equal(1, script.ActionIndex);
+			Assert.True(Drawn("Search the toolbox for something useful."));
+			Assert.Contains(Engine.LastFrame, d => d.Text.StartsWith("sign"));
+			Do(Tap("Toolbox"));
+			Until(() => script.ActionIndex == 2);
 			Do(Tap("GardenDoor"));
-			Until(() => Woody.Zone.name == "Zone03" && !Woody.IsMoving()); Do("wait 1"); L("in living");
+			Until(() => script.ActionIndex == 3 && !Woody.IsMoving());
+			Assert.True(Named<Door>("GardenDoor").Locked);
 			Do("press woody_idle", "wait 1");
-			log.Add(string.Join(",", Engine.LastFrame.Select(d => d.Text)));
-			Do("press I_marker_norm"); Do(Tap("MumPortrait"));  Until(() => GameObject.Find("MumPortrait").GetComponent<TrickItem>().Tricked && !Woody.AnimationsInProgress); L("smeared");
-			Do(Tap("Curtain")); Until(() => Woody.Hiding); L("hidden");
-			for (int i = 0; i < 300; i++) { Do("wait 0.1"); if (i % 5 == 0) L("t" + i / 10f); if (n.Zone.name == "Zone04" && n.AnimController.CurrentAnimation.Name == AnimationState.BrushTeeth) break; }
-			L("back");
+			Do("press I_marker_norm");
+			Do(Tap("MumPortrait"));
+			Until(() => script.ActionIndex == 4 && !Woody.AnimationsInProgress);
+			Do(Tap("Curtain"));
+			Until(() => Woody.IsScriptCameraEnabled());
+			Assert.True(Woody.Hiding);
+			Assert.True(Drawn("camera_overlay"));
+			Until(() => Game.Rottweiler.Zone.name == "Zone03" && !Game.Rottweiler.IsPassingDoor());
+			Do("wait 0.1");
+			Assert.Equal(Game.Rottweiler.transform.position.x, Camera.main.transform.position.x, 1);
+
+			Until(() => Playing(Game.Rottweiler, AnimationState.BrushTeeth));
+			Assert.False(Woody.IsScriptCameraEnabled());
 			Do("press woody_idle", "wait 1");
-			Do(Tap("Rug")); Do("wait 0.3"); L("rug without marbles");
-			Do("press I_marbles_norm"); Do(Tap("Rug")); Until(() => GameObject.Find("Rug").GetComponent<TrickItem>().Tricked && !Woody.AnimationsInProgress); L("marbles");
-			Do(Tap("Curtain")); Until(() => Woody.Hiding); L("hidden2");
-			for (int i = 0; i < 600 && !Game.GameEnded; i++) { Do("wait 0.1"); if (i % 5 == 0) L("u" + i / 10f); }
-			L("end");
-			} finally {
-			System.IO.File.WriteAllLines("/tmp/chars-t.txt", log.Concat(Output)); }
+			Do("press I_marbles_norm");
+			Do(Tap("Rug"));
+			Until(() => Tricked("Rug") && !Woody.AnimationsInProgress);
+			Do(Tap("Curtain"));
+			Until(() => Drawn("neighbor_slipleft"), 40f);
+			Assert.True(Woody.IsScriptCameraEnabled());
+			Assert.Equal(7, script.ActionIndex);
+			Until(() => Game.GameEnded, 40f);
+			Assert.True(Game.Won);
+			Assert.True(Drawn("Excellent!"));
 		}
 
 		[Fact]
-		public void ExploreT3()
+		public void InTheDogTutorialTheCameraFollowsTheNeighbourToTheDogAndLaterOntoTheMarbles()
 		{
-			var log = new List<string>();
-			try {
-			Enter(Scenes.DogTutorial);
-			LevelScript script = Game.LevelScript;
-			Rottweiler n = Game.Rottweiler;
-			Alerter dog = GameObject.Find("Dog").GetComponent<Alerter>();
-			Action<string> L = m => log.Add($"{m}: step {script.ActionIndex} W {Woody.Zone.name} {Woody.transform.position.x:0.0} hid {Woody.Hiding} N {n.Zone.name} {n.transform.position.x:0.0} {n.AnimController.CurrentAnimation.Name} {n.ActionManager.ActualAction} stop {n.ActionManager.StopDogAction} D {dog.AnimController.CurrentAnimation.Name} cam {Camera.main.transform.position.x:0.0} follow {Woody.IsCriptCamera3Enabled()} end {Game.GameEnding} won {Game.Won} " + string.Join(",", Engine.LastFrame.Where(d => d.Text.StartsWith("camera")).Select(d => d.Text)));
-			L("start");
-			Do(Tap("Toolbox")); Until(() => Woody.InvManager.InventoryItems.Count == 1); L("searched");
-			Do(Tap("GardenDoor")); Until(() => Woody.Zone.name == "Zone03" && !Woody.IsMoving()); Do("wait 1"); L("in living");
+			Enter(Scenes.DogTutorial, "press woody_idle");
+			Do(Tap("Toolbox"));
+			Until(() => Woody.InvManager.InventoryItems.Count == 1);
+			Do(Tap("GardenDoor"));
+			Until(() => Woody.Zone.name == "Zone03" && !Woody.IsMoving());
 			Do("press woody_idle", "wait 1");
-			Do(Tap("Curtain")); for (int i = 0; i < 300; i++) { Do("wait 0.1"); if (i % 5 == 0) L("t" + i / 10f); if (n.ActionManager.Frozen && i > 50) break; }
-			L("frozen");
-			Do("press sneak_normal"); L("sneak"); Do("press I_marbles_norm"); L("sel " + Woody.InvManager.UsedInventory?.Type); Do(Tap("Rug")); for (int i = 0; i < 40; i++) { Do("wait 0.1"); L("r" + i + " " + Woody.AnimController.CurrentAnimation.Name + " sneak " + Woody.Sneaking); }
-			Until(() => GameObject.Find("Rug").GetComponent<TrickItem>().Tricked && !Woody.AnimationsInProgress); L("marbles");
-			Do(Tap("Curtain")); Until(() => Woody.Hiding); L("hidden2");
-			for (int i = 0; i < 600 && !Game.GameEnded; i++) { Do("wait 0.1"); if (i % 5 == 0) L("u" + i / 10f); }
-			L("end");
-			} finally {
-			System.IO.File.WriteAllLines("/tmp/chars-t3.txt", log.Concat(Output)); }
+			Do(Tap("Curtain"));
+			Until(() => Woody.IsCriptCamera3Enabled());
+			Assert.True(Woody.Hiding);
+			Assert.True(Drawn("camera_overlay"));
+
+			Rottweiler neighbour = Game.Rottweiler;
+			Until(() => neighbour.ActionManager.StopDogAction);
+			Assert.False(Woody.IsCriptCamera3Enabled());
+			Until(() => neighbour.ActionManager.Frozen && Playing(neighbour, AnimationState.Stand_Left), 40f);
+			Assert.Equal(Woody.transform.position.x, Camera.main.transform.position.x, 1);
+			Do("press sneak_normal");
+			Do(TapAt(2.5f), "wait 1", "press I_marbles_norm");
+			Do(Tap("Rug"));
+			Until(() => Tricked("Rug") && !Woody.AnimationsInProgress);
+			Assert.True(neighbour.ActionManager.Frozen);
+			Do(Tap("Curtain"));
+			Until(() => Woody.IsCriptCamera3Enabled());
+			Until(() => Drawn("neighbor_slipleft"));
+			Until(() => Game.GameEnded, 40f);
+			Assert.True(Game.Won);
+		}
+
+		[Fact]
+		public void OlgaShowersWithHerBraOutSleepsOverTheSubmarineAndTheKidsCryingWakesHer()
+		{
+			Enter(Scenes.OlgaLevel);
+			Olga olga = Game.Olga;
+			SearchItem bra = Named<SearchItem>("Bra");
+			Until(() => Playing(olga, AnimationState.OlgaShowerWater));
+			Assert.True(bra.GetComponent<Collider>().enabled);
+			Assert.True(Drawn("bra_n2trickitemidlenormal"));
+			Until(() => Playing(olga, AnimationState.OlgaShowerLeave));
+			Assert.False(bra.GetComponent<Collider>().enabled);
+			Assert.False(Drawn("bra_n2trickitemidlenormal"));
+
+			Until(() => Playing(olga, AnimationState.TowelSleep));
+			Assert.False(Named<SearchItem>("Submarine").GetComponent<Collider>().enabled);
+			Do("wait 3");
+			Assert.True(Playing(olga, AnimationState.TowelSleep));
+
+			Until(() => Drawn("kid_kidbeforeweep"));
+			Assert.Equal("Rake", Game.Rottweiler.ActionManager.ActualAction.Item.name);
+			Until(() => Playing(olga, AnimationState.TowelGetUp), 3f);
+		}
+
+		static bool Frozen(Woody woody) => (bool)typeof(Woody).GetField("Frozen", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(woody);
+		static bool Locked(string door) => Named<Door>(door).Locked;
+
+		/// <summary>Does what each script step asks, as a player reading its hint would (search, prank with what it needs, hide,
+		/// walk to its marker), until the script reaches the given step.</summary>
+		void FollowScript(LevelScript script, int untilStep, float seconds = 200f)
+		{
+			int done = -1;
+			for (float t = 0; t < seconds && script.ActionIndex < untilStep; t += 0.1f)
+			{
+				LevelScriptAction step = script.CurrentAction;
+				if (script.ActionIndex != done && !Frozen(Woody) && !Woody.IsMoving() && !Woody.AnimationsInProgress && !Woody.InputLocked)
+				{
+					done = script.ActionIndex;
+					if (step.Item is TrickItem prank) Do("press I_" + prank.RequiredInventory.ToString().Substring(3).ToLowerInvariant() + "_norm");
+					if (step.Item != null) Do(Tap(step.Item.name));
+					else if (step.Location.x > -10f) Do(TapAt(step.Location.x));
+				}
+				Do("wait 0.1");
+			}
+			Assert.Equal(untilStep, script.ActionIndex);
+		}
+
+		[Fact]
+		public void TheDeckTutorialsCameraShowsTheRoundThenTheMotherThrowsHerPillowCallsHerSonAndSleepsAgain()
+		{
+			Enter(Scenes.DeckTutorial);
+			LevelScript script = Game.LevelScript;
+			Assert.True(Frozen(Woody));
+			Until(() => Game.Rottweiler.Zone.name == "Zone03" && !Game.Rottweiler.IsPassingDoor());
+			Do("wait 0.1");
+			Assert.Equal(Game.Rottweiler.transform.position.x, Camera.main.transform.position.x, 1);
+
+			Until(() => script.ActionIndex == 1, 60f);
+			Do("wait 0.1");
+			Assert.False(Frozen(Woody));
+			Assert.True(Locked("BathDoor") && Locked("BathroomDoor"));
+			Do("press woody_idle", "wait 1");
+			FollowScript(script, 2);
+			Do(Tap("GardenDoor"));
+			Until(() => Woody.Zone.name == "Zone03" && !Woody.IsMoving());
+			Do("press woody_idle", "wait 1");
+			FollowScript(script, 4);
+			Assert.True(Woody.Hiding && Frozen(Woody));
+			Until(() => Playing(Mother, AnimationState.MotherThrowPillow));
+			Assert.False(Locked("BathDoor"));
+			Until(() => Game.Rottweiler.ActionManager.ActualAction.Item?.name == "Pillows", 20f);
+			Until(() => !script.gameObject.activeSelf, 40f);
+			Assert.True(Playing(Mother, AnimationState.MotherSleepPillow));
+			Assert.False(Frozen(Woody));
+		}
+
+		[Fact]
+		public void TheShipTutorialsCameraRunsItsSequenceAsWoodyPranksStepByStepAndOpensTheDoorsAtTheEnd()
+		{
+			Enter(Scenes.ShipTutorial);
+			LevelScript script = Game.LevelScript;
+			Until(() => Frozen(Woody));
+			Assert.True(Locked("BathDoor") && Locked("BathroomDoor") && Locked("LivingDoor"));
+			Do("wait 0.5");
+			Assert.Equal(Game.Rottweiler.transform.position.x, Camera.main.transform.position.x, 1);
+
+			FollowScript(script, 16);
+			Assert.True(Tricked("WaterPuddle") && Tricked("Buffet") && Tricked("DeckRail"));
+			Assert.False(Locked("BathDoor") || Locked("BathroomDoor") || Locked("GardenDoor") || Locked("LivingDoor"));
+			Assert.False(Frozen(Woody));
+			Do("wait 36");
+			Assert.False(script.gameObject.activeSelf);
 		}
 	}
 }

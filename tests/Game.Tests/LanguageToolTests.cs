@@ -147,5 +147,16 @@ namespace Game.Tests
 			Assert.Contains(Engine.LastFrame, d => d.Text == "UnityEngine.GameObject: " + objects);
 			Assert.Contains(Engine.LastFrame, d => d.Text == "DetectLeaks: 1");
 		}
+
+		[Fact]
+		public void BugTestTurnsItselfOffAfterASecondOfTheNeighbourPassingADoorHeDoesNotWalkUp()
+		{
+			Play(Example.Scenes.Level03, "wait 1", "tap 500 300", "add BugTest", "wait 14");
+			BugTest bug = GameObject.Find("BugTest").GetComponent<BugTest>();
+			Assert.True(bug.enabled);
+
+			Host.Execute("wait 10");
+			Assert.False(bug.enabled);
+		}
 	}
 }
