@@ -39,12 +39,6 @@ namespace Game.Tests
 
 		static bool Plays(Item item, ItemAnimationState animation) => item.AnimController.IsPlaying(animation);
 
-		/// <summary>A tap on a level object where the camera shows it now.</summary>
-		static string Tap(string name)
-		{
-			Vector3 p = Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position + new Vector3(0f, 0.75f, 0f));
-			return FormattableString.Invariant($"tap {p.x} {Screen.height - p.y}");
-		}
 
 		[Fact]
 		public void Level101HidesTheBinocularsWhileHePeepsAndTakesThemAfterThePeepTrick()

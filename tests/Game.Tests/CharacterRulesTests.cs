@@ -14,27 +14,13 @@ namespace Game.Tests
 	{
 		static GameInfo Game => GameInfo.Instance;
 		static Woody Woody => GameInfo.Instance.Woody;
-		static bool Drawn(string name) => Engine.LastFrame.Any(d => d.Text == name);
-		static T Named<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 		static bool Playing(Pawn pawn, AnimationState state) => pawn.AnimController.CurrentAnimation.Name == state;
 
 		void Enter(string scene) => Play(scene, "wait 1", "tap 500 300", "wait 2");
 
-		void Do(params string[] commands) { foreach (string command in commands) Host.Execute(command); }
 
-		static string Tap(string name) => TapAt(GameObject.Find(name).transform.position.x, GameObject.Find(name).transform.position.y + 0.75f);
 
-		static string TapAt(float x, float y = -0.5f)
-		{
-			Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f));
-			return FormattableString.Invariant($"tap {p.x} {Screen.height - p.y}");
-		}
 
-		void Until(Func<bool> condition, float seconds = 30f)
-		{
-			for (float t = 0; t < seconds && !condition(); t += 0.1f) Host.Execute("wait 0.1");
-			Assert.True(condition());
-		}
 
 		[Fact]
 		public void AScriptStepCompletesOnlyOnItsOwnTargetAndAppliesItsLocks()

@@ -13,31 +13,12 @@ namespace Game.Tests
 	{
 		static GameInfo Game => GameInfo.Instance;
 		static Woody Woody => GameInfo.Instance.Woody;
-		static bool Drawn(string name) => Engine.LastFrame.Any(d => d.Text == name);
 
 		void Enter(string scene, params string[] commands) => Play(scene, new[] { "wait 1", "tap 500 300", "wait 2" }.Concat(commands).ToArray());
 
-		void Do(params string[] commands) { foreach (string command in commands) Host.Execute(command); }
 
-		/// <summary>A tap on a level object (its middle, a little above its foot) where the camera shows it now.</summary>
-		static string Tap(string name)
-		{
-			Vector3 p = Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position + new Vector3(0f, 0.75f, 0f));
-			return FormattableString.Invariant($"tap {p.x} {Screen.height - p.y}");
-		}
 
-		/// <summary>A tap on the floor at world x, where the camera shows it now.</summary>
-		static string TapAt(float x)
-		{
-			Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, -0.5f, 0f));
-			return FormattableString.Invariant($"tap {p.x} {Screen.height - p.y}");
-		}
 
-		void Until(Func<bool> condition, float seconds = 30f)
-		{
-			for (float t = 0; t < seconds && !condition(); t += 0.1f) Host.Execute("wait 0.1");
-			Assert.True(condition());
-		}
 
 		/// <summary>Runs the game, collecting the pictures drawn meanwhile.</summary>
 		HashSet<string> Watch(float seconds)
@@ -51,7 +32,6 @@ namespace Game.Tests
 			return seen;
 		}
 
-		static T Named<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 		static Mother Mother => GameInfo.Instance.Mother;
 		static bool Playing(Pawn pawn, AnimationState state) => pawn.AnimController.CurrentAnimation.Name == state;
 

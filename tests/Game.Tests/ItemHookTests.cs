@@ -13,7 +13,6 @@ namespace Game.Tests
 	{
 		static Rottweiler Neighbour => GameInfo.Instance.Rottweiler;
 		static Woody Woody => GameInfo.Instance.Woody;
-		static bool Drawn(string name) => Engine.LastFrame.Any(d => d.Text == name);
 
 		/// <summary>Starts the level with the objects <paramref name="wire"/> adds, skips the intro and lets Woody enter.</summary>
 		void Enter(Action wire, bool letWoodyEnter = true)
@@ -23,21 +22,8 @@ namespace Game.Tests
 			Do("wait 1", "tap 500 300", letWoodyEnter ? "wait 2" : "wait 0");
 		}
 
-		void Do(params string[] commands) { foreach (string command in commands) Host.Execute(command); }
 
-		/// <summary>A tap on a level object where the camera shows it now.</summary>
-		static string Tap(string name)
-		{
-			Vector3 p = Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position + new Vector3(0f, 0.75f, 0f));
-			return FormattableString.Invariant($"tap {p.x} {Screen.height - p.y}");
-		}
 
-		void Until(Func<bool> condition, float seconds = 40f)
-		{
-			for (float t = 0; t < seconds && !condition(); t += 0.1f) Host.Execute("wait 0.1");
-			Assert.True(condition());
-			Assert.DoesNotContain(Output, l => l.StartsWith("[exception]"));
-		}
 
 		/// <summary>The animations the neighbour played meanwhile while using the item, sampled every tenth of a second.</summary>
 		List<string> NeighbourUses(string item, Func<bool> until, float seconds = 40f)

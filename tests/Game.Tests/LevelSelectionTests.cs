@@ -20,7 +20,6 @@ namespace Game.Tests
 			Play(firstScene, "wait 10", "tap 20 20", "press Play", "wait 0.2");
 		}
 
-		static bool Drawn(string text) => Engine.LastFrame.Any(d => d.Text == text);
 		static bool Locked(int level) => Engine.LastFrame.Any(d => d.Text == "nfh2_locked_level" && d.Rect == Engine.LastFrame.First(l => l.Text.StartsWith("level" + level + "_")).Rect);
 
 		class StoreListener : BillingManager.Delegate

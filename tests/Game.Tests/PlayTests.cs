@@ -14,26 +14,12 @@ namespace Game.Tests
 	{
 		static GameInfo Game => GameInfo.Instance;
 		static Woody Woody => GameInfo.Instance.Woody;
-		static bool Drawn(string name) => Engine.LastFrame.Any(d => d.Text == name);
 
 		/// <summary>Starts the level, skips the intro and lets Woody enter.</summary>
 		void Enter(params string[] commands) => Play(Scenes.Level01, new[] { "wait 1", "tap 500 300", "wait 2" }.Concat(commands).ToArray());
 
-		void Do(params string[] commands) { foreach (string command in commands) Host.Execute(command); }
 
-		/// <summary>A tap on a level object (its middle, a little above its foot) where the camera shows it now.</summary>
-		static string Tap(string name)
-		{
-			Vector3 p = Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position + new Vector3(0f, 0.75f, 0f));
-			return FormattableString.Invariant($"tap {p.x} {Screen.height - p.y}");
-		}
 
-		/// <summary>Runs the game until the condition holds (at most the given seconds).</summary>
-		void Until(Func<bool> condition, float seconds = 30f)
-		{
-			for (float t = 0; t < seconds && !condition(); t += 0.1f) Host.Execute("wait 0.1");
-			Assert.True(condition());
-		}
 
 		/// <summary>Runs the game, collecting the pictures drawn and the sounds played meanwhile.</summary>
 		HashSet<string> Watch(float seconds)

@@ -29,12 +29,6 @@ namespace Game.Tests
 			Host.Execute("tap 500 300");
 		}
 
-		void Until(Func<bool> condition, float seconds = 40f)
-		{
-			for (float t = 0; t < seconds && !condition(); t += 0.1f) Host.Execute("wait 0.1");
-			Assert.True(condition());
-			Assert.DoesNotContain(Output, l => l.StartsWith("[exception]"));
-		}
 
 		[Fact]
 		public void Level105StartingThePianoClearsTheAlarmFlagAndSettingOffToTheStinkPlantSetsIt()

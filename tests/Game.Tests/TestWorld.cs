@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -30,6 +31,30 @@ namespace Game.Tests
 		}
 
 		protected int IndexOf(string line) => Output.FindIndex(l => l.Contains(line));
+
+		protected void Do(params string[] commands) { foreach (string command in commands) Host.Execute(command); }
+
+		protected static bool Drawn(string text) => Engine.LastFrame.Any(d => d.Text == text);
+
+		protected static T Named<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
+
+		/// <summary>A tap on a level object (its middle, a little above its foot) where the camera shows it now.</summary>
+		protected static string Tap(string name) => TapAt(GameObject.Find(name).transform.position.x, GameObject.Find(name).transform.position.y + 0.75f);
+
+		/// <summary>A tap on the level at world x, y (the floor by default) where the camera shows it now.</summary>
+		protected static string TapAt(float x, float y = -0.5f)
+		{
+			Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f));
+			return FormattableString.Invariant($"tap {p.x} {Screen.height - p.y}");
+		}
+
+		/// <summary>Runs the game until the condition holds (at most the given seconds), with no exception logged meanwhile.</summary>
+		protected void Until(Func<bool> condition, float seconds = 40f)
+		{
+			for (float t = 0; t < seconds && !condition(); t += 0.1f) Host.Execute("wait 0.1");
+			Assert.True(condition());
+			Assert.DoesNotContain(Output, l => l.StartsWith("[exception]"));
+		}
 
 		public void Dispose()
 		{
