@@ -406,8 +406,8 @@ public class Woody : Pawn {
             SearchAnimation = false;
             MovePath.Steps[MoveIndex].Target.OnFinishAnimationCompelted();
         }
-        else if (MovePath != null && MovePath.Steps[MoveIndex].Target is HideItem && (anim == MovePath.Steps[MoveIndex].Target.Animation || anim == ((HideItem)MovePath.Steps[MoveIndex].Target).LeaveAnimation)) {
-            MovePath.Steps[MoveIndex].Target.OnUseAnimationCompleted();
+        else if (MovePath != null && MovePath.Steps[MoveIndex].Target is HideItem hide && (anim == hide.Animation || anim == hide.LeaveAnimation)) {
+            hide.OnUseAnimationCompleted();
         }
 
         // Only reached once no chained animation is pending, so UseCompleted marks the real end of

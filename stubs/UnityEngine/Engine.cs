@@ -68,7 +68,6 @@ namespace UnityEngine
 		/// <summary>Registers a scene by name and build index with the code that creates its objects.</summary>
 		public static void RegisterScene(string name, int buildIndex, Action build) { sScenes[name] = new KeyValuePair<int, Action>(buildIndex, build); }
 		internal static string SceneName(int buildIndex) => sScenes.FirstOrDefault(s => s.Value.Key == buildIndex).Key;
-		internal static int SceneIndex(string name) => sScenes.TryGetValue(name, out var s) ? s.Key : -1;
 
 		/// <summary>Creates a prefab: a GameObject outside the scene that only Instantiate brings in.</summary>
 		public static GameObject CreatePrefab(string name)
@@ -87,7 +86,7 @@ namespace UnityEngine
 			Emit("[scene] loaded " + name);
 			BuildAndActivate(scene.Value);
 			foreach (Component c in LiveComponents(typeof(MonoBehaviour), false).ToList())
-				Message(c, "OnLevelWasLoaded", new object[] { scene.Key }, false);
+				Message(c, "OnLevelWasLoaded", new object[] { scene.Key });
 		}
 
 		/// <summary>Runs code that builds objects as a scene would: their Awake/OnEnable come after all fields are set.</summary>
@@ -121,11 +120,11 @@ namespace UnityEngine
 		static void Activate(Component c)
 		{
 			if (c.destroyed) return;
-			if (!c.awoken) { c.awoken = true; Message(c, "Awake", null, false); }
+			if (!c.awoken) { c.awoken = true; Message(c, "Awake", null); }
 			if (c is Behaviour b && b.enabledFlag && !c.enabledCalled && !c.destroyed && c.gameObject.activeInHierarchy)
 			{
 				c.enabledCalled = true;
-				Message(c, "OnEnable", null, false);
+				Message(c, "OnEnable", null);
 				if (!c.started) sPendingStart.Add(c);
 			}
 		}
@@ -134,10 +133,10 @@ namespace UnityEngine
 		{
 			if (!c.enabledCalled) return;
 			c.enabledCalled = false;
-			Message(c, "OnDisable", null, false);
+			Message(c, "OnDisable", null);
 		}
 
-		internal static void OnActiveChanged(GameObject root, bool wasActive)
+		internal static void OnActiveChanged(GameObject root)
 		{
 			if (sDeferActivation > 0 || !IsLive(root)) return;
 			foreach (GameObject go in root.SelfAndDescendants(true).ToList()) Sync(go, false);
@@ -192,7 +191,7 @@ namespace UnityEngine
 		static void DestroyComponent(Component c)
 		{
 			Deactivate(c);
-			if (c.awoken) Message(c, "OnDestroy", null, false);
+			if (c.awoken) Message(c, "OnDestroy", null);
 			c.destroyed = true;
 			sCoroutines.RemoveAll(co => co.Owner == c);
 			sInvokes.RemoveAll(i => i.Owner == c);
@@ -262,7 +261,7 @@ namespace UnityEngine
 		internal static bool HasMessage(Component c, string name) => FindMethod(c.GetType(), name, 0) != null;
 
 		/// <summary>Calls a message method by name, any access level; exceptions are logged as the engine does.</summary>
-		internal static bool Message(Component c, string name, object[] args, bool startCoroutine)
+		internal static bool Message(Component c, string name, object[] args)
 		{
 			MethodInfo m = FindMethod(c.GetType(), name, args?.Length ?? 0);
 			if (m == null) return false;
@@ -388,8 +387,8 @@ namespace UnityEngine
 		/// <summary>Sends OnApplicationPause and OnApplicationFocus, as the OS does when the app leaves or returns.</summary>
 		public static void SetPaused(bool paused)
 		{
-			foreach (Component c in LiveComponents(typeof(MonoBehaviour), false).ToList()) Message(c, "OnApplicationPause", new object[] { paused }, false);
-			foreach (Component c in LiveComponents(typeof(MonoBehaviour), false).ToList()) Message(c, "OnApplicationFocus", new object[] { !paused }, false);
+			foreach (Component c in LiveComponents(typeof(MonoBehaviour), false).ToList()) Message(c, "OnApplicationPause", new object[] { paused });
+			foreach (Component c in LiveComponents(typeof(MonoBehaviour), false).ToList()) Message(c, "OnApplicationFocus", new object[] { !paused });
 		}
 
 		public static bool InputPending => sPendingInput.Count > 0;
@@ -430,7 +429,7 @@ namespace UnityEngine
 				{
 					if (c.started || c.destroyed || !((Behaviour)c).isActiveAndEnabled) { if (!c.started && !c.destroyed) sPendingStart.Add(c); continue; }
 					c.started = true;
-					Message(c, "Start", null, true);
+					Message(c, "Start", null);
 				}
 				if (sPendingStart.All(c => !((Behaviour)c).isActiveAndEnabled)) break;
 			}
@@ -443,7 +442,7 @@ namespace UnityEngine
 		static void ForEachBehaviour(string message)
 		{
 			foreach (MonoBehaviour b in RunnableBehaviours(message))
-				if (!b.destroyed && b.isActiveAndEnabled) Message(b, message, null, false);
+				if (!b.destroyed && b.isActiveAndEnabled) Message(b, message, null);
 		}
 
 		static void RunGui()
@@ -460,7 +459,7 @@ namespace UnityEngine
 				{
 					if (b.destroyed || !b.isActiveAndEnabled) continue;
 					GUI.BeginCall(b);
-					Message(b, "OnGUI", null, false);
+					Message(b, "OnGUI", null);
 					GUI.EndCall();
 				}
 			}

@@ -84,9 +84,8 @@ namespace UnityEngine
 		public void SetActive(bool value)
 		{
 			if (value == activeSelfFlag) return;
-			bool was = activeInHierarchy;
 			activeSelfFlag = value;
-			Engine.OnActiveChanged(this, was);
+			Engine.OnActiveChanged(this);
 		}
 
 		public bool CompareTag(string t) => tag == t;
@@ -134,7 +133,7 @@ namespace UnityEngine
 			bool received = false;
 			foreach (Component c in components.ToList())
 				if (c is MonoBehaviour && !c.destroyed)
-					received |= Engine.Message(c, methodName, value == null ? null : new[] { value }, true);
+					received |= Engine.Message(c, methodName, value == null ? null : new[] { value });
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
@@ -202,12 +201,11 @@ namespace UnityEngine
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			Vector3 world = position;
-			bool wasActive = gameObject.activeInHierarchy;
 			mParent?.children.Remove(this);
 			mParent = newParent;
 			newParent?.children.Add(this);
 			if (worldPositionStays) position = world;
-			Engine.OnActiveChanged(gameObject, wasActive);
+			Engine.OnActiveChanged(gameObject);
 		}
 		public Transform root => mParent == null ? this : mParent.root;
 		public int childCount => children.Count;

@@ -131,8 +131,8 @@ namespace UnityEngine
 
 		static void Send(Collider a, Collider b, string message)
 		{
-			foreach (MonoBehaviour m in a.gameObject.GetComponents<MonoBehaviour>()) if (m.isActiveAndEnabled) Engine.Message(m, message, new object[] { b }, false);
-			foreach (MonoBehaviour m in b.gameObject.GetComponents<MonoBehaviour>()) if (m.isActiveAndEnabled) Engine.Message(m, message, new object[] { a }, false);
+			foreach (MonoBehaviour m in a.gameObject.GetComponents<MonoBehaviour>()) if (m.isActiveAndEnabled) Engine.Message(m, message, new object[] { b });
+			foreach (MonoBehaviour m in b.gameObject.GetComponents<MonoBehaviour>()) if (m.isActiveAndEnabled) Engine.Message(m, message, new object[] { a });
 		}
 	}
 
