@@ -1,6 +1,8 @@
 // The host's part of the engine: registers the scenes, starts the boot scene, runs frames and
-// delivers the player's commands (tap, drag, press, key, wait, show, pause, add, quit).
+// delivers the player's commands (tap, drag, press, key, wait, show, pause, add, quit); lists the objects that the camera
+// shows, as a real engine would render them.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -44,9 +46,11 @@ namespace Example
 					RunInput();
 					break;
 				case "press":
-					DrawItem item = Engine.LastFrame.LastOrDefault(d => d.Text.IndexOf(rest, StringComparison.OrdinalIgnoreCase) >= 0);
+					var objects = Objects();
+					DrawItem item = Engine.LastFrame.Concat(objects.Select(o => o.Key)).LastOrDefault(d => d.Text.IndexOf(rest, StringComparison.OrdinalIgnoreCase) >= 0);
 					if (item == null) { mWrite("nothing drawn matches '" + rest + "'"); break; }
-					Tap(item.Rect.center.x, item.Rect.center.y);
+					Vector2 point = objects.Where(o => o.Key == item).Select(o => o.Value).DefaultIfEmpty(item.Rect.center).First();
+					Tap(point.x, point.y);
 					break;
 				case "key":
 					Engine.Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
@@ -58,6 +62,7 @@ namespace Example
 				case "show":
 					mWrite("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + ", " + Engine.LastFrame.Count + " items drawn:");
 					foreach (DrawItem d in Engine.LastFrame) mWrite("  " + d);
+					foreach (var o in Objects()) mWrite("  " + o.Key);
 					break;
 				case "pause":
 					bool paused = words[1] == "on";
@@ -82,6 +87,27 @@ namespace Example
 		{
 			Engine.Tap(x, y);
 			RunInput();
+		}
+
+		/// <summary>Each enabled collider that the main camera shows (a real engine would render its object), as an item in GUI
+		/// pixels, with the point nearest its centre where a tap's ray reaches it first (its centre when none does).</summary>
+		static List<KeyValuePair<DrawItem, Vector2>> Objects()
+		{
+			var objects = new List<KeyValuePair<DrawItem, Vector2>>();
+			Camera camera = Camera.main;
+			if (camera == null) return objects;
+			Rect screen = new Rect(0, 0, Screen.width, Screen.height);
+			foreach (Collider c in UnityEngine.Object.FindObjectsOfType<Collider>().Where(c => c.enabled))
+			{
+				Vector3 min = camera.WorldToScreenPoint(c.bounds.min), max = camera.WorldToScreenPoint(c.bounds.max);
+				Rect rect = new Rect(min.x, Screen.height - max.y, max.x - min.x, max.y - min.y);
+				if (!rect.Overlaps(screen)) continue;
+				Vector2 point = Enumerable.Range(0, 100).Select(i => new Vector2(rect.x + rect.width * (i % 10 + 0.5f) / 10f, rect.y + rect.height * (i / 10 + 0.5f) / 10f))
+					.Where(p => screen.Contains(p) && Physics.Raycast(camera.ScreenToWorldPoint(new Vector3(p.x, Screen.height - p.y, 0f)), camera.transform.rotation * Vector3.forward, out RaycastHit hit) && hit.collider == c)
+					.OrderBy(p => (p - rect.center).magnitude).DefaultIfEmpty(rect.center).First();
+				objects.Add(new KeyValuePair<DrawItem, Vector2>(new DrawItem { Kind = "object", Rect = rect, Text = c.name }, point));
+			}
+			return objects;
 		}
 
 		static void RunInput()

@@ -108,6 +108,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ShowListsTheObjectsTheCameraShowsAndPressSearchesTheToolbox()
+		{
+			Enter("show");
+			Assert.Contains(Output, l => l.StartsWith("  object") && l.EndsWith(" Toolbox"));
+			Assert.DoesNotContain(Output, l => l.EndsWith(" Sofa"));
+
+			Do("press Toolbox", "wait 0.5");
+			Assert.True(Drawn("Search toolbox"));
+			Until(() => Woody.InvManager.InventoryItems.Count == 2);
+
+			Do("drag 800 400 -20 0 20", "show");
+			Assert.Contains(Output, l => l.StartsWith("  object") && l.EndsWith(" Sofa"));
+		}
+
+		[Fact]
 		public void InspectingShowsTheDescriptionAndHidingLastsUntilTheNextTap()
 		{
 			Enter();
