@@ -95,21 +95,27 @@ namespace miberen
 
 			// Runs outside the lock, so a receiver may call FireNativeCallback without
 			// deadlocking; those messages land in the other list and wait for the next call.
-			foreach (var message in sCurrentMessages) 
+			try
 			{
-				if(message.CallbackObject != 0)
+				foreach (var message in sCurrentMessages) 
 				{
-					INativeMessageReceiver receiver = null;
-					// Messages for an unregistered or already removed id are silently discarded.
-					if(sRegisteredreceivers.TryGetValue(message.CallbackObject, out receiver))
+					if(message.CallbackObject != 0)
 					{
-						receiver.OnNativeMessageReceived(message.CallbackMethod, message.ModuleIdentifier, message.MessageArguments, message.MessageData);
+						INativeMessageReceiver receiver = null;
+						// Messages for an unregistered or already removed id are silently discarded.
+						if(sRegisteredreceivers.TryGetValue(message.CallbackObject, out receiver))
+						{
+							receiver.OnNativeMessageReceived(message.CallbackMethod, message.ModuleIdentifier, message.MessageArguments, message.MessageData);
+						}
 					}
 				}
 			}
-				
-			// Clearing leaves the list empty for reuse as the buffer on the next swap.
-			sCurrentMessages.Clear();
+			finally
+			{
+				// Clearing leaves the list empty for reuse as the buffer on the next swap, even
+				// when a receiver threw.
+				sCurrentMessages.Clear();
+			}
 		}
 		
 		// Receiver management

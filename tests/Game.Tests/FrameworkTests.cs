@@ -42,6 +42,31 @@ namespace Game.Tests
 			Assert.Single(receiver.Received);
 		}
 
+		class ThrowingReceiver : INativeMessageReceiver
+		{
+			public int Calls;
+			public void OnNativeMessageReceived(int callbackMethod, string moduleIdentifier, string[] messageArguments, byte[] binaryData)
+			{
+				Calls++;
+				throw new System.InvalidOperationException("receiver failed");
+			}
+		}
+
+		[Fact]
+		public void AMessageWhoseReceiverThrowsIsNotDeliveredAgain()
+		{
+			var thrower = new ThrowingReceiver();
+			int id = NativeMessageHandler.RegisterMessageReceiver(thrower);
+			NativeMessageHandler.FireNativeCallback(id, 1, "Module", new[] { "a" });
+			Assert.Throws<System.InvalidOperationException>(() => NativeMessageHandler.ProcessMessages());
+
+			NativeMessageHandler.ProcessMessages();
+			NativeMessageHandler.ProcessMessages();
+
+			Assert.Equal(1, thrower.Calls);
+			NativeMessageHandler.UnregisterMessageReceiver(id);
+		}
+
 		[Fact]
 		public void StartupRegistersPluginsAndStartsTheMessagePump()
 		{
