@@ -271,8 +271,9 @@ public class AnimationControllerBase<T> : MonoBehaviour
                                  1.0f - texHeight * (CurrentAnimation.CurrentFrame / CurrentAnimation.SheetColumns + 1),
                                  texWidth, texHeight);
 
-        //draw the sprite
-        Graphics.DrawTexture(sourceRect, CurrentAnimation.SheetTexture, destRect, 0, 0, 0, 0);
+        //draw the sprite, once its sheet is loaded
+        if (CurrentAnimation.SheetTexture != null)
+            Graphics.DrawTexture(sourceRect, CurrentAnimation.SheetTexture, destRect, 0, 0, 0, 0);
     }
 
     protected bool ShouldStopAction = false;

@@ -306,7 +306,7 @@ public class AnimationInstance<T>
         {
             return;
         }
-        // Only the texture load is scheduled; Initialize runs now, so the controller may draw
+        // Only the texture load is scheduled; Initialize runs now, so the controller may run
         // frames before SheetTexture is set.
         Helpers.TaskScheduler.ScheduleTask(new Task(delegate
         {
@@ -321,7 +321,8 @@ public class AnimationInstance<T>
         // Chosen per call, so the flag must be set before textures load.
         string load_sound_path = controller.UseNFH2Sounds ? SoundPath2 : SoundPath;
 
-        // Throws when Sounds is null.
+        // Throws when Sounds is null. Slots the pattern file declared but did not fill are dropped.
+        Sounds = Sounds.Where(sound => sound != null).ToArray();
         for (int i = 0; i < Sounds.Length; i++)
         {
             if (!Sounds[i].LoadClip(load_sound_path))
@@ -333,13 +334,14 @@ public class AnimationInstance<T>
 
     public void UnloadTexture()
     {
+        // The reference is cleared now, so a load asked for before the task runs loads the sheet
+        // again instead of finding it still set.
+        Texture sheetTexture = SheetTexture;
+        SheetTexture = null;
         //schedule the unload to happen async
         Helpers.TaskScheduler.ScheduleTask(new Task(delegate
         {
-            // Scheduled, so SheetTexture stays valid until the task runs, and the reference is
-            // cleared right after the asset is unloaded.
-            Resources.UnloadAsset(SheetTexture);
-            SheetTexture = null;
+            Resources.UnloadAsset(sheetTexture);
         }));
     }
 

@@ -173,6 +173,36 @@ namespace Game.Tests
 			Assert.Equal(2, Game.CompletedTricksCount);
 		}
 
+		/// <summary>As when the routine leaves the toothbrush and comes back to it: its animations unloaded, then loaded again.</summary>
+		[Fact]
+		public void TheNeighboursSheetUnloadedAndLoadedAgainIsDrawnAndNothingIsDrawnWhileItLoads()
+		{
+			Enter("wait 1");
+			Item toothbrush = Named<Item>("Toothbrush");
+			Assert.True(Drawn("neighbor_brushteeth"));
+
+			toothbrush.UnloadRottweilerAnimations();
+			toothbrush.LoadRottweilerAnimations();
+			Do("wait 0.04");
+			Assert.DoesNotContain(Engine.LastFrame, d => d.Kind == "texture" && d.Text == "");
+			Do("wait 0.5");
+			Assert.True(Drawn("neighbor_brushteeth"));
+		}
+
+		[Fact]
+		public void APatternFileWithFewerSoundsThanItDeclaresLoadsTheSoundsItLists()
+		{
+			Enter();
+			var animation = new PawnAnimationInstance
+			{
+				Name = AnimationState.AngryEasyUp, TextureFileName = "neighbor_angryeasyup", FrameRate = 10f, SheetColumns = 8, SheetRows = 1, OriginalWidth = 960f, OriginalHeight = 180f,
+				UsePattern = true, Pattern = new int[0], Sounds = new AnimationSound[0],
+				PatternFile = new TextAsset("Texture:\n2\nPattern File:\n0\n1\n\nSounds:\n2\n1, neighbor_yell\n")
+			};
+			animation.LoadTexture("Animations/neighbor/", Game.Rottweiler.AnimController);
+			Assert.Equal("neighbor_yell", Assert.Single(animation.Sounds).FileName);
+		}
+
 		[Fact]
 		public void TheNeighbourCatchesWoodyInHisRoomAndADoubleTapSkipsToTheScore()
 		{
