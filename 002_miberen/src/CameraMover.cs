@@ -313,9 +313,8 @@ public class CameraMover : MonoBehaviour {
             {
 				Woody.ClickCanceled = true;
                 LastCameraPosition = GameCamera.transform.position;
-                // The direction comes from the camera position minus the finger delta, so it
-                // depends on where the camera is as well as on the drag.
-                Vector3 newDir = (GameCamera.transform.position - new Vector3(screenTouch.deltaPosition.x, screenTouch.deltaPosition.y)).normalized;
+                // The camera moves against the finger, so the level follows the drag.
+                Vector3 newDir = (-new Vector3(screenTouch.deltaPosition.x, screenTouch.deltaPosition.y)).normalized;
                 newDir.z = 0;
                 SavedSwepDir = newDir;
                 GameCamera.transform.position += newDir * MaxVelocity * Time.deltaTime * (Level.Sensibility * ANDROID_SENSIBILITY);

@@ -120,6 +120,12 @@ namespace Game.Tests
 
 			Do("drag 800 400 -20 0 20", "show");
 			Assert.Contains(Output, l => l.StartsWith("  object") && l.EndsWith(" Sofa"));
+
+			// A drag up and down pans only up and down, wherever the camera is.
+			Do("drag 300 400 20 0 5", "wait 1");
+			float cameraX = Camera.main.transform.position.x;
+			Do("drag 500 300 0 -20 10", "wait 1", "drag 500 300 0 20 10", "wait 1");
+			Assert.Equal(cameraX, Camera.main.transform.position.x, 2);
 		}
 
 		[Fact]
