@@ -162,7 +162,7 @@ public class ControlButton : Control
     {
         base.Start();
 
-        if (HideOnAndroid)
+        if ((HideOnAndroid && Application.platform == RuntimePlatform.Android) || (HideOnIOS && Application.platform == RuntimePlatform.IPhonePlayer))
             this.enabled = false;
 
         TextStyle.fontSize = (int)CalculateFontSize();

@@ -22,8 +22,11 @@ public class ControlWindow : Control
         base.Start();  
 
         ConfirmString = LocalizationManager.GetString(ConfirmString);
+    }
 
-        // With dexterity mode on, the cursor is freed while the window is open and relocked in
+    void OnEnable()
+    {
+        // With dexterity mode on, the cursor is freed each time the window opens and relocked in
         // OnDisable.
         if((GameInfo.Instance != null) && GameInfo.Instance.IsDexterityOn)
         {

@@ -306,6 +306,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void InTheSteadinessGameAWindowFreesTheCursorEachTimeItOpensAndLocksItWhenItCloses()
+		{
+			Enter();
+			ControlWindow window = new GameObject("Window").AddComponent<ControlWindow>();
+			Do("wait 0.1");
+			Game.IsDexterityOn = true;
+			for (int i = 0; i < 2; i++)
+			{
+				window.gameObject.SetActive(false);
+				Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+				Assert.False(Woody.MouseCursor.enabled);
+				window.gameObject.SetActive(true);
+				Do("wait 0.1");
+				Assert.Equal(CursorLockMode.None, Cursor.lockState);
+				Assert.True(Woody.MouseCursor.enabled);
+			}
+		}
+
+		[Fact]
 		public void LeavingByTheExitDoorAsksThenEndsTheEpisode()
 		{
 			Enter();
