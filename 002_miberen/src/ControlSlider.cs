@@ -44,9 +44,9 @@ public class ControlSlider : Control
             switch (SettingType)
             {
                 case global::SettingType.Int:
-                    // Integer truncation gives 0 anywhere inside the slider and 1 only at or
-                    // beyond its right edge; e.g. 150 of 200 pixels gives 0.
-                    IntValue = (int)(width / ScreenRect.width);
+                    // Rounded, so the right half of the slider gives 1 and the left half 0; e.g.
+                    // 150 of 200 pixels gives 1.
+                    IntValue = Mathf.RoundToInt(width / ScreenRect.width);
                     CalculateIntRect();
                     break;
                 case global::SettingType.Float:

@@ -81,6 +81,15 @@ namespace Game.Tests
 			Host.Execute("press Music");
 			Assert.Equal(0, PlayerPrefs.GetInt("MusicEnabled", 1));
 			Assert.False(Level.MusicPlayer.LevelMusicSource.isPlaying);
+
+			// The same slider for a setting held as 0 or 1: its right part gives 1, its left part 0.
+			ControlSlider slider = GameObject.Find("AudioLevel").GetComponent<ControlSlider>();
+			slider.SettingType = SettingType.Int;
+			slider.SettingKey = SettingKey.TimedGame;
+			Host.Execute("tap 832 300");
+			Assert.Equal(1, PlayerPrefs.GetInt("TimedGame", -1));
+			Host.Execute("tap 640 300");
+			Assert.Equal(0, PlayerPrefs.GetInt("TimedGame", -1));
 		}
 
 		[Fact]
