@@ -259,7 +259,7 @@ public class HUD : MonoBehaviour
 				Level.MenuLoader = 1;
 		}
 
-		SneakPressed = GameInfo.Instance.Woody.IsSneaking();
+		SneakPressed = GameInfo.Instance.Woody != null && GameInfo.Instance.Woody.IsSneaking();
 	}
 
 	protected void Update()
@@ -375,17 +375,17 @@ public class HUD : MonoBehaviour
 		TricksRects = new Rect[GameInfo.Instance.TotalTricksCount];
 		for(int i = 0; i < TricksRects.Length; i++)
 		{
-			// The y stored is a fraction of the screen height times the scale, not pixels;
-			// AdjustRectangles later turns it into pixels along with the other design-space rects.
-			TricksRects[i] = new Rect(TrickRect.x, (yMin/Screen.height)*ScaleTricks, TrickRect.width, TrickRect.height);
+			// The y stored is in the 800x600 design, times the scale, not pixels; AdjustRectangles
+			// later turns it into pixels along with the other design-space rects.
+			TricksRects[i] = new Rect(TrickRect.x, (yMin/Screen.height)*DefaultScreenHeight*ScaleTricks, TrickRect.width, TrickRect.height);
 			// Each further trick sits one TotalTrickHeight higher, so index 0 is the lowest slot.
 			yMin -= TotalTrickHeight;
 		}
 
 		float xxAdjust =  AngryCountRect.x*0.02f;
 		float yyAdjust = yMin * 0.1f;
-		// Anchored to the last (highest) trick slot, whose y is still a fraction here, then scaled
-		// by yAdjust before AdjustRectangles converts it.
+		// Anchored to the last (highest) trick slot, whose y is still in the design here, then
+		// scaled by yAdjust before AdjustRectangles converts it.
 		AngryCountRect = new Rect(AngryCountRect.x-xxAdjust, TricksRects[TricksRects.Length - 1].y*yAdjust, AngryCountRect.width, AngryCountRect.height);
 		StatueRect = new Rect(StatueRect.x, TricksRects[TricksRects.Length - 1].y*xAdjust, StatueRect.width, StatueRect.height);
 	}

@@ -65,6 +65,10 @@ namespace Game.Tests
 			Until(() => Woody.FinishedEntrance, 3f);
 			Assert.False(Woody.InputLocked);
 			Assert.Equal(-5f, Woody.transform.position.x, 1);
+
+			// The HUD's two trick slots stand one above the other from the screen's middle, the statue above them.
+			Assert.Equal(new[] { 480f, 412f }, Engine.LastFrame.Where(d => d.Text == "trick_empty").Select(d => (float)Math.Round(d.Rect.y)));
+			Assert.Equal(268f, Engine.LastFrame.Single(d => d.Text == "statue_empty").Rect.y, 0);
 		}
 
 		[Fact]
