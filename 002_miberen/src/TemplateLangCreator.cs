@@ -105,9 +105,9 @@ public class TemplateLangCreator : MonoBehaviour
             int lastEp = KeyIsEpisode(key);
             if(lastEp != -1)
             {
-                // Episode keys are rebuilt from the parsed number and last character, so "L07a" is
-                // looked up as "L7a"; that rebuilt key must exist in OriginalLang.
-                template.Add("L" + lastEp + GetLastCharOf(key) + "<>" + OriginalLang["L" + lastEp + GetLastCharOf(key)]);
+                // Episode keys are written rebuilt from the parsed number and last character, so
+                // "L07a" is written as "L7a" with the text of "L07a".
+                template.Add("L" + lastEp + GetLastCharOf(key) + "<>" + OriginalLang[key]);
                 continue;
             }
             // Checks run in order, so a tutorial key is never marked as new or missing even if
@@ -223,7 +223,7 @@ public class TemplateLangCreator : MonoBehaviour
     {
         char[] arrChars = key.ToCharArray();
 
-        if (arrChars.Length < 0 || arrChars.Length > 4 || !arrChars[0].Equals('L'))
+        if (arrChars.Length < 3 || arrChars.Length > 4 || !arrChars[0].Equals('L'))
             return -1;
 
         int aux, aux2;
