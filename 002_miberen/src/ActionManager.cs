@@ -183,12 +183,12 @@ public class ActionManager : Actor
         #region Code for animations ussed in the door of the Captain in the beach
         // These checks read the indexed action from the Rottweiler's own Actions.
         // CheckFinalPosition is then given the item from this manager's Actions at the same index.
-        // The two arrays only line up when this manager belongs to the Rottweiler.
-        if (ActiveActionIndex - 1 >= 0 && !GameInfo.Instance.Rottweiler.NormalPosAux && GameInfo.Instance.Rottweiler.ActionManager.Actions[ActiveActionIndex - 1].Item != null && GameInfo.Instance.Rottweiler.ActionManager.Actions[ActiveActionIndex - 1].Item.UseFinalPositionsInBeginning)
+        // The two arrays only line up when this manager belongs to the Rottweiler, so only it runs them.
+        if (Owner is Rottweiler && ActiveActionIndex - 1 >= 0 && !GameInfo.Instance.Rottweiler.NormalPosAux && GameInfo.Instance.Rottweiler.ActionManager.Actions[ActiveActionIndex - 1].Item != null && GameInfo.Instance.Rottweiler.ActionManager.Actions[ActiveActionIndex - 1].Item.UseFinalPositionsInBeginning)
         {
             GameInfo.Instance.Rottweiler.CheckFinalPosition(this.Actions[this.ActiveActionIndex - 1].Item);
         }
-        if (ActiveActionIndex - 1 >= 0 && GameInfo.Instance.Rottweiler.ActionManager.Actions[ActiveActionIndex - 1].Item != null && GameInfo.Instance.Rottweiler.ActionManager.Actions[ActiveActionIndex - 1].Item.name.Equals("WaterPuddle"))
+        if (Owner is Rottweiler && ActiveActionIndex - 1 >= 0 && GameInfo.Instance.Rottweiler.ActionManager.Actions[ActiveActionIndex - 1].Item != null && GameInfo.Instance.Rottweiler.ActionManager.Actions[ActiveActionIndex - 1].Item.name.Equals("WaterPuddle"))
         {
             GameInfo.Instance.Rottweiler.CheckFinalPosition(this.Actions[this.ActiveActionIndex - 1].Item);
         }
@@ -225,7 +225,7 @@ public class ActionManager : Actor
         if (ActiveActionIndex - 2 > 0 && Actions != null && Actions[ActiveActionIndex - 2] != null && Actions[ActiveActionIndex - 2].Item != null && Actions[ActiveActionIndex - 2].Item.NextActionAfterGramaphoneTricked)
         {
             Actions[ActiveActionIndex - 2].Item.NextActionAfterGramaphoneTricked = false;
-            ActiveActionIndex++;
+            AdvanceActionIndex(ref ActiveActionIndex);
         }
         #endregion
 
@@ -672,9 +672,8 @@ public class ActionManager : Actor
             StartNextAction();
             Walk = false;
         }
-
-        // Walk is false on this path, so a positive duration always schedules one delayed advance.
-        if (ActiveAction.frozenDuration > 0 && !Walk)
+        // A positive duration schedules one delayed advance, unless one is pending already.
+        else if (ActiveAction.frozenDuration > 0 && !Walk && !IsInvoking("FreezeWithDuration"))
         {
             Invoke("FreezeWithDuration", ActiveAction.frozenDuration); 
         }
@@ -742,7 +741,7 @@ public class ActionManager : Actor
         #region Check to continue with the same or not in Sewers
         // Picks where the routine resumes after the urgent action, checked in order. SkipAction
         // advances with wrapping. A tricked item (except the named ones) advances the same way.
-        // GoNextAction increments without wrapping. A tricked bull link jumps two slots, or to 0
+        // GoNextAction advances the same way. A tricked bull link jumps two slots, or to 0
         // near the end. Anything else resumes the original action.
         if (!Frozen)
         {
@@ -762,7 +761,7 @@ public class ActionManager : Actor
             {
                 ActiveAction.OriginalAction.Item.GoNextAction = false;
                 UrgentAction = null;
-                ActiveActionIndex++;
+                AdvanceActionIndex(ref ActiveActionIndex);
                 StartAction(Actions[ActiveActionIndex]);
             }
             else if (ActiveAction.OriginalAction.Item != null && ActiveAction.OriginalAction.Item.LinkedItemTrick != null && ActiveAction.OriginalAction.Item.LinkedItemTrick.Tricked && ActiveAction.OriginalAction.Item.name.Equals("MechanicalBullWait"))
@@ -919,7 +918,7 @@ public class ActionManager : Actor
         {
             for (int i = 0; i < Actions.Length; i++)
             {
-                if (tempActions[i].Item.name.Equals("WateringCan"))
+                if (tempActions[i].Item != null && tempActions[i].Item.name.Equals("WateringCan"))
                 {
                     auxlist.Add(tempActions[i]);
                 }

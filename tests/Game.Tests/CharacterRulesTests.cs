@@ -188,5 +188,20 @@ namespace Game.Tests
 			Assert.False(Game.IsTrickCameraOn);
 			Assert.False(Woody.InputLocked);
 		}
+
+		[Fact]
+		public void OlgaGoesThroughARoutineLongerThanTheNeighbours()
+		{
+			Play(Scenes.Level01);
+			Scenes.LoadLevel01With(() =>
+			{
+				Scenes.OlgaAndHerBra();
+				ActionManager routine = Scenes.Named<Olga>("Olga").ActionManager;
+				routine.Actions = routine.Actions.Concat(routine.Actions).ToArray();
+			});
+			Do("wait 1", "tap 500 300");
+			ActionManager olga = Game.Olga.ActionManager;
+			Until(() => olga.getActiveIndex == 3 && olga.CurrentAction.Item?.name == "YogaMat");
+		}
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -15,6 +16,23 @@ namespace Game.Tests
 		static int Drawn(string name) => Engine.LastFrame.Count(d => d.Text == name);
 
 		void Enter(params string[] commands) => Play(Scenes.Level01, new[] { "wait 1", "tap 500 300", "wait 2" }.Concat(commands).ToArray());
+
+		/// <summary>Starts the level with the neighbour's routine of these items, changed by <paramref name="wire"/>, and skips the intro.</summary>
+		void EnterWithRoutine(Action<RoutineActionUse[]> wire, params string[] items)
+		{
+			Play(Scenes.Level01);
+			Scenes.LoadLevel01With(() =>
+			{
+				Scenes.NeighbourRoutine(items.Select(Scenes.Named<Item>).ToArray());
+				wire(Scenes.Named<Rottweiler>("Neighbour").ActionManager.Actions);
+			});
+			Do("wait 1", "tap 500 300");
+		}
+
+		static bool Doing(int index, string item) => Neighbour.ActionManager.getActiveIndex == index && Neighbour.ActionManager.CurrentAction?.Item?.name == item;
+
+		/// <summary>A step of the neighbour's routine where he only walks to x in the bathroom.</summary>
+		static RoutineActionUse WalkInTheBathroom(float x) => new RoutineActionUse { MoveOnly = true, MoveZone = Zone("Zone04"), MoveLocation = new Vector3(x, -1f, 0f), MoveThreshold = 0.5f, DoorsToUnlock = new Door[0], ItemsToUnlock = new Item[0], ItemsToUnlockWhenTricked = new Item[0] };
 
 		[Fact]
 		public void TheNeighbourSeesWoodyInHisZoneUnlessHiddenAsleepIgnoringOrBusyWhileWoodySneaks()
@@ -113,6 +131,12 @@ namespace Game.Tests
 
 			GameObject.Find("BathDoor").GetComponent<Door>().Locked = true;
 			Assert.Null(Helpers.FindPath(Zone("Zone02"), Zone("Zone04"), new Vector3(12f, -1f, 0f), false, null, Woody));
+
+			// The neighbour, who finds no path to his sofa now, stays in his bathroom.
+			Until(() => Neighbour.ActionManager.CurrentAction is RoutineActionMove);
+			Do("wait 2");
+			Assert.Equal("Zone04", Neighbour.Zone.name);
+			Assert.DoesNotContain(Output, l => l.StartsWith("[exception]"));
 		}
 
 		[Fact]
@@ -169,6 +193,56 @@ namespace Game.Tests
 			time = Game.TimeSeconds;
 			Host.Execute("wait 5");
 			Assert.Equal(time, Game.TimeSeconds);
+		}
+
+		[Fact]
+		public void TheRoutineWrapsWhenASkipOrAGoNextLeavesItsLastSlot()
+		{
+			// The gramophone's skip at the last slot starts the routine again from its start index.
+			EnterWithRoutine(a => { Scenes.Named<Rottweiler>("Neighbour").ActionManager.ActionStartIndex = 2; Scenes.Named<Item>("Sofa").NextActionAfterGramaphoneTricked = true; }, "Sofa", "Sofa", "Toothbrush", "Sofa");
+			Until(() => Doing(2, "Toothbrush"));
+			Do("wait 20");
+			Assert.False(Named<Item>("Sofa").NextActionAfterGramaphoneTricked);
+			Assert.True(Doing(2, "Toothbrush"));
+			Assert.DoesNotContain(Output, l => l.StartsWith("[exception]"));
+
+			// Back from an urgent walk, an action marked to go on to the next one at the last slot goes on to the first.
+			EnterWithRoutine(a => Scenes.Named<Rottweiler>("Neighbour").ToiletAction = WalkInTheBathroom(9f), "Toothbrush", "Sofa");
+			Until(() => Neighbour.ActionManager.CurrentAction is RoutineActionMove && Neighbour.ActionManager.ActualAction.Item.name == "Sofa");
+			Named<Item>("Sofa").GoNextAction = true;
+			Neighbour.MoveToToilet(false);
+			Until(() => Doing(0, "Toothbrush"));
+			Assert.False(Named<Item>("Sofa").GoNextAction);
+		}
+
+		[Fact]
+		public void AFrozenDurationHoldsOnlyItsOwnFinishedActionAndAdvancesOnce()
+		{
+			EnterWithRoutine(a =>
+			{
+				a[1].frozenDuration = 1f;
+				a[2] = WalkInTheBathroom(a[0].Item.transform.position.x);
+			}, "Toothbrush", "Toothbrush", "Toothbrush", "Toothbrush", "Sofa");
+			Until(() => Doing(1, "Toothbrush"));
+			Do("wait 5");
+			Assert.True(Doing(1, "Toothbrush"));
+			Until(() => Doing(3, "Toothbrush"));
+			Do("wait 5");
+			Assert.True(Doing(3, "Toothbrush"));
+		}
+
+		[Fact]
+		public void AnAngerAtATrickThatRushesToTheToiletSendsTheNeighbourThere()
+		{
+			EnterWithRoutine(a =>
+			{
+				Scenes.Named<Rottweiler>("Neighbour").ToiletAction = WalkInTheBathroom(9f);
+				TrickItem sofa = Scenes.Named<TrickItem>("Sofa");
+				sofa.Tricked = sofa.RushToToilet = true;
+			}, "Sofa", "Toothbrush");
+			Until(() => Neighbour.AnimController.IsPlaying(AnimationState.SitFall));
+			Until(() => Neighbour.ActionManager.ActualAction == Neighbour.ToiletAction);
+			Assert.False(Named<TrickItem>("Sofa").Tricked);
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -38,6 +39,22 @@ namespace Game.Tests
 			}
 			Assert.Equal(new[] { "OlgaShowerWater" }, played);
 			Assert.DoesNotContain(Output, l => l.StartsWith("[exception]"));
+		}
+
+		[Fact]
+		public void TakingTheBraDropsOnlyTheMatFromARoutineWithAWalk()
+		{
+			Play(Scenes.Level01);
+			Scenes.LoadLevel01With(() =>
+			{
+				Scenes.OlgaAndHerBra();
+				ActionManager routine = Scenes.Named<Olga>("Olga").ActionManager;
+				routine.Actions = routine.Actions.Append(new RoutineActionUse { MoveOnly = true, MoveZone = routine.Actions[0].Item.Zone, MoveLocation = new Vector3(2f, -1f, 0f), DoorsToUnlock = new Door[0], ItemsToUnlock = new Item[0], ItemsToUnlockWhenTricked = new Item[0] }).ToArray();
+			});
+			Do("wait 1", "tap 500 300", "wait 1");
+			Do(Tap("Bra"));
+			Until(() => !GameObject.Find("Bra").GetComponent<Collider>().enabled, 5f);
+			Assert.Equal(new[] { "Shower", null }, GameInfo.Instance.Olga.ActionManager.Actions.Select(a => a.Item?.name));
 		}
 	}
 }
