@@ -279,6 +279,8 @@ public class Pawn : Actor
 				
 						GoingDown = true;
 						DonePassingToOtherZone = true;
+					} else if (WoodyPositionY > NewWoodyPositionYPositive && !DonePassingToOtherZone) {
+						DonePassingToOtherZone = true;
 					}
 				} else if (WoodyPositionY < 0) {
 
@@ -1116,6 +1118,8 @@ public class Pawn : Actor
 
 	protected virtual void OnPathFinished ()
 	{
+		MoveLocationChanged = false;
+		Velocity = Vector3.zero;
 	}
 
 	protected virtual void UpdateWalkingAnimation ()

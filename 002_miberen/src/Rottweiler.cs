@@ -305,7 +305,6 @@ public class Rottweiler : Pawn
     if (TrickedItem == null)
       return;
     TrickedItem.TryFix();
-    TrickedItem = null;
   }
 
   internal override ActionManager GetActionManager()
@@ -393,6 +392,8 @@ public class Rottweiler : Pawn
       {
       }
     }
+    // Cleared only after the toilet check, which reads the fixed item.
+    TrickedItem = null;
 
     if (ActionManager.CurrentAction.Item != null) {
       if (ActionManager.CurrentAction.Item.name.Equals("Dog") || ActionManager.CurrentAction.Item.name.Equals("Chili")) {
