@@ -51,8 +51,8 @@ internal static class Helpers
 
 		if (start == end)
 		{
-			// If the search from GoZone yields nothing, control falls through to the general
-			// search below with start equal to end.
+			// If the search from GoZone yields nothing, the pawn walks within the zone as without
+			// GoZone.
 			if(DonePassingToOtherZone && GoZone != null)
 			{
 				List<Step> steps = GetShortestPath(GoZone, end, pawn);
@@ -68,7 +68,6 @@ internal static class Helpers
 					return pathToDoor;
 				}
 			}
-			else
 			{
 				Path path = new Path ();
 				path.Steps.Add (new Step (to));

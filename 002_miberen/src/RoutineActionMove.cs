@@ -48,6 +48,7 @@ public class RoutineActionMove : RoutineAction
     protected override void OnActionStarted(RoutineAction PrevAction)
     {
         base.OnActionStarted(PrevAction);
+        Flag = false;
         ActionManager.Owner.ContinueMovement();
         if (NextAction.Item != null)
         {

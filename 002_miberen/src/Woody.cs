@@ -443,7 +443,7 @@ public class Woody : Pawn {
         // Stored clicks are replayed only for non-exit doors; an exit door leads to the exit
         // confirmation instead.
         if (!door.ExitDoor) {
-            InputLocked = false;
+            InputLocked = !FinishedEntrance;
             if (HasMouseInputStored && FinishedEntrance) {
                 HasMouseInputStored = false;
 
