@@ -384,11 +384,12 @@ namespace UnityEngine
 			sPendingInput.Enqueue(() => Input.SetKey(KeyCode.None, false));
 		}
 
-		/// <summary>Sends OnApplicationPause and OnApplicationFocus, as the OS does when the app leaves or returns.</summary>
+		/// <summary>Sends OnApplicationPause and OnApplicationFocus, as the OS does when the app leaves (focus lost, then
+		/// paused) or returns (unpaused, then focused).</summary>
 		public static void SetPaused(bool paused)
 		{
-			foreach (Component c in LiveComponents(typeof(MonoBehaviour), false).ToList()) Message(c, "OnApplicationPause", new object[] { paused });
-			foreach (Component c in LiveComponents(typeof(MonoBehaviour), false).ToList()) Message(c, "OnApplicationFocus", new object[] { !paused });
+			foreach (string message in paused ? new[] { "OnApplicationFocus", "OnApplicationPause" } : new[] { "OnApplicationPause", "OnApplicationFocus" })
+				foreach (Component c in LiveComponents(typeof(MonoBehaviour), false).ToList()) Message(c, message, new object[] { message == "OnApplicationPause" ? paused : !paused });
 		}
 
 		public static bool InputPending => sPendingInput.Count > 0;

@@ -134,7 +134,7 @@ namespace Game.Tests
 		{
 			PlayMenu("pause on", "pause off");
 
-			Assert.True(IndexOf("[app] paused, sound off") < IndexOf("[app] resumed, sound on"));
+			Assert.Equal(new[] { "[app] paused, sound off", "[app] resumed, sound on" }, Output.Where(l => l.StartsWith("[app]")));
 		}
 
 		// ---------- the rules ----------
