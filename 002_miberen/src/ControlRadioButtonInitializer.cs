@@ -16,9 +16,9 @@ public class ControlRadioButtonInitializer : MonoBehaviour
             if (OnVacationSeason == false)
             {
                 lastLevel = PlayerPrefs.GetInt(SettingKey.LastLoadedLevel.ToString(),0);
-                // Stored values out of 0..16 (first season) or 0..13 (second) fall back to the
-                // first level.
-                if (lastLevel < 0 || lastLevel > 16)
+                // Stored values out of 0..17 (the first season's 18 levels) or 0..13 (second) fall
+                // back to the first level.
+                if (lastLevel < 0 || lastLevel > 17)
                     lastLevel = 0;
             }
             else

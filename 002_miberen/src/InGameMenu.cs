@@ -66,10 +66,12 @@ public class InGameMenu : Menu
 	internal void Disable()
 	{
 		Time.timeScale = 1f;
+		// Disabling an enabled menu raises the exit event through OnDisable already.
+		bool wasDisabled = !base.enabled;
 		base.enabled = false;
 		LevelDataRenderer.enabled = false;
 		Control.SetObjectActive(MenuObject, false);
-		if (InGameMenu.OnGameMenuExit != null)
+		if (wasDisabled && InGameMenu.OnGameMenuExit != null)
 		{
 			InGameMenu.OnGameMenuExit();
 		}

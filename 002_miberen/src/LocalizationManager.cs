@@ -59,7 +59,8 @@ public class LocalizationManager : MonoBehaviour
                 // On a duplicate key the first entry wins and later ones are only logged.
                 if (!Strings.ContainsKey(keyValue[0]))
                 {
-                    Strings.Add(keyValue[0], keyValue[1]);
+                    // A key whose value is empty reads as an empty text.
+                    Strings.Add(keyValue[0], keyValue.Length > 1 ? keyValue[1] : string.Empty);
                 }
                 else
                 {

@@ -56,6 +56,10 @@ public class MainMenu : Menu
 				return;
 			}
 		}
+		if (LoadOperation != null)
+		{
+			return;
+		}
 		if (ShowConfirmQuit)
 		{
 			DrawYesNo();
