@@ -433,7 +433,10 @@ public class GameInfo : Actor
         FinishGame();
 
         Woody.PlayFinishAnimation();
-        Rottweiler.Freeze();
+        if (Rottweiler != null)
+        {
+            Rottweiler.Freeze();
+        }
         if (Mother != null)
         {
             Mother.Freeze();
@@ -488,7 +491,7 @@ public class GameInfo : Actor
             // 67. The extra 10 when AngryCountTicks is 1 allows exactly 100.
             float xx1 = ((float)CompletedTricksCount * 90 / (TotalTricksCount + 0f));
             if (!IgnoreScore)
-                FinalViewerRating = (int)xx1 + ((Rottweiler.AngryCountTicks == 1) ? 10 : 0);
+                FinalViewerRating = (int)xx1 + ((Rottweiler != null && Rottweiler.AngryCountTicks == 1) ? 10 : 0);
             else
                 FinalViewerRating = (int)xx1;
 

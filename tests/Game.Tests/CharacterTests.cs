@@ -74,6 +74,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WithOnlyTheMotherTheTimeRunsOutWithTheEndingMusicAndTheScoreIsSaved()
+		{
+			Enter(Scenes.Level03);
+			Game.Rottweiler.gameObject.SetActive(false);
+			Game.Rottweiler = null;
+			Game.TrickDone(45);
+			Game.TimeSeconds = 2f;
+			Until(() => Game.TimeUp, 3f);
+			Assert.True(Game.Won);
+			Assert.Equal("Success", Level.MusicPlayer.EffectsMusicSource.clip.name);
+			Assert.Equal(30, PlayerPrefs.GetInt("RatingAchieved" + Scenes.Level03LevelIndex));
+		}
+
+		[Fact]
 		public void WithTheTrickCameraSetTheLoadedPistolIsShownOnTheNeighbourAndKnocksHisMotherOut()
 		{
 			PlayerPrefs.SetInt("TrickCamera", 1);
