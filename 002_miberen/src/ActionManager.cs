@@ -310,13 +310,12 @@ public class ActionManager : Actor
     internal void OlgaExtraAnimations()
     {
         #region Make Olga infinite when the rottweiler is using an item (For example when the Rottweiler is using the Dynamite Box!)
-        // Both sequences are null-checked together but their lengths are read together, so one
-        // null and one set would throw here.
+        // Either sequence may be null on its own, so each length is read only when it is set.
         if (Owner is Rottweiler && ActiveActionIndex - 1 >= 0 && Actions != null && Actions[ActiveActionIndex - 1] != null && Actions[ActiveActionIndex - 1].Item != null)
         {
             if (Actions[ActiveActionIndex - 1].Item.RottweilerUseOlgaAnimationSequence != null || Actions[ActiveActionIndex - 1].Item.RottweilerUseTrickedOlgaAnimationSequence != null)
             {
-                if (Actions[ActiveActionIndex - 1].Item.RottweilerUseOlgaAnimationSequence.Length > 0 || Actions[ActiveActionIndex - 1].Item.RottweilerUseTrickedOlgaAnimationSequence.Length > 0)
+                if ((Actions[ActiveActionIndex - 1].Item.RottweilerUseOlgaAnimationSequence != null && Actions[ActiveActionIndex - 1].Item.RottweilerUseOlgaAnimationSequence.Length > 0) || (Actions[ActiveActionIndex - 1].Item.RottweilerUseTrickedOlgaAnimationSequence != null && Actions[ActiveActionIndex - 1].Item.RottweilerUseTrickedOlgaAnimationSequence.Length > 0))
                 {
                     GameInfo.Instance.Olga.AnimController.PlayLoopingAnimation(GameInfo.Instance.Olga.DefaultAnimation);
                 }

@@ -995,11 +995,10 @@ public class TrickItem : Item
 		}
 		if(pawn as Rottweiler != null)
         {
-			// Either Olga sequence may be null on its own, so the length check below needs both
-			// arrays to be set.
-			if(RottweilerUseOlgaAnimationSequence != null || RottweilerUseTrickedOlgaAnimationSequence != null)
+			// Either Olga sequence may be null or empty on its own, so the one for this use is checked.
+			if(GetRottweilerUseOlgaAnimationSequence(this) != null)
             {
-				if(RottweilerUseOlgaAnimationSequence.Length > 0 || RottweilerUseTrickedOlgaAnimationSequence.Length > 0)
+				if(GetRottweilerUseOlgaAnimationSequence(this).Length > 0)
                 {
 					GameInfo.Instance.Olga.AnimController.PlayAnimationSequence(GetRottweilerUseOlgaAnimationSequence(this));
 				}
@@ -1038,7 +1037,7 @@ public class TrickItem : Item
 	{
 		if (!PlayUseTrickedSequence)
 		{
-			if (DontUseOn != null && !DontUseOn.Equals(pawn))
+			if (DontUseOn == null || !DontUseOn.Equals(pawn))
 			{
 				PlayItemAnimation(UseTricked);
 			}

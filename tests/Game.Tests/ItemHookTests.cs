@@ -172,6 +172,37 @@ namespace Game.Tests
 			Assert.DoesNotContain("SlipRight", seen);
 		}
 
+		/// <summary>Olga plays along only with the use the item has a sequence for (the other may be empty or null); the item plays
+		/// its tricked animation for any user, as no one is excluded.</summary>
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void ATrickedUseShowsTheItemsTrickedAnimationAndOlgaPlaysAlongOnlyThen(bool otherIsNull)
+		{
+			Enter(() =>
+			{
+				TrickItem bench = Scenes.PlaceItem<TrickItem>("Zone04", "Bench", 1.5f);
+				bench.Animating = bench.Looping = true;
+				bench.UseTricked = ItemAnimationState.N2TrickItemUseTricked;
+				Scenes.ItemAnimations(bench, ItemAnimationState.N2TrickItemUseTricked);
+				bench.RottweilerUseAnimation = bench.RottweilerUseTrickedAnimation = new[] { AnimationState.SitLoop };
+				bench.RottweilerUseTrickedOlgaAnimationSequence = new[] { AnimationState.SunBath };
+				if (otherIsNull) bench.RottweilerUseOlgaAnimationSequence = null;
+				Scenes.Learn(Scenes.Bystander<Olga>(4, "Olga", -2f), 10, AnimationState.SunBath);
+				Scenes.NeighbourRoutine(bench, Scenes.Named<Item>("Sofa"));
+			});
+			Olga olga = GameInfo.Instance.Olga;
+			Func<bool> atTheSofa = () => Neighbour.ActionManager.CurrentAction.Item == Scenes.Named<Item>("Sofa");
+			Assert.Equal(new[] { "SitLoop" }, NeighbourUses("Bench", atTheSofa));
+			Assert.False(olga.AnimController.IsPlaying(AnimationState.SunBath));
+
+			TrickItem tricked = Scenes.Named<TrickItem>("Bench");
+			Assert.Null(tricked.AnimController.CurrentAnimation);
+			tricked.Tricked = true;
+			Until(() => olga.AnimController.IsPlaying(AnimationState.SunBath));
+			Assert.True(tricked.AnimController.IsPlaying(ItemAnimationState.N2TrickItemUseTricked));
+		}
+
 		[Fact]
 		public void TheNeighbourDrawsTheNextPictureAtEachUseAndCleansTheBoardAfterTheSixthAnEmptyBoardRefusesWoody()
 		{
