@@ -2107,7 +2107,7 @@ public class Item : Actor {
     }
     #region Plant
     private void FixPlantCarnivoreBehavior() {
-        TrickItem trickitem = (TrickItem)this;
+        TrickItem trickitem = this as TrickItem;
         if (name.Equals("PlantCarnivore") && trickitem.CompoundTricked) {
             trickitem.CompoundTricked = false;
         } else if (name.Equals("PlantCarnivore")) {

@@ -204,6 +204,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheNeighbourFixesTheTrickedPlainItemThatHisItemDependsOn()
+		{
+			Enter(() =>
+			{
+				Item fuse = Scenes.PlaceItem<Item>("Zone04", "Fuse", 0.5f);
+				fuse.Tricked = fuse.GotTricked = fuse.FixDirectly = true;
+				fuse.RottweilerUseTrickedAnimation = new[] { AnimationState.SitLoop };
+				TrickItem lamp = Scenes.PlaceItem<TrickItem>("Zone04", "Lamp", 1.5f);
+				lamp.DependsOn = fuse;
+				Scenes.NeighbourRoutine(lamp, Scenes.Named<Item>("Sofa"));
+			});
+			Item fuse = Scenes.Named<Item>("Fuse");
+			Until(() => !fuse.Tricked);
+			Until(() => Neighbour.ActionManager.CurrentAction.Item == Scenes.Named<Item>("Sofa"));
+		}
+
+		[Fact]
 		public void TheNeighbourDrawsTheNextPictureAtEachUseAndCleansTheBoardAfterTheSixthAnEmptyBoardRefusesWoody()
 		{
 			Enter(() =>
