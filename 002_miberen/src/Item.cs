@@ -461,8 +461,13 @@ public class Item : Actor {
 
         // Re-applies the serialized Primed value so primed offsets, scale, material, icon and
         // visibility match it at load. SetPrimed adds or subtracts DeltaPrimedLocation on every
-        // call, so calling it again elsewhere shifts DeltaLocation again.
+        // call, so calling it again elsewhere shifts DeltaLocation again; unprimed, the serialized
+        // DeltaLocation is kept as the base.
+        Vector3 deltaLocation = DeltaLocation;
         SetPrimed(Primed);
+        if (!Primed && !name.Equals("WaterPuddle")) {
+            DeltaLocation = deltaLocation;
+        }
 
         // In tutorial mode a locked item starts with the locked cursor icon; SetMouseOverNotLocked
         // switches it back to the normal icon later.

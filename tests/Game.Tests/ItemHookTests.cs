@@ -128,6 +128,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnUnprimedItemIsWalkedToAtItsOwnOffsetAndPrimingAddsThePrimedOne()
+		{
+			Enter(() =>
+			{
+				InspectItem window = Scenes.PlaceItem<InspectItem>("Zone02", "Window", -1.5f);
+				window.DescriptionString = "I_SOFA_DESC";
+				window.DeltaLocation = new Vector3(1f, 0f, 0f);
+				window.DeltaPrimedLocation = new Vector3(0.5f, 0f, 0f);
+			});
+			Item item = Scenes.Named<Item>("Window");
+			Assert.Equal(new Vector3(1f, 0f, 0f), item.DeltaLocation);
+			Do(Tap("Window"), "wait 2");
+			Assert.Equal(item.transform.position.x + 1f, Woody.transform.position.x, 1);
+			item.SetPrimed(true);
+			Assert.Equal(new Vector3(1.5f, 0f, 0f), item.DeltaLocation);
+		}
+
+		[Fact]
 		public void TheToiletPlaysItsNoPaperSequenceOnceWoodyHasTakenThePaper()
 		{
 			Enter(() =>
