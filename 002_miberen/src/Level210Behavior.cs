@@ -232,7 +232,7 @@ public class Level210Behavior : ActorBehavior
 		if(FifiPrimeAux && frameIndex == 12)
 		{
 			FifiPrimeAux = false;
-			FifiTurban.SetObjectHidden(true);
+			FifiTurban.SetObjectHidden(false);
 			FifiPrime(true);
 		}
 	}

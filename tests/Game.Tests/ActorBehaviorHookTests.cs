@@ -329,7 +329,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Level210PrimesTheTurbanFifiAtFrame12TicklesTheTrickedDogBasketAndPutsAwayTheBat()
+		public void Level210ShowsAndPrimesTheTurbanFifiAtFrame12TicklesTheTrickedDogBasketAndPutsAwayTheBat()
 		{
 			Item turbanFifi = null;
 			TrickItem basket = null, bat = null;
@@ -347,9 +347,10 @@ namespace Game.Tests
 				Scenes.NeighbourUses(15, AnimationState.FifiPutLeft, AnimationState.RottTickle, AnimationState.Stand_Right);
 			});
 			UntilPlays(Neighbour, AnimationState.FifiPutLeft);
+			turbanFifi.SetObjectHidden(true);
 			Until(() => turbanFifi.Primed);
 			Assert.Equal(12, Neighbour.AnimController.CurrentAnimation.CurrentIndex);
-			Assert.True(Hidden(turbanFifi));
+			Assert.False(Hidden(turbanFifi));
 			UntilPlays(Neighbour, AnimationState.RottTickle);
 			Assert.True(Plays(basket, ItemAnimationState.N2TrickItemExtra1));
 			UntilPlays(Neighbour, AnimationState.Stand_Right);
