@@ -24,7 +24,7 @@ public class ParrotLedgeFallBehavior : ActorBehavior
         base.OnAdvanceFrame(frameIndex);
         if (this.IsInFallAnimation && frameIndex >= this.StartFallIndex)
         {
-            this.Rottweiler.transform.position = Vector3.MoveTowards(this.Rottweiler.transform.position, new Vector3(5.7f, -3.6f, -0.05f) + Vector3.up * -0.65f, Time.time);
+            this.Rottweiler.transform.position = Vector3.MoveTowards(this.Rottweiler.transform.position, new Vector3(5.7f, -3.6f, -0.05f) + Vector3.up * -0.65f, Acceleration.magnitude * Time.deltaTime);
         }
     }
 }

@@ -98,7 +98,7 @@ public class ParrotLedgeJumpBehavior : ActorBehavior
         base.OnAdvanceFrame(frameIndex);
         if (this.IsInJumpAnimation && frameIndex >= this.StartFallIndex)
         {
-            this.Rottweiler.transform.position = Vector3.MoveTowards(this.Rottweiler.transform.position, new Vector3(5.7f, -3.6f, -0.05f) + Vector3.up * -0.65f, Time.time);
+            this.Rottweiler.transform.position = Vector3.MoveTowards(this.Rottweiler.transform.position, new Vector3(5.7f, -3.6f, -0.05f) + Vector3.up * -0.65f, Acceleration.magnitude * Time.deltaTime);
         }
         // The droppings are removed at frame 5 of the cliff crash.
         if (CurrentAnim == AnimationState.CliffCrash.ToString() && frameIndex == 5)

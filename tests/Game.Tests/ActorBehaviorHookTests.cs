@@ -596,8 +596,9 @@ namespace Game.Tests
 					typeof(ParrotLedgeJumpBehavior).GetField(name).SetValue(jump, Scenes.Prop<Item>(4, name, -2f, 10));
 				ParrotLedgeFallBehavior fall = new GameObject("ParrotLedgeFallBehavior").AddComponent<ParrotLedgeFallBehavior>();
 				fall.Rottweiler = Neighbour;
+				fall.Acceleration = new Vector3(0f, 60f, 0f);
 				Neighbour.SecondaryBehaviors = new ActorBehavior[] { fall };
-				Scenes.NeighbourUses(45, AnimationState.BenchCrash, AnimationState.CliffBoatCrash, AnimationState.CliffCrash);
+				Scenes.NeighbourUses(45, AnimationState.BenchCrash, AnimationState.CliffBoatCrash, AnimationState.CliffJump, AnimationState.CliffCrash);
 			});
 			Assert.Equal(768f / 987f, jump.Acceleration.y, 4);
 			UntilPlays(Neighbour, AnimationState.BenchCrash);
@@ -606,13 +607,20 @@ namespace Game.Tests
 			UntilPlays(Neighbour, AnimationState.CliffBoatCrash);
 			Assert.False(Hidden(jump.Bull));
 			Assert.False(jump.Boat.gameObject.activeSelf);
+			// Each frame of the drag moves him by the acceleration's length over a frame's time.
+			UntilPlays(Neighbour, AnimationState.CliffJump);
+			Vector3 ledge = Neighbour.transform.position, cliff = new Vector3(5.7f, -4.25f, -0.05f);
+			Until(() => Neighbour.transform.position != ledge);
+			Assert.Equal(13, Neighbour.AnimController.CurrentAnimation.CurrentIndex);
+			Assert.Equal(768f / 987f / 30f, Vector3.Distance(ledge, Neighbour.transform.position), 3);
 			UntilPlays(Neighbour, AnimationState.CliffCrash);
 			Until(() => !jump.ParrotCrap.gameObject.activeSelf);
 			Assert.Equal(5, Neighbour.AnimController.CurrentAnimation.CurrentIndex);
-			Vector3 ledge = Neighbour.transform.position;
+			ledge = Neighbour.transform.position;
 			Until(() => Neighbour.transform.position != ledge);
 			Assert.Equal(40, Neighbour.AnimController.CurrentAnimation.CurrentIndex);
-			Until(() => Neighbour.transform.position == new Vector3(5.7f, -4.25f, -0.05f));
+			Assert.Equal(2f, Vector3.Distance(ledge, Neighbour.transform.position), 3);
+			Until(() => Neighbour.transform.position == cliff);
 		}
 
 		[Fact]
