@@ -60,7 +60,8 @@ public class TutorialScriptCamera : MonoBehaviour
 		switch (State)
 		{
 			case RottweilerState.Start:
-				if (Rottweiler.Velocity.magnitude > 0)
+				// Waits for the first trick, so a walk before it does not use up the trick's camera.
+				if (Rottweiler.Velocity.magnitude > 0 && MumSmeared.IsTricked())
 				{
 					State = RottweilerState.MumSmearedTrick;
 				}

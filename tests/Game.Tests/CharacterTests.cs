@@ -177,6 +177,10 @@ namespace Game.Tests
 			LevelScript script = Game.LevelScript;
 			Assert.True(Drawn("message") && Drawn("arrow1"));
 			Assert.True(Drawn("Tap the floor to walk there."));
+			Game.Rottweiler.Velocity = new Vector3(1f, 0f, 0f); // he moves before the first prank
+			Do("wait 0.1");
+			Game.Rottweiler.Velocity = Vector3.zero;
+			Assert.False(Woody.IsScriptCameraEnabled());
 
 			Do(TapAt(-2.5f), "wait 2");
 			Assert.Equal(1, script.ActionIndex);
