@@ -210,6 +210,7 @@ public class DexterityComponent : MonoBehaviour
 				CleanUp();
 
 				StartDexterityAgain = true;
+				return;
 			}
 		}
 			

@@ -79,7 +79,7 @@ public class Level114Behavior : ActorBehavior {
 			count++;
 		
 			// Second take: start the record, scratched if the gramophone was tricked. Third take:
-			// stop the normal sound and reset the cycle to -1.
+			// stop the sound and reset the cycle to -1.
 			if(count == 1)
 			{
 				GramaphoneNormalAux = true;
@@ -96,8 +96,11 @@ public class Level114Behavior : ActorBehavior {
 			{
 				count = -1;
 				GramaphoneNormalAux = false;
-				// Only the normal sound is turned off here; the scratch sound stays active.
 				GramaphoneNormalSound.gameObject.SetActive(false);
+				if(GramaphoneScratchSound != null)
+				{
+					GramaphoneScratchSound.gameObject.SetActive(false);
+				}
 			}
 		}
 	}

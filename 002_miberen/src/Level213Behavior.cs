@@ -38,10 +38,10 @@ public class Level213Behavior : ActorBehavior {
 			Olga.AnimController.AnimationGUIDepth = GUIDepth.LevelFence;	
 		}
 		
-		// This sets OlgaPicnicLeftAux to true again, so it stays set after the first PicnicLeave.
+		// Clears OlgaPicnicLeftAux, so the next PicnicLeave moves her to fence depth again.
 		if(Olga.AnimController.CurrentAnimation.Name.ToString() == AnimationState.Walk_Left.ToString() && OlgaPicnicLeftAux)
 		{
-			OlgaPicnicLeftAux = true;
+			OlgaPicnicLeftAux = false;
 			Olga.AnimController.AnimationGUIDepth = GUIDepth.Alerters;	
 		}
 		

@@ -24,18 +24,21 @@ public class ProgressBarTrick : MonoBehaviour {
 	private float FontSize = 16f;
 	private float DefaultHeight = 768;
 	private float DefaultWidth = 1024;
+	private Color TextColor;
 	
 	// Use this for initialization
 	void Awake() {
 		//Adjust screen resolution
 		Helpers.AdjustRectangle(ref DeltaProgressRect);
+		TextColor = DataStyle.normal.textColor;
 	}
 	
 	/// <summary>
-	/// Font and timer are reset on each enable so the bar restarts at 0% every time it is shown.
+	/// Font, text colour and timer are reset on each enable so the bar restarts at 0% every time it is shown.
 	/// </summary>
 	void OnEnable(){
 		DataStyle.fontSize = (int)CalculateFontSize(0) + 3;
+		DataStyle.normal.textColor = TextColor;
 		
 		Progress = 0;//Current progress
 		SecondsCount = 0;

@@ -341,7 +341,7 @@ public class TutorialScriptCameraNFH2 : MonoBehaviour {
 
     public bool IsFollowingRottweiler()
     {
-        return State == RottweilerState.LinkedTrick || State == RottweilerState.FloorTricked;
+        return State == RottweilerState.Moving || State == RottweilerState.Hold3 || State == RottweilerState.Hold4 || State == RottweilerState.TableTrick2 || State == RottweilerState.LinkedTrick2;
     }
 
     private void EndMessageDelay()
