@@ -128,6 +128,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnUnprimedItemIsWalkedToAtItsOwnOffsetAndPrimingAddsThePrimedOne()
+		{
+			Enter(() =>
+			{
+				InspectItem window = Scenes.PlaceItem<InspectItem>("Zone02", "Window", -1.5f);
+				window.DescriptionString = "I_SOFA_DESC";
+				window.DeltaLocation = new Vector3(1f, 0f, 0f);
+				window.DeltaPrimedLocation = new Vector3(0.5f, 0f, 0f);
+			});
+			Item item = Scenes.Named<Item>("Window");
+			Assert.Equal(new Vector3(1f, 0f, 0f), item.DeltaLocation);
+			Do(Tap("Window"), "wait 2");
+			Assert.Equal(item.transform.position.x + 1f, Woody.transform.position.x, 1);
+			item.SetPrimed(true);
+			Assert.Equal(new Vector3(1.5f, 0f, 0f), item.DeltaLocation);
+		}
+
+		[Fact]
 		public void TheToiletPlaysItsNoPaperSequenceOnceWoodyHasTakenThePaper()
 		{
 			Enter(() =>
@@ -170,6 +188,54 @@ namespace Game.Tests
 			Assert.Equal(tricked && compoundTricked, seen.Contains("SlipLeft"));
 			Assert.DoesNotContain("AngryHard", seen);
 			Assert.DoesNotContain("SlipRight", seen);
+		}
+
+		/// <summary>Olga plays along only with the use the item has a sequence for (the other may be empty or null); the item plays
+		/// its tricked animation for any user, as no one is excluded.</summary>
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void ATrickedUseShowsTheItemsTrickedAnimationAndOlgaPlaysAlongOnlyThen(bool otherIsNull)
+		{
+			Enter(() =>
+			{
+				TrickItem bench = Scenes.PlaceItem<TrickItem>("Zone04", "Bench", 1.5f);
+				bench.Animating = bench.Looping = true;
+				bench.UseTricked = ItemAnimationState.N2TrickItemUseTricked;
+				Scenes.ItemAnimations(bench, ItemAnimationState.N2TrickItemUseTricked);
+				bench.RottweilerUseAnimation = bench.RottweilerUseTrickedAnimation = new[] { AnimationState.SitLoop };
+				bench.RottweilerUseTrickedOlgaAnimationSequence = new[] { AnimationState.SunBath };
+				if (otherIsNull) bench.RottweilerUseOlgaAnimationSequence = null;
+				Scenes.Learn(Scenes.Bystander<Olga>(4, "Olga", -2f), 10, AnimationState.SunBath);
+				Scenes.NeighbourRoutine(bench, Scenes.Named<Item>("Sofa"));
+			});
+			Olga olga = GameInfo.Instance.Olga;
+			Func<bool> atTheSofa = () => Neighbour.ActionManager.CurrentAction.Item == Scenes.Named<Item>("Sofa");
+			Assert.Equal(new[] { "SitLoop" }, NeighbourUses("Bench", atTheSofa));
+			Assert.False(olga.AnimController.IsPlaying(AnimationState.SunBath));
+
+			TrickItem tricked = Scenes.Named<TrickItem>("Bench");
+			Assert.Null(tricked.AnimController.CurrentAnimation);
+			tricked.Tricked = true;
+			Until(() => olga.AnimController.IsPlaying(AnimationState.SunBath));
+			Assert.True(tricked.AnimController.IsPlaying(ItemAnimationState.N2TrickItemUseTricked));
+		}
+
+		[Fact]
+		public void TheNeighbourFixesTheTrickedPlainItemThatHisItemDependsOn()
+		{
+			Enter(() =>
+			{
+				Item fuse = Scenes.PlaceItem<Item>("Zone04", "Fuse", 0.5f);
+				fuse.Tricked = fuse.GotTricked = fuse.FixDirectly = true;
+				fuse.RottweilerUseTrickedAnimation = new[] { AnimationState.SitLoop };
+				TrickItem lamp = Scenes.PlaceItem<TrickItem>("Zone04", "Lamp", 1.5f);
+				lamp.DependsOn = fuse;
+				Scenes.NeighbourRoutine(lamp, Scenes.Named<Item>("Sofa"));
+			});
+			Item fuse = Scenes.Named<Item>("Fuse");
+			Until(() => !fuse.Tricked);
+			Until(() => Neighbour.ActionManager.CurrentAction.Item == Scenes.Named<Item>("Sofa"));
 		}
 
 		[Fact]
