@@ -313,8 +313,6 @@ public class Woody : Pawn {
         base.OnPathFinished();
         SetUsedInventory(null);
         ClearTooltip();
-        MoveLocationChanged = false;
-        Velocity = Vector3.zero;
         ClearMoveState();
         AnimController.SwitchToStandAnimation();
 
