@@ -388,8 +388,20 @@ namespace UnityEngine
 		/// paused) or returns (unpaused, then focused).</summary>
 		public static void SetPaused(bool paused)
 		{
-			foreach (string message in paused ? new[] { "OnApplicationFocus", "OnApplicationPause" } : new[] { "OnApplicationPause", "OnApplicationFocus" })
-				foreach (Component c in LiveComponents(typeof(MonoBehaviour), false).ToList()) Message(c, message, new object[] { message == "OnApplicationPause" ? paused : !paused });
+			void Send(string message, bool value)
+			{
+				foreach (Component c in LiveComponents(typeof(MonoBehaviour), false).ToList()) Message(c, message, new object[] { value });
+			}
+			if (paused)
+			{
+				Send("OnApplicationFocus", false);
+				Send("OnApplicationPause", true);
+			}
+			else
+			{
+				Send("OnApplicationPause", false);
+				Send("OnApplicationFocus", true);
+			}
 		}
 
 		public static bool InputPending => sPendingInput.Count > 0;
