@@ -83,14 +83,14 @@ namespace miberen
 
 		public static void ProcessMessages()
 		{
-			List<NativeMessage> approveOfAndSwapCurrentMessages;
+			List<NativeMessage> bufferedMessages;
 			// Swaps the two lists under the lock instead of copying, so producer threads only ever
 			// touch the buffered list while the main loop reads the current one.
 			lock (messageLock) 
 			{
-				approveOfAndSwapCurrentMessages = sBufferedMessages;
+				bufferedMessages = sBufferedMessages;
 				sBufferedMessages = sCurrentMessages;
-				sCurrentMessages = approveOfAndSwapCurrentMessages;	
+				sCurrentMessages = bufferedMessages;	
 			}
 
 			// Runs outside the lock, so a receiver may call FireNativeCallback without
