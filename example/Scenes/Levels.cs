@@ -2,7 +2,7 @@
 // tagged zones linked by doors, the camera, Woody with his animations, inventory and HUD, the
 // neighbour with his routine, the items, the intro, the in-game menu and the exit confirmation.
 // Pictures and sounds are blank placeholders; the animation patterns and the HUD's face lists are
-// text assets under 002_miberen/Resources/Levels.
+// text assets under Resources/Levels.
 using System.Collections.Generic;
 using UnityEngine;
 
