@@ -210,9 +210,9 @@ public class Door : Item
 	            EnableAnimationController();
                 
 	            // A zero state means no idle animation is set, so nothing loops.
-	            if (!UseAlternateIdleAnimation && IdleAnimation != 0)
+	            if (!UseAlternateIdleAnimation && IdleAnimation != ItemAnimationState.NONE)
 	                AnimController.PlayLoopingAnimation(IdleAnimation);
-	            else if (UseAlternateIdleAnimation && AlternateIdleAnimation != 0)
+	            else if (UseAlternateIdleAnimation && AlternateIdleAnimation != ItemAnimationState.NONE)
 	                AnimController.PlayLoopingAnimation(AlternateIdleAnimation);
 			}
         }

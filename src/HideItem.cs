@@ -19,7 +19,7 @@ public class HideItem : Item
     protected override void Start()
     {
         base.Start();
-        if (AnimController != null && IdleAnim != 0)
+        if (AnimController != null && IdleAnim != ItemAnimationState.NONE)
             AnimController.PlayAnimationDirectly(IdleAnim);
     }
 
@@ -35,7 +35,7 @@ public class HideItem : Item
         if (HideWoody)
             Woody.AnimController.Hidden = true;
 
-        if (AnimController != null && HideAnim != 0)
+        if (AnimController != null && HideAnim != ItemAnimationState.NONE)
             AnimController.PlayAnimationDirectly(HideAnim);
     }
 
@@ -72,7 +72,7 @@ public class HideItem : Item
         if(HideWoody)
             Woody.AnimController.Hidden = false;
 
-        if (AnimController != null && IdleAnim != 0)
+        if (AnimController != null && IdleAnim != ItemAnimationState.NONE)
             AnimController.PlayAnimationDirectly(IdleAnim);
 
         Woody.AnimController.PlaySingleAnimation(LeaveAnimation);

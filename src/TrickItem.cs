@@ -203,11 +203,11 @@ public class TrickItem : Item
 		{
 			Zone.AddOnNearItem(this);
 		}
-		if (EnterZone != 0)
+		if (EnterZone != ItemAnimationState.NONE)
 		{
 			Zone.AddPlayOnEnterItem(this);
 		}
-		if (LeaveZone != 0)
+		if (LeaveZone != ItemAnimationState.NONE)
 		{
 			Zone.AddPlayOnLeaveItem(this);
 		}
@@ -517,7 +517,7 @@ public class TrickItem : Item
 
 	private void PlayPrimedAnimation()
 	{
-		if (IsTricked() && PrimedTricked != 0)
+		if (IsTricked() && PrimedTricked != ItemAnimationState.NONE)
 		{
 			PlayItemAnimation(PrimedTricked);
 		}
@@ -603,7 +603,7 @@ public class TrickItem : Item
 	internal override void OnMouseHover()
 	{
 		base.OnMouseHover();
-		if (Animating && HoverAnim != 0 && !IsTricked() && !AnimController.IsPlaying(HoverAnim))
+		if (Animating && HoverAnim != ItemAnimationState.NONE && !IsTricked() && !AnimController.IsPlaying(HoverAnim))
 		{
 			PlayItemAnimation(HoverAnim);
 		}
@@ -1047,7 +1047,7 @@ public class TrickItem : Item
 			AnimController.PlayAnimationSequence(UseTrickedSequence);
 			// The dependant copies the single UseTricked state even when this item plays a
 			// sequence; zero means no animation and is skipped.
-			if (AnimateDependant && Dependant != null && UseTricked != 0)
+			if (AnimateDependant && Dependant != null && UseTricked != ItemAnimationState.NONE)
 			{
 				(Dependant as TrickItem).PlayItemAnimation(UseTricked);
 			}
@@ -1081,7 +1081,7 @@ public class TrickItem : Item
 		else
 		{
 			AnimController.PlayAnimationSequence(UseNormalSequence, onAnimationSequenceEnded);
-			if (AnimateDependant && Dependant != null && UseNormal != 0)
+			if (AnimateDependant && Dependant != null && UseNormal != ItemAnimationState.NONE)
 			{
 				(Dependant as TrickItem).PlayItemAnimation(UseNormal);
 			}
@@ -1118,7 +1118,7 @@ public class TrickItem : Item
 	{
 		if (Animating)
 		{
-			if (animState != 0)
+			if (animState != ItemAnimationState.NONE)
 			{
 				if (HideWhenNotAnimating)
 				{
@@ -1143,7 +1143,7 @@ public class TrickItem : Item
 				AnimController.Hidden = true;
 			}
 		}
-		if (AnimateDependant && Dependant != null && animState != 0)
+		if (AnimateDependant && Dependant != null && animState != ItemAnimationState.NONE)
 		{
 			(Dependant as TrickItem).PlayItemAnimation(animState);
 		}
@@ -1185,7 +1185,7 @@ public class TrickItem : Item
 
 	internal void PlayReady()
 	{
-		if (Ready != 0 && !Tricked)
+		if (Ready != ItemAnimationState.NONE && !Tricked)
 		{
 			AnimController.Hidden = false;
 			PlayItemAnimation(Ready);
