@@ -1400,11 +1400,11 @@ public class TrickItem : Item
     {
 		// Picks the first extra angry animation from the linked item's state; the array must have
 		// at least one element.
-		if(name.Equals("IndianPlatform") && RottweilerExtraAngryAnimation.Length > 0f && Tricked && LinkedItemTrick != null && LinkedItemTrick.Tricked)
+		if(name.Equals("IndianPlatform") && RottweilerExtraAngryAnimation.Length > 0 && Tricked && LinkedItemTrick != null && LinkedItemTrick.Tricked)
         {
 			RottweilerExtraAngryAnimation[0] = AnimationState.SeesawShovelCrash;
         }
-		else if(name.Equals("IndianPlatform") && RottweilerExtraAngryAnimation.Length > 0f && Tricked && LinkedItemTrick != null && !LinkedItemTrick.Tricked)
+		else if(name.Equals("IndianPlatform") && RottweilerExtraAngryAnimation.Length > 0 && Tricked && LinkedItemTrick != null && !LinkedItemTrick.Tricked)
         {
 			RottweilerExtraAngryAnimation[0] = AnimationState.SeesawCrash;
 		}
