@@ -2025,7 +2025,6 @@ public class Item : Actor {
     }
 
     internal void ExtraCoinCompound() {
-        TrickItem trickitem = (TrickItem)this;
         if (name.Equals("Tortilla") && Tricked && CompoundExtraCoin) {
             GameInfo.Instance.TrickDone(GetTrickScore());
         } else if (name.Equals("PlantCarnivore") && Tricked && PlantCarnivoreExtraAnger) {
@@ -2035,7 +2034,6 @@ public class Item : Actor {
     }
 
     internal void ExtraCoin206Calculation() {
-        TrickItem trickitem = (TrickItem)this;
         if (name.Equals("LaunchPad") && Tricked && LinkedItemTrick != null && LinkedItemTrick.Tricked) {
             GameInfo.Instance.TrickDone(GetTrickScore());
         }
