@@ -39,19 +39,19 @@ public class Zone : MonoBehaviour
 
     void Start()
     {
-        Zone[] arr = gameObject.GetComponentsInChildren<Zone>();
+        Zone[] childZones = gameObject.GetComponentsInChildren<Zone>();
         // GetComponentsInChildren returns this zone's own component first, so index 0 is skipped.
-        for (int i = 1; i < arr.Length; i++)
+        for (int i = 1; i < childZones.Length; i++)
         {
-            Children.Add(arr[i]);
+            Children.Add(childZones[i]);
         }
 
         // Doors of nested zones are included and get this zone assigned as their Zone.
-        Door[] doorarr = gameObject.GetComponentsInChildren<Door>();
-        for (int i = 0; i < doorarr.Length; i++)
+        Door[] childDoors = gameObject.GetComponentsInChildren<Door>();
+        for (int i = 0; i < childDoors.Length; i++)
         {
-            Doors.Add(doorarr[i]);
-            doorarr[i].Zone = this;
+            Doors.Add(childDoors[i]);
+            childDoors[i].Zone = this;
         }
 
         // The key is replaced by its translation, which is empty if missing. Running it twice
@@ -148,13 +148,13 @@ public class ZoneController : MonoBehaviour
 
     void Start()
     {
-        GameObject[] zoneArr = GameObject.FindGameObjectsWithTag("Zone");
+        GameObject[] zoneObjects = GameObject.FindGameObjectsWithTag("Zone");
         // Zones is static and survives scene loads, so it is cleared first.
         Zones.Clear();
 
-        for (int i = 0; i < zoneArr.Length; i++)
+        for (int i = 0; i < zoneObjects.Length; i++)
         {
-            Zones.Add(zoneArr[i].GetComponent<Zone>());
+            Zones.Add(zoneObjects[i].GetComponent<Zone>());
         }
 
         for (int i = 0; i < Zones.Count; i++)
