@@ -1476,18 +1476,18 @@ public class Item : Actor {
     /// objectType 1 fills the held item's InventoryToAdd, and 2 fills this item's own. Either is
     /// filled only while empty, so repeated calls keep the first entry. Other values do nothing.
     /// </summary>
-    protected void AddInventoryToObject(SearchItem invItems, int objectType, InventoryType type, string nameString, string descriptionString, string primedNameString, string primedDescriptionstring, string wrongZoneTooltip, bool longDescription, bool nfh2Description) {
+    protected void AddInventoryToObject(SearchItem invItems, int objectType, InventoryType type, string nameString, string descriptionString, string primedNameString, string primedDescriptionstring, string wrongZoneTooltip, bool longDescription, bool nfh2Inventory) {
         switch (objectType) {
             case 1:
                 if (Woody.InvManager != null && Woody.InvManager.UsedInventory != null && Woody.InvManager.UsedInventory.Item.InventoryToAdd.InventoryItems == null) {
                     Woody.InvManager.UsedInventory.Item.InventoryToAdd.InventoryItems = new Inventory[1];
-                    Woody.InvManager.UsedInventory.Item.InventoryToAdd.InventoryItems[0] = new Inventory(type, nameString, descriptionString, primedNameString, primedDescriptionstring, wrongZoneTooltip, longDescription, nfh2Description);
+                    Woody.InvManager.UsedInventory.Item.InventoryToAdd.InventoryItems[0] = new Inventory(type, nameString, descriptionString, primedNameString, primedDescriptionstring, wrongZoneTooltip, longDescription, nfh2Inventory);
                 }
                 break;
             case 2:
                 if (InventoryToAdd.InventoryItems == null) {
                     InventoryToAdd.InventoryItems = new Inventory[1];
-                    InventoryToAdd.InventoryItems[0] = new Inventory(type, nameString, descriptionString, primedNameString, primedDescriptionstring, wrongZoneTooltip, longDescription, nfh2Description);
+                    InventoryToAdd.InventoryItems[0] = new Inventory(type, nameString, descriptionString, primedNameString, primedDescriptionstring, wrongZoneTooltip, longDescription, nfh2Inventory);
                 }
                 break;
             default:
@@ -2092,9 +2092,9 @@ public class Item : Actor {
 
                 trickitem.PlayItemAnimation(trickitem.IdleNormal);
             } else {
-                TrickItem linkedToggleItem = (TrickItem)ActivateItemTrick;
+                TrickItem activatedItem = (TrickItem)ActivateItemTrick;
                 ActivateItemTrick.Tricked = false;
-                linkedToggleItem.PlayItemAnimation(linkedToggleItem.IdleNormal);
+                activatedItem.PlayItemAnimation(activatedItem.IdleNormal);
             }
         }
     }
