@@ -117,19 +117,19 @@ internal static class Helpers
 		}
 	}
 
-	internal static Item GetItemFromCollider(Collider obj)
+	internal static Item GetItemFromCollider(Collider collider)
 	{
-		return obj.GetComponent("Item") as Item;
+		return collider.GetComponent("Item") as Item;
 	}
 	
-	internal static Door GetDoorFromCollider(Collider obj)
+	internal static Door GetDoorFromCollider(Collider collider)
 	{
-		return obj.GetComponent<Door>();
+		return collider.GetComponent<Door>();
 	}
 	
-	internal static Zone GetZoneFromCollider(Collider obj)
+	internal static Zone GetZoneFromCollider(Collider collider)
 	{
-		return obj.GetComponentInChildren<Zone>();
+		return collider.GetComponentInChildren<Zone>();
 	}
 	
 	internal static void SetGUIDepth(GUIDepth depth)
@@ -376,25 +376,25 @@ internal static class Helpers
 
 	/// <summary>
 	/// doorAux is only tested for null. Non-null targets door.LinkTo and null targets door itself.
-	/// The flag attaches the door to the step; without it, the linked case carries the zone.
+	/// complexMove attaches the door to the step; without it, the linked case carries the zone.
 	/// </summary>
-	private static void InsertPath(List<Step> path, Door door, Door doorAux, bool flag)
+	private static void InsertPath(List<Step> path, Door door, Door doorAux, bool complexMove)
 	{
-		if (flag && doorAux != null)
+		if (complexMove && doorAux != null)
 		{
-			path.Insert (0, new Step (door.LinkTo.TargetLocation, flag, door.LinkTo));
+			path.Insert (0, new Step (door.LinkTo.TargetLocation, complexMove, door.LinkTo));
 		} 
-		else if(!flag && doorAux == null)
+		else if(!complexMove && doorAux == null)
 		{
 			path.Insert(0, new Step(door.TargetLocation));
 		}
-		else if (!flag && doorAux != null)
+		else if (!complexMove && doorAux != null)
 		{
 			path.Insert (0, new Step (door.LinkTo.TargetLocation, door.LinkTo.Zone));
 		} 
-		else if(flag && doorAux == null)
+		else if(complexMove && doorAux == null)
 		{
-			path.Insert (0, new Step (door.TargetLocation, flag, door));
+			path.Insert (0, new Step (door.TargetLocation, complexMove, door));
 		}
 	}
 	
@@ -475,19 +475,19 @@ internal static class Helpers
 	internal static void ListLoadedTextures()
 	{
 		Texture[] textures = Resources.FindObjectsOfTypeAll(typeof(Texture)) as Texture[];
-		string count = string.Empty;
+		string textureList = string.Empty;
 		float total = 0;
-		int count2 = 0;
+		int namedTextureCount = 0;
 		for (int i = 0; i < textures.Length; i++)
 		{
 			if (textures[i].name == string.Empty)
 				continue;
-			count += i + ". " + textures[i].name + "\n";
+			textureList += i + ". " + textures[i].name + "\n";
 			total += textures[i].width * textures[i].height;
-			count2++;
+			namedTextureCount++;
 			if (i == 500)
 			{
-				count = string.Empty;
+				textureList = string.Empty;
 			}
 		 }
 	}
