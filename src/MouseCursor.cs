@@ -84,12 +84,12 @@ public class MouseCursor : MonoBehaviour
 		Vector3 mousePosition = Input.mousePosition;
 		// Input y grows upward from the bottom while GUI y grows downward; with a 768-pixel
 		// screen, mouse y 700 becomes GUI y 68.
-		mousePosition.y = (float)Screen.height - mousePosition.y;
+		mousePosition.y = Screen.height - mousePosition.y;
 		mousePosition += TextureDeltaLoc;
 		base.transform.position = mousePosition;
 		// Compares the raw bottom-up mouse y, so the HUD band is the lowest MinMouseY pixels of
 		// the screen.
-		Woody.MouseOverHUD = Input.mousePosition.y < (float)MinMouseY;
+		Woody.MouseOverHUD = Input.mousePosition.y < MinMouseY;
 		if (GameInfo.Instance.GameEnding || Woody.HasAnyMenuOpen())
 		{
 			// Menus and the ending screen take priority: no raycast, tooltip or action update
@@ -100,20 +100,20 @@ public class MouseCursor : MonoBehaviour
 		Item item = null;
 		Zone zone = null;
 		RaycastHit hitInfo = default(RaycastHit);
-		Vector3 pos = default(Vector3);
-		bool useMouse = false;
+		Vector3 touchPosition = default(Vector3);
+		bool hasTouch = false;
         // Only the first touch is ray-cast; with no touch, item and zone stay null and the cursor
         // falls back to the default icons.
         if (UnityEngine.Input.touchCount > 0)
         {
-            pos = UnityEngine.Input.GetTouch(0).position;
-			useMouse = true;
+            touchPosition = UnityEngine.Input.GetTouch(0).position;
+			hasTouch = true;
         }
         else
-            useMouse = false;
+            hasTouch = false;
 		// The ray starts at the touch point in world space and follows the camera's forward axis,
 		// so it picks what lies under the finger for either projection.
-		if (useMouse && Physics.Raycast(Camera.main.ScreenToWorldPoint(pos), Camera.main.transform.rotation * Vector3.forward, out hitInfo) && hitInfo.collider != null)
+		if (hasTouch && Physics.Raycast(Camera.main.ScreenToWorldPoint(touchPosition), Camera.main.transform.rotation * Vector3.forward, out hitInfo) && hitInfo.collider != null)
 		{
 			item = hitInfo.collider.GetComponent<Item>();
 			if (item != null)
