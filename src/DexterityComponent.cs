@@ -55,7 +55,7 @@ public class DexterityComponent : MonoBehaviour
 
 	internal bool FirstTimeOnly;
     public Texture FieldAlarmFull;
-    private float arotate = 180;
+    private float fillRotation = 180;
 
 	public Rottweiler Rottweiler;
 
@@ -86,11 +86,11 @@ public class DexterityComponent : MonoBehaviour
 
 	private float ratioX;
 	private float ratioY;
-	private float width1;
-	private float width2;
-	private float height1;
-	private float height2;
-	private Matrix4x4 original;
+	private float foregroundCenterX;
+	private float backgroundCenterX;
+	private float foregroundCenterY;
+	private float backgroundCenterY;
+	private Matrix4x4 savedGUIMatrix;
 
 	/// <summary>
 	/// With the trick camera on, the start is deferred and FixedUpdate begins the game once that
@@ -268,16 +268,16 @@ public class DexterityComponent : MonoBehaviour
 			ratioX = 1280f/Screen.width;
 			ratioY = 800f/Screen.height; 
 			
-			width1 = Mathf.Abs(ForegroundRect.x + ForegroundRect.width / 2f)* ratioX;
-			width2 = Mathf.Abs(BackgroundRect.x + BackgroundRect.width / 2f)* ratioX;
+			foregroundCenterX = Mathf.Abs(ForegroundRect.x + ForegroundRect.width / 2f)* ratioX;
+			backgroundCenterX = Mathf.Abs(BackgroundRect.x + BackgroundRect.width / 2f)* ratioX;
 			
-			height1 = Mathf.Abs(ForegroundRect.y + ForegroundRect.height / 2f) * ratioY;
-			height2 = Mathf.Abs(BackgroundRect.y + BackgroundRect.height / 2f) * ratioY;
+			foregroundCenterY = Mathf.Abs(ForegroundRect.y + ForegroundRect.height / 2f) * ratioY;
+			backgroundCenterY = Mathf.Abs(BackgroundRect.y + BackgroundRect.height / 2f) * ratioY;
 			
 			// Manhattan distance between the centres. With MaxSway 25, a distance of 10 fills at
 			// +15 per second, and a distance of 40 drains at -15 per second; the value is clamped
 			// to ±25.
-			sway = Mathf.Abs(width1 - width2) + Mathf.Abs(height1 - height2) ;//Somatorio de distancias
+			sway = Mathf.Abs(foregroundCenterX - backgroundCenterX) + Mathf.Abs(foregroundCenterY - backgroundCenterY) ;//Somatorio de distancias
 			sway = MaxSway - sway;
 			sway = Mathf.Clamp(sway, -MaxSway, MaxSway);
 			PercentageDone += sway * FillSpeed * Time.deltaTime;//velocidade de movimento final
@@ -311,8 +311,8 @@ public class DexterityComponent : MonoBehaviour
 		
 		// The allowed area for the marker's corner runs from 20% to 40% of the zone's width and
 		// height, measured from its top-left.
-		MarginLeftUp.x = MarginDifference.x * FILL_SPEED_BOOST + BackgroundRect.x;
-		MarginLeftUp.y = MarginDifference.y * FILL_SPEED_BOOST + BackgroundRect.y;
+		MarginLeftUp.x = MarginDifference.x * 0.2f + BackgroundRect.x;
+		MarginLeftUp.y = MarginDifference.y * 0.2f + BackgroundRect.y;
 		
 		MarginRightDown.x = BackgroundRect.x + BackgroundRect.width - MarginDifference.x * 0.6f;
 		MarginRightDown.y = BackgroundRect.y + BackgroundRect.height - MarginDifference.y * 0.6f;		
@@ -517,16 +517,16 @@ public class DexterityComponent : MonoBehaviour
 		
 		GUI.DrawTexture(BackgroundRect, BackgroundTexture);
 
-		original = GUI.matrix;
+		savedGUIMatrix = GUI.matrix;
 		// Rotating 180° about the zone's centre makes the clipped fill group grow from the bottom
 		// up; the matrix is restored afterwards so later draws are unaffected.
-		GUIUtility.RotateAroundPivot(arotate, new Vector2(BackgroundRect.x + BackgroundRect.width*0.5f, BackgroundRect.y + BackgroundRect.height*0.5f));
+		GUIUtility.RotateAroundPivot(fillRotation, new Vector2(BackgroundRect.x + BackgroundRect.width*0.5f, BackgroundRect.y + BackgroundRect.height*0.5f));
 		// The group's height is the filled fraction of the zone, clipping FieldAlarmFull; 50%
 		// shows half of it.
 		GUI.BeginGroup(new Rect(BackgroundRect.x, BackgroundRect.y, BackgroundRect.width, BackgroundRect.height * (PercentageDone/100)));
 		GUI.DrawTexture(new Rect(0,0, BackgroundRect.width, BackgroundRect.height), FieldAlarmFull);
 		GUI.EndGroup();
-		GUI.matrix = original;
+		GUI.matrix = savedGUIMatrix;
 
 		Graphics.DrawTexture(BackgroundTextureItemRect, BackgroundTextureItem);
 
