@@ -613,11 +613,11 @@ public class ActionManager : Actor
     #region ActionsTrickOlga
     void OlgaActions()
     {
-        // flagAux is a shared game-wide latch, so this capture of Olga's WC animation happens once
-        // across all managers.
-        if (GameInfo.Instance.Olga != null && ActiveActionIndex > 0 && Actions != null && Actions.Length > 0 && Actions[ActiveActionIndex] != null && Actions[ActiveActionIndex].Item != null && GameInfo.Instance.flagAux == false && GameInfo.Instance.Olga.AnimController.CurrentAnimation != null && GameInfo.Instance.Olga.AnimController.CurrentAnimation.Name == AnimationState.OlgaWCUse)
+        // OlgaWCAnimationCaptured is a shared game-wide latch, so this capture of Olga's WC animation
+        // happens once across all managers.
+        if (GameInfo.Instance.Olga != null && ActiveActionIndex > 0 && Actions != null && Actions.Length > 0 && Actions[ActiveActionIndex] != null && Actions[ActiveActionIndex].Item != null && GameInfo.Instance.OlgaWCAnimationCaptured == false && GameInfo.Instance.Olga.AnimController.CurrentAnimation != null && GameInfo.Instance.Olga.AnimController.CurrentAnimation.Name == AnimationState.OlgaWCUse)
         {
-            GameInfo.Instance.flagAux = true;
+            GameInfo.Instance.OlgaWCAnimationCaptured = true;
             GameInfo.Instance.Olga.AnimController.CurrentAnimation.InfiniteLoop = false;
             animationAux = GameInfo.Instance.Olga.AnimController.CurrentAnimation;
         }

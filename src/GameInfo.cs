@@ -113,7 +113,7 @@ public class GameInfo : Actor
 
     public bool ShowTutorialTextAfterIntro;
 
-    internal bool flagAux;
+    internal bool OlgaWCAnimationCaptured;
 
     #region Camera
 
@@ -489,11 +489,11 @@ public class GameInfo : Actor
         {
             // Tricks are scaled to 90 points. For example, 6 of 8 tricks gives 67.5, truncated to
             // 67. The extra 10 when AngryCountTicks is 1 allows exactly 100.
-            float xx1 = ((float)CompletedTricksCount * 90 / (TotalTricksCount + 0f));
+            float trickPoints = ((float)CompletedTricksCount * 90 / TotalTricksCount);
             if (!IgnoreScore)
-                FinalViewerRating = (int)xx1 + ((Rottweiler != null && Rottweiler.AngryCountTicks == 1) ? 10 : 0);
+                FinalViewerRating = (int)trickPoints + ((Rottweiler != null && Rottweiler.AngryCountTicks == 1) ? 10 : 0);
             else
-                FinalViewerRating = (int)xx1;
+                FinalViewerRating = (int)trickPoints;
 
             if (FinalViewerRating > MaximumRating)
             {
