@@ -254,7 +254,7 @@ public class Level : MonoBehaviour
         {
             for (int i = 0; i < this.FenceRects.Length; i++)
             {
-                this.FenceRects[i].width = ((Screen.height +0f)/ (Screen.width+0f)) * 1.75f / 0.75f;
+                this.FenceRects[i].width = ((float)Screen.height / Screen.width) * 1.75f / 0.75f;
             }
         }
     }
@@ -544,7 +544,6 @@ public class Level : MonoBehaviour
     /// </summary>
     private int GetZoneIndex(string zoneName)
     {
-        string number = zoneName.Substring(4);
-        return int.Parse(number);
+        return int.Parse(zoneName.Substring(4));
     }
 }
