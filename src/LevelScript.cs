@@ -252,9 +252,9 @@ public class LevelScript : MonoBehaviour
 	private float DefaultWidth = 1024.0f;
 	private float CalculatedtHeight;
 	private float CalculatedtWidth;
-	private float ArrowWidth;
-	private float ArrowHeight;
+	private float SignWidth;
 	private float SignHeight;
+	private float ArrowSize;
 
 	public delegate void EventManager();
 	public static event EventManager OnCompleteCurrentAction;
@@ -298,28 +298,28 @@ public class LevelScript : MonoBehaviour
 			{
 				// Marker sizes scale from 64x64 (arrow) and 128x64 (sign) at 768 and 1024 pixels;
 				// on a 1536-high screen the arrow is 128 pixels.
-				SignHeight = (Screen.height * 64/768);
-				rect.width = SignHeight;
-				rect.height = SignHeight;
+				ArrowSize = (Screen.height * 64/768);
+				rect.width = ArrowSize;
+				rect.height = ArrowSize;
 				ArrowAnim.Update();
 				GUI.DrawTexture(rect, Arrow[ArrowAnim.Frame]);
 			}
 
 			if (CurrentAction.DrawArrowRight)
 			{
-				SignHeight = (Screen.height * 64/768);
-				rect.width = SignHeight;
-				rect.height = SignHeight;
+				ArrowSize = (Screen.height * 64/768);
+				rect.width = ArrowSize;
+				rect.height = ArrowSize;
 				ArrowRightAnim.Update();
 				GUI.DrawTexture(rect, ArrowRight[ArrowRightAnim.Frame]);
 			}
 
 			if (CurrentAction.DrawSign)
 			{
-				ArrowWidth = (Screen.width * 128/1024);
-				ArrowHeight = (Screen.height * 64/768);
-				rect.width = ArrowWidth;
-				rect.height = ArrowHeight;
+				SignWidth = (Screen.width * 128/1024);
+				SignHeight = (Screen.height * 64/768);
+				rect.width = SignWidth;
+				rect.height = SignHeight;
 				SignAnim.Update();
 				GUI.DrawTexture(rect, Sign[SignAnim.Frame]);
 			}
