@@ -311,8 +311,8 @@ public class DexterityComponent : MonoBehaviour
 		
 		// The allowed area for the marker's corner runs from 20% to 40% of the zone's width and
 		// height, measured from its top-left.
-		MarginLeftUp.x = MarginDifference.x * 0.2f + BackgroundRect.x;
-		MarginLeftUp.y = MarginDifference.y * 0.2f + BackgroundRect.y;
+		MarginLeftUp.x = MarginDifference.x * FILL_SPEED_BOOST + BackgroundRect.x;
+		MarginLeftUp.y = MarginDifference.y * FILL_SPEED_BOOST + BackgroundRect.y;
 		
 		MarginRightDown.x = BackgroundRect.x + BackgroundRect.width - MarginDifference.x * 0.6f;
 		MarginRightDown.y = BackgroundRect.y + BackgroundRect.height - MarginDifference.y * 0.6f;		
