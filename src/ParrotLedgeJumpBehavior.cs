@@ -111,7 +111,7 @@ public class ParrotLedgeJumpBehavior : ActorBehavior
     {
         Vector3 acc = Acceleration;
         // Scales vertical acceleration by screen height; at a height of 1974 the y value doubles.
-        acc.y = (float)Screen.height * acc.y / 987f;
+        acc.y = Screen.height * acc.y / 987f;
         Acceleration = acc;
     }
 
