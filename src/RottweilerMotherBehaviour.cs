@@ -26,9 +26,9 @@ public class RottweilerMotherBehaviour : ActorBehavior
 
     internal bool BucketAux;
 
-    internal bool Hatch1;
+    internal bool HatchCarpetAux;
 
-    internal bool Hatch2;
+    internal bool HatchCrashAux;
 
     internal bool HatchClose;
 
@@ -38,7 +38,7 @@ public class RottweilerMotherBehaviour : ActorBehavior
 
     internal AnimationState[] RottUseAuxAdd = new AnimationState[2];
 
-    private bool HideBool;
+    private bool TargetItemHidden;
 
     public delegate void MotherToSleep();
 
@@ -53,7 +53,7 @@ public class RottweilerMotherBehaviour : ActorBehavior
 		if(this.TargetRottweiler.ActionManager.CurrentAction.Item == this.TargetItem && this.TargetItem.Tricked && currentAnimation == this.FirstAnimTricked.ToString())
         {
 			this.TargetItem.SetObjectHidden(true);
-			HideBool = true;
+			TargetItemHidden = true;
 			this.TargetItemMother.Tricked = true;
 
 			if (OnMotherSleep != null)
@@ -63,7 +63,7 @@ public class RottweilerMotherBehaviour : ActorBehavior
 		}
         if (currentAnimation == AnimationState.PistolPlay.ToString())
         {
-			HideBool = true;
+			TargetItemHidden = true;
 			this.TargetItem.SetObjectHidden(true);
 		}
         if (currentAnimation == AnimationState.WaitWatch.ToString())
@@ -96,26 +96,26 @@ public class RottweilerMotherBehaviour : ActorBehavior
             HatchClose = false;
             this.Hatch.SetObjectHidden(true);
         }
-        if (Hatch1)
+        if (HatchCarpetAux)
         {
-            Hatch1 = false;
+            HatchCarpetAux = false;
             this.Hatch.SetObjectHidden(false);
             this.Hatch.AnimController.PlayAnimationDirectly(ItemAnimationState.N2TrickItemIdleNormal);
             HatchClose = true;
         }
-        if (Hatch2)
+        if (HatchCrashAux)
         {
-            Hatch2 = false;
+            HatchCrashAux = false;
             this.Hatch.SetObjectHidden(false);
             this.Hatch.AnimController.PlayAnimationDirectly(ItemAnimationState.N2TrickItemIdleFuckedup);
         }
         if (currentAnimation == AnimationState.HatchCarpet.ToString() && Hatch.Tricked)
         {
-            Hatch1 = true;
+            HatchCarpetAux = true;
         }
         if (currentAnimation == AnimationState.HatchCrash.ToString() && Hatch.Tricked)
         {
-            Hatch2 = true;
+            HatchCrashAux = true;
         }
         if (currentAnimation == AnimationState.RottComeBackHatch.ToString() && this.Fish.enabled)
         {
@@ -134,9 +134,9 @@ public class RottweilerMotherBehaviour : ActorBehavior
 			}
 		}
 		// An item hidden during the pistol or tricked animation is shown once the sequence ends.
-		if (HideBool)
+		if (TargetItemHidden)
         {
-			HideBool = false;
+			TargetItemHidden = false;
 			this.TargetItem.SetObjectHidden(false);
 		}
 	}
