@@ -15,7 +15,7 @@ public class Level213Behavior : ActorBehavior {
 	bool RottLeave = false;
 	bool RottLeft = false;
 	
-	bool BullVisible = false;
+	bool BullHidden = false;
 	bool ControlsAux = false;
 	
 	bool OlgaPicnicLeftAux = false;
@@ -58,9 +58,9 @@ public class Level213Behavior : ActorBehavior {
 			Olga.AnimController.AnimationGUIDepth = GUIDepth.Alerters;
 		}
 		
-		if(BullVisible)
+		if(BullHidden)
 		{
-			BullVisible = false;
+			BullHidden = false;
 		}
 		
 		if(ControlsAux)
@@ -84,13 +84,13 @@ public class Level213Behavior : ActorBehavior {
 			RottLeave = true;
 		}
 		
-		// BullVisible is cleared at the start of every call, so every BullActivateManip hides the
+		// BullHidden is cleared at the start of every call, so every BullActivateManip hides the
 		// bull. The controls come back on the next animation.
-		if(currentAnimation == AnimationState.BullActivateManip.ToString() && !BullVisible)
+		if(currentAnimation == AnimationState.BullActivateManip.ToString() && !BullHidden)
 		{
 			BullControls.SetObjectHidden(true);
 			Bull.SetObjectHidden(true);
-			BullVisible = true;
+			BullHidden = true;
 			
 			ControlsAux = true;
 		}
