@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Level206MotherBehavior : ActorBehavior {
 	
-	int SecondTime = 0;
+	int HitNeighborCount = 0;
 	int SleepTime = 0;
 	
 	internal override void PlayAnimation(string currentAnimation)
@@ -10,11 +10,11 @@ public class Level206MotherBehavior : ActorBehavior {
 		// base.PlayAnimation is never called in this override.
 		if(currentAnimation.Equals(AnimationState.MotherHitNeighbor.ToString()))
 		{
-			SecondTime++;
+			HitNeighborCount++;
 			
 			// From the second MotherHitNeighbor on, the offsets are rewritten every time with the
 			// same values.
-			if(SecondTime >= 2)
+			if(HitNeighborCount >= 2)
 			{
 				AdjustMotherAnimations();
 			}
