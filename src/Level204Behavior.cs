@@ -15,7 +15,7 @@ public class Level204Behavior : ActorBehavior
 	
 	internal bool RottPosAux = false;
 		
-	internal Vector3 OlgaNewPosition = new Vector3(-1.0f,0.0f,0.0f);
+	internal Vector3 OlgaPullOffset = new Vector3(-1.0f,0.0f,0.0f);
 	internal Vector3 RottPos = new Vector3(-1.0f,0.0f,0.0f);
 
 	internal override void PlayAnimation(string currentAnimation)
@@ -35,7 +35,7 @@ public class Level204Behavior : ActorBehavior
 		// The offset is relative, so each CartPullGrease moves Olga another unit left.
 		if(currentAnimation == AnimationState.CartPullGrease.ToString())
 		{
-			Olga.transform.position = Olga.transform.position + OlgaNewPosition;
+			Olga.transform.position = Olga.transform.position + OlgaPullOffset;
 		}
 		
 		if(currentAnimation == AnimationState.WaitInFear.ToString())
