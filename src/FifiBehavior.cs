@@ -7,7 +7,7 @@ public class FifiBehavior : ActorBehavior{
 	public TrickItem TakeFifi;
 	public float FifiSpeed = 1.0f;
 	
-	private bool FifiTricked;
+	private bool TakeFifiArrived;
 	
 	private float stepSpeed;
 	
@@ -23,9 +23,9 @@ public class FifiBehavior : ActorBehavior{
 	
 	// Update is called once per frame
 	void Update () {
-		// FifiTricked latches once the walk reaches EndPosition, so the movement branch stops
+		// TakeFifiArrived latches once the walk reaches EndPosition, so the movement branch stops
 		// while Fifi stays tricked.
-		if(Fifi.Tricked && !FifiTricked){
+		if(Fifi.Tricked && !TakeFifiArrived){
 			if(!PlayAnimationAux){
 				TakeFifi.SetObjectHidden(false);
 				Fifi.UseOnce = true;
@@ -36,7 +36,7 @@ public class FifiBehavior : ActorBehavior{
 		} else if (!Fifi.Tricked){
 			Fifi.UseOnce = false;
 			PlayAnimationAux = false;
-			FifiTricked = false;
+			TakeFifiArrived = false;
 			TakeFifi.transform.position = StartPosition;
 		}
 	}
@@ -67,7 +67,7 @@ public class FifiBehavior : ActorBehavior{
 	void StartMovement(){
 		// Exact equality works because MoveTowards lands exactly on EndPosition.
 		if(TakeFifi.transform.position == EndPosition){
-			FifiTricked = true;
+			TakeFifiArrived = true;
 			TakeFifi.AnimController.PlayLoopingAnimation(ItemAnimationState.N2TrickItemExtra2);
 		} else if (TakeFifi.transform.position != EndPosition){
 			stepSpeed = FifiSpeed * Time.deltaTime;
