@@ -27,8 +27,8 @@ public class BirdMovementBehavior : ActorBehavior {
 	internal bool OneTimeLeaveTrickedAux;
 	internal bool OneTimeComeBackAux;
 	internal bool CanGoBack;
-	internal bool FirstTime;
-	internal bool SecondTime;
+	internal bool IsLeaving;
+	internal bool IsReturning;
 	internal bool StopMovementTricked;
 	internal bool OnlyOnceTricked;
 	internal bool StopNow;
@@ -45,7 +45,7 @@ public class BirdMovementBehavior : ActorBehavior {
 			if(GameInfo.Instance.Woody.Zone == Bird.Zone || GameInfo.Instance.Rottweiler.Zone == Bird.Zone){
 				if(!OneTimeLeaveAux && !CanGoBack){
 				
-					FirstTime = true;
+					IsLeaving = true;
 					OneTimeComeBackAux = false;
 					OneTimeLeaveAux = true;
 					
@@ -55,7 +55,7 @@ public class BirdMovementBehavior : ActorBehavior {
 				if(!OneTimeComeBackAux && CanGoBack){
 					Bird.enabled = true;
 					
-					SecondTime = true;
+					IsReturning = true;
 					OneTimeLeaveAux = false;
 					OneTimeComeBackAux = true;
 					
@@ -63,14 +63,14 @@ public class BirdMovementBehavior : ActorBehavior {
 				}
 			}
 			
-			if(CanLeave && FirstTime && !CanGoBack){
+			if(CanLeave && IsLeaving && !CanGoBack){
 				// Invoke is queued every frame while moving, so movement steps come from many
 				// pending calls rather than one coroutine.
 				Invoke("StartMovement", DelayTimeToMove);
-			} else if (CanGoBack && SecondTime && !CanLeave){
+			} else if (CanGoBack && IsReturning && !CanLeave){
 				Invoke("GetBackMovement", DelayTimeToMove);
 			}
-		} else if (Glass.Tricked && CanLeave && !FirstTime){
+		} else if (Glass.Tricked && CanLeave && !IsLeaving){
 			if(GameInfo.Instance.Woody.Zone == Bird.Zone || GameInfo.Instance.Rottweiler.Zone == Bird.Zone){
 				if(!OneTimeLeaveTrickedAux){
 					OneTimeLeaveTrickedAux = true;
@@ -87,7 +87,7 @@ public class BirdMovementBehavior : ActorBehavior {
 		// Exact position equality works because MoveTowards lands exactly on the target.
 		if(Bird.transform.position == EndPosition){
 			
-			FirstTime = false;
+			IsLeaving = false;
 			CanGoBack = true;
 			CanLeave = false;
 			Bird.enabled = false;
@@ -124,7 +124,7 @@ public class BirdMovementBehavior : ActorBehavior {
 			if(Glass.Tricked)
 				StopNow = true;
 			
-			SecondTime = false;
+			IsReturning = false;
 			CanLeave = true;
 			CanGoBack = false;
 			Bird.ReturnToIdleAnimation();
