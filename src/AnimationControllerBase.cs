@@ -447,8 +447,7 @@ public class AnimationControllerBase<T> : MonoBehaviour
             Item book = GameObject.Find("ChairAssemblyBook").GetComponent<TrickItem>();
             if (book != null)
             {
-                TrickItem FinalBook = (TrickItem)book;
-                if (FinalBook.GotTricked)
+                if (book.GotTricked)
                 {
                     this.ActionManager.CurrentAction.Item.SetObjectHidden(true);
                 }
