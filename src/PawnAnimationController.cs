@@ -25,13 +25,13 @@ public class PawnAnimationController : AnimationControllerBase<AnimationState>
     {
         if (LogAnimationsOnStartup)
         {
-            String stringOwner = Owner == null ? name : Owner.name;
-            Debug.Log("---- Listing all animations for: " + stringOwner);
+            String ownerName = Owner == null ? name : Owner.name;
+            Debug.Log("---- Listing all animations for: " + ownerName);
             for (int i = 0; i < Animations.Length; i++)
             {
                 Debug.Log("Loading: " + Animations[i].Name + " at index " + i);
             }
-            Debug.Log("---- Finished listing all animations for: " + stringOwner);
+            Debug.Log("---- Finished listing all animations for: " + ownerName);
         }
 
         if (SearchAnimationOnStartup)
@@ -93,18 +93,18 @@ public class PawnAnimationController : AnimationControllerBase<AnimationState>
         //stop running, start standing
         ((Pawn)Owner).ContinueMovement();
         base.SwitchToStandAnimation();
-        AnimationState a;
+        AnimationState directionState;
         // After a single animation, the stored looping state gives the direction, since the
         // current state is the action itself.
         if (IsPlayingSingleAnimation())
         {
-            a = PrevAnimState;
+            directionState = PrevAnimState;
 		}
         else
         {
-            a = AnimState;
+            directionState = AnimState;
         }
-        switch (a)
+        switch (directionState)
         {
             case AnimationState.Walk_Down:
             case AnimationState.Stand_Down:
@@ -152,7 +152,7 @@ public class PawnAnimationController : AnimationControllerBase<AnimationState>
             default:
                 {
                     // Any other state has no standing pose, so ending on it throws.
-                    throw new Exception("Stand with nothing before " + a);
+                    throw new Exception("Stand with nothing before " + directionState);
                 }
         }
     }
