@@ -79,10 +79,10 @@ public class ProgressBar : MonoBehaviour {
     /// All four flags start true and are reset by RestoreVariables, so each one-shot transition can
     /// fire again after re-enable or an urgency resume.
     /// </summary>
-    internal bool ExecutedOnce = true;
-	private bool ExecuteOnce2 = true;
-	private bool ExecuteOnce3 = true;
-	private bool ExecuteOnce4 = true;
+    internal bool SleepPending = true;
+	private bool WakeAfterSequencePending = true;
+	private bool MotherWakePending = true;
+	private bool RottweilerWakePending = true;
 	internal bool Visible;
 	internal float SecondsCount;
 	internal bool StopProgressBar;
@@ -152,17 +152,17 @@ public class ProgressBar : MonoBehaviour {
 	void Update() {	
 		// The pawn wakes as soon as it can see Woody or an urgent action stopped the bar, even
 		// mid-sequence.
-		if(ExecuteOnce3 && SelectedPawn is Mother){
+		if(MotherWakePending && SelectedPawn is Mother){
 			if(GameInfo.Instance.CanMotherSeeWoody() || StopProgressBar){
-				ExecuteOnce3 = false;
+				MotherWakePending = false;
 				SetSleeping(false);
 				if(!Mother210)
 					gameObject.SetActive(false);
 			}
 		}
-		if(ExecuteOnce4 && SelectedPawn is Rottweiler){
+		if(RottweilerWakePending && SelectedPawn is Rottweiler){
 			if(GameInfo.Instance.CanRottweilerSeeWoody() || StopProgressBar){
-				ExecuteOnce4 = false;
+				RottweilerWakePending = false;
 				SetSleeping(false);
 				if(!Mother210)
 					gameObject.SetActive(false);
@@ -177,9 +177,9 @@ public class ProgressBar : MonoBehaviour {
 				&& CorrespondingItem.CurrentSequenceIndex < AnimationSequences[IndexOfSequenceAnimation].GetAnimationEndIndex()){
 				SecondsCount +=Time.deltaTime;
 				
-				// ExecutedOnce is cleared inside SetSleeping, so sleep is applied only on the
+				// SleepPending is cleared inside SetSleeping, so sleep is applied only on the
 				// first frame inside the window.
-				if(ExecutedOnce)
+				if(SleepPending)
 					SetSleeping(true);
 				// Progress is clamped to 1 once the timer passes Duration; a Duration of 0 makes
 				// the first branch divide by zero.
@@ -188,9 +188,9 @@ public class ProgressBar : MonoBehaviour {
 				} else {
 					Progress = 1;
 				}
-			} else if(ExecuteOnce2){
+			} else if(WakeAfterSequencePending){
 				if(Visible){
-					ExecuteOnce2 = false;
+					WakeAfterSequencePending = false;
 					SetSleeping(false);
 					if(!Mother210)
 						gameObject.SetActive(false);
@@ -203,7 +203,7 @@ public class ProgressBar : MonoBehaviour {
 	/// sleep art is chosen by PlayPawnBlindAnimation.
 	/// </summary>
 	private void SetSleeping(bool value){		
-		ExecutedOnce = false;
+		SleepPending = false;
 		
 		HUDProgress.enabled = value;
 		
@@ -258,7 +258,7 @@ public class ProgressBar : MonoBehaviour {
 		CalculatedtWidth = Screen.width/ DefaultWidth;
 		CalculatedtHeight = Screen.height/DefaultHeight;
 		FontSize = (CalculatedtWidth + CalculatedtHeight) * 10;
-		return (float)(FontSize - adjust);
+		return FontSize - adjust;
 	}
 	
 	void OnGUI(){
@@ -321,10 +321,10 @@ public class ProgressBar : MonoBehaviour {
 	public void RestoreVariables(){
 		Visible = false;
 		Progress = 0;
-		ExecutedOnce = true;
-		ExecuteOnce2 = true;
-		ExecuteOnce3 = true;
-		ExecuteOnce4 = true;
+		SleepPending = true;
+		WakeAfterSequencePending = true;
+		MotherWakePending = true;
+		RottweilerWakePending = true;
 		SecondsCount = 0;
 		StopProgressBar = false;
 	}
