@@ -107,7 +107,7 @@ public class IntroAnimation : MonoBehaviour
 		Helpers.AdjustRectangle(ref EpisodeRect);
 		// GameInMax is stored as a screen-width fraction and turned into pixels here, so calling
 		// StartAnimation twice multiplies it again.
-		GameInMax = GameInMax * (float)Screen.width;
+		GameInMax = GameInMax * Screen.width;
 		Title = LocalizationManager.GetString(Title);
 		Episode = LocalizationManager.GetString("L" + GameInfo.Instance.GetGameOnlyLevelIndex() + "T");
 		TitleSize = (int)TitleStyle.CalcSize(new GUIContent(Title)).x;

@@ -102,6 +102,6 @@ public class ProgressBarTrick : MonoBehaviour {
 	float CalculateFontSize(int adjust){
 		CalculatedtWidth = Screen.width/ DefaultWidth;
 		FontSize = (CalculatedtWidth) * 10;
-		return (float)(FontSize - adjust);
+		return FontSize - adjust;
 	}
 }
