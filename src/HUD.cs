@@ -450,13 +450,13 @@ public class HUD : MonoBehaviour
 	{
 		// File names are separated by ':'; empty entries are dropped, so "a::b:" loads two
 		// textures. Order in the text sets the animation frame index.
-		string [] touple = fileNames.Split(new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
-		textures = new Texture[touple.Length];
-		for(int i = 0; i < touple.Length; i++)
+		string [] names = fileNames.Split(new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
+		textures = new Texture[names.Length];
+		for(int i = 0; i < names.Length; i++)
 		{
 			// A name with no matching resource leaves a null in that slot, which is drawn later
 			// without a check.
-			textures[i] = (Texture)Resources.Load(basePath + touple[i]);
+			textures[i] = (Texture)Resources.Load(basePath + names[i]);
 		}
 	}
 
