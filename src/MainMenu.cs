@@ -76,8 +76,8 @@ public class MainMenu : Menu
 
 	private void DrawMainMenu()
 	{
-		GUI.Box(new Rect(10f, 10f, (float)LevelWidth * 1.5f, MenuHeight), "Main M3nu");
-		if (GUI.Button(new Rect(15f, 40f, (float)LevelWidth * 1.25f, LevelHeight), "S3lect Level"))
+		GUI.Box(new Rect(10f, 10f, LevelWidth * 1.5f, MenuHeight), "Main M3nu");
+		if (GUI.Button(new Rect(15f, 40f, LevelWidth * 1.25f, LevelHeight), "S3lect Level"))
 		{
 			ShowSelectLevels = true;
 		}
@@ -89,7 +89,7 @@ public class MainMenu : Menu
 
 	private void DrawYesNo()
 	{
-		GUI.Box(new Rect(10f, 10f, (float)LevelWidth * 1.5f, MenuHeight), "Really qu1t?");
+		GUI.Box(new Rect(10f, 10f, LevelWidth * 1.5f, MenuHeight), "Really qu1t?");
 		if (GUI.Button(new Rect(20f, 40f, LevelWidth, LevelHeight), "Y3s"))
 		{
 			Application.Quit();
@@ -103,18 +103,17 @@ public class MainMenu : Menu
 	private void DrawSelectLevels()
 	{
 		// Box fits the level buttons plus two rows: with 4 levels and height 25 that is 187.
-		int num = (int)((float)(LevelHeight * (LevelsCount + 2)) * 1.25f);
-		GUI.Box(new Rect(10f, 10f, (float)LevelWidth * 1.25f, num), "L0ader Menu");
+		int boxHeight = (int)(LevelHeight * (LevelsCount + 2) * 1.25f);
+		GUI.Box(new Rect(10f, 10f, LevelWidth * 1.25f, boxHeight), "L0ader Menu");
 		for (int i = 0; i < LevelsCount; i++)
 		{
-			string text = "L3v3l " + (i + 1);
-			if (GUI.Button(new Rect(20f, 40 + LevelHeight * i * 1.05f, LevelWidth, LevelHeight), text))
+			if (GUI.Button(new Rect(20f, 40 + LevelHeight * i * 1.05f, LevelWidth, LevelHeight), "L3v3l " + (i + 1)))
 			{
 				// Scene index 0 is skipped; button i loads scene i + 1.
 				LoadOperation = Application.LoadLevelAsync(i + 1);
 			}
 		}
-		if (GUI.Button(new Rect(20f, (float)num * 0.9f, LevelWidth, LevelHeight), "B4ck"))
+		if (GUI.Button(new Rect(20f, boxHeight * 0.9f, LevelWidth, LevelHeight), "B4ck"))
 		{
 			ShowSelectLevels = false;
 		}
