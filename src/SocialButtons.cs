@@ -33,8 +33,8 @@ internal class SocialButtons : MonoBehaviour
 			return;
 		}
 		socialButtons = new GUIStyle[buttonImages.Length];
-		fixedWidth = (float)buttonImages[0].width * ButtonScaleFactor;
-		fixedHeight = (float)buttonImages[0].height * ButtonScaleFactor;
+		fixedWidth = buttonImages[0].width * ButtonScaleFactor;
+		fixedHeight = buttonImages[0].height * ButtonScaleFactor;
 		for (int i = 0; i < buttonImages.Length; i++)
 		{
 			socialButtons[i] = new GUIStyle();
@@ -71,48 +71,48 @@ internal class SocialButtons : MonoBehaviour
 			return;
 		}
 		GUI.depth = 2;
-		float num;
-		float num2;
+		float canvasWidth;
+		float canvasHeight;
         // On wide screens the GUI uses a 648-unit-high virtual canvas whose width follows the
         // aspect ratio; for a 1280x720 screen that is about 1152x648.
         if (Screen.width >= 800)
         {
             GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(Screen.height / 648f, Screen.height / 648f, 1f));
-			num = (float)Screen.width / (float)Screen.height * 648f;
-			num2 = 648f;
+			canvasWidth = (float)Screen.width / Screen.height * 648f;
+			canvasHeight = 648f;
 		}
 		else
         {
             GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(Screen.width / 760f, Screen.height / 700f, 1f));
-			num = 760f;
-			num2 = 700f;
+			canvasWidth = 760f;
+			canvasHeight = 700f;
 		}
-		int num3 = socialButtons.Length;
+		int buttonCount = socialButtons.Length;
 		// Centres the row horizontally; the buttons sit flush against the bottom edge of the
 		// virtual canvas.
-		float num4 = (num - fixedWidth * (float)num3) * 0.5f;
-		float num5 = 0f;
-		float num6 = fixedWidth;
-		float num7 = fixedHeight;
-		for (int i = 0; i < num3; i++)
+		float rowLeft = (canvasWidth - fixedWidth * buttonCount) * 0.5f;
+		float pressedInset = 0f;
+		float buttonWidth = fixedWidth;
+		float buttonHeight = fixedHeight;
+		for (int i = 0; i < buttonCount; i++)
 		{
 			if (pressedButtonIndex == i)
 			{
-				num6 = fixedWidth * pressedButtonScaleFactor;
-				num7 = fixedHeight * pressedButtonScaleFactor;
+				buttonWidth = fixedWidth * pressedButtonScaleFactor;
+				buttonHeight = fixedHeight * pressedButtonScaleFactor;
 				// A pressed button shrinks and shifts right and down by half the lost width to
 				// stay centred, for example 100 wide at 0.9 moves in by 5.
-				num5 = (fixedWidth - num6) * 0.5f;
+				pressedInset = (fixedWidth - buttonWidth) * 0.5f;
 			}
 			else
 			{
-				num6 = fixedWidth;
-				num7 = fixedHeight;
-				num5 = 0f;
+				buttonWidth = fixedWidth;
+				buttonHeight = fixedHeight;
+				pressedInset = 0f;
 			}
 			// The tooltip carries "SBTT" plus the button index, so hovering can be read back after
 			// the loop through GUI.tooltip.
-			if (GUI.Button(new Rect(num4 + num5 + fixedWidth * (float)i, num2 + num5 - fixedHeight, num6, num7), new GUIContent(string.Empty, "SBTT" + i), socialButtons[i]) && socialLinks[i] != null)
+			if (GUI.Button(new Rect(rowLeft + pressedInset + fixedWidth * i, canvasHeight + pressedInset - fixedHeight, buttonWidth, buttonHeight), new GUIContent(string.Empty, "SBTT" + i), socialButtons[i]) && socialLinks[i] != null)
 			{
 				galrerel.Framework.OpenURL(socialLinks[i]);
 			}
@@ -120,17 +120,17 @@ internal class SocialButtons : MonoBehaviour
 		if (GUI.tooltip.StartsWith("SBTT"))
 		{
 			// Parsed as a byte, so this reading assumes fewer than 256 buttons.
-			byte b = byte.Parse(GUI.tooltip.Substring(4));
-			if (b != pressedButtonIndex)
+			byte hoveredIndex = byte.Parse(GUI.tooltip.Substring(4));
+			if (hoveredIndex != pressedButtonIndex)
 			{
 				if (pressedButtonIndex > -1)
 				{
 					socialButtons[pressedButtonIndex].fixedWidth = fixedWidth;
 					socialButtons[pressedButtonIndex].fixedHeight = fixedHeight;
 				}
-				socialButtons[b].fixedWidth = fixedWidth * pressedButtonScaleFactor;
-				socialButtons[b].fixedHeight = fixedHeight * pressedButtonScaleFactor;
-				pressedButtonIndex = b;
+				socialButtons[hoveredIndex].fixedWidth = fixedWidth * pressedButtonScaleFactor;
+				socialButtons[hoveredIndex].fixedHeight = fixedHeight * pressedButtonScaleFactor;
+				pressedButtonIndex = hoveredIndex;
 			}
 			pressedButtonTimer = 50f;
 		}
