@@ -27,18 +27,18 @@ namespace galrerel
 
         public static void CheckNewsItems(Action<int, int> completionCallback, string platform = "", string url = "")
         {
-            int callbackMethodIdentifier = 0, receiverIdentifier = 0;
+            int receiverIdentifier = 0, actionIdentifier = 0;
             if (completionCallback != null)
             {
-                callbackMethodIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
-                receiverIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
+                receiverIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
+                actionIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
                     int newNewsCount = Convert.ToInt32(args[0]);
                     int totalNewsCount = Convert.ToInt32(args[1]);
                     completionCallback(newNewsCount, totalNewsCount);
                 }, true);
             }
             
-            sFrameworkClass.CallStatic("checkNewsItems", callbackMethodIdentifier, receiverIdentifier, platform, url);
+            sFrameworkClass.CallStatic("checkNewsItems", receiverIdentifier, actionIdentifier, platform, url);
         }
         
         public static bool CheckPermission(string permission)
@@ -58,11 +58,11 @@ namespace galrerel
         
         public static void DisplaySystemDialog(string title, string message, string defaultButtonText, Action defaultButtonAction, string cancelButtonText, Action cancelButtonAction)
         {
-            int callbackMethodIdentifier = 0, receiverIdentifier = 0;
+            int receiverIdentifier = 0, actionIdentifier = 0;
             if ((defaultButtonAction != null) || (cancelButtonAction != null))
             {
-                callbackMethodIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
-                receiverIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
+                receiverIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
+                actionIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
                     int resultCode = -1;
                     if (args.Length > 0)
                     {
@@ -80,7 +80,7 @@ namespace galrerel
                 }, true);
             }
 
-            sFrameworkClass.CallStatic("displaySystemDialog", callbackMethodIdentifier, receiverIdentifier, 
+            sFrameworkClass.CallStatic("displaySystemDialog", receiverIdentifier, actionIdentifier, 
                                        title, message, defaultButtonText, cancelButtonText);
         }
         
@@ -102,8 +102,7 @@ namespace galrerel
         
         public static Locale GetCurrentLocale()
         {
-            string locale = null;
-            locale = sFrameworkClass.CallStatic<string>("getCurrentLocale");
+            string locale = sFrameworkClass.CallStatic<string>("getCurrentLocale");
             if ((locale != null) && (locale.Length >= 5))
             {
                 string language = locale.Substring(0, 2);
@@ -214,17 +213,17 @@ namespace galrerel
 
         public static void HttpGetRequest(string url, Action<int, byte[]> completionCallback)
         {
-            int callbackMethodIdentifier = 0, receiverIdentifier = 0;
+            int receiverIdentifier = 0, actionIdentifier = 0;
             if (completionCallback != null)
             {
-                callbackMethodIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
-                receiverIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
+                receiverIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
+                actionIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
                     int resultCode = Convert.ToInt32(args[0]);
                     completionCallback(resultCode, data);
                 }, true);
             }
             
-            sFrameworkClass.CallStatic<string>("httpGetRequest", callbackMethodIdentifier, receiverIdentifier, url);
+            sFrameworkClass.CallStatic<string>("httpGetRequest", receiverIdentifier, actionIdentifier, url);
         }
 
         public static void HttpRequest(string url, string method, byte[] bodyData, Dictionary<string, string> httpHeaders, Action<int, byte[]> completionCallback)
@@ -257,27 +256,27 @@ namespace galrerel
         
         public static void RequestPermission(string permission, string explanation, Action<string, bool> callback)
         {
-            int callbackMethodIdentifier = 0, receiverIdentifier = 0;
+            int receiverIdentifier = 0, actionIdentifier = 0;
             if (callback != null)
             {
-                callbackMethodIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
-                receiverIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
+                receiverIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
+                actionIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
                     string requestedPermission = args[0];
                     bool decision = args[1].Equals("1");
                     callback(requestedPermission, decision);
                 }, true);
             }
             
-            sFrameworkClass.CallStatic("requestPermission", callbackMethodIdentifier, receiverIdentifier, permission, explanation);
+            sFrameworkClass.CallStatic("requestPermission", receiverIdentifier, actionIdentifier, permission, explanation);
         }
         
         public static void SaveToGallery(Texture2D texture, string galleryName, string fileName, Action<bool, string> callback)
         {
-            int callbackMethodIdentifier = 0, receiverIdentifier = 0;
+            int receiverIdentifier = 0, actionIdentifier = 0;
             if (callback != null)
             {
-                callbackMethodIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
-                receiverIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
+                receiverIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
+                actionIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
                     bool resultCode = args[0].Equals("1");
                     string filePath = args[1];
                     callback(resultCode, filePath);
@@ -286,9 +285,9 @@ namespace galrerel
             
             if (texture == null)
             {
-                if (callbackMethodIdentifier != 0)
+                if (receiverIdentifier != 0)
                 {
-                    miberen.NativeMessageHandler.FireNativeCallback(callbackMethodIdentifier, receiverIdentifier, String.Empty, 
+                    miberen.NativeMessageHandler.FireNativeCallback(receiverIdentifier, actionIdentifier, String.Empty, 
                                                                        new string[] { "0", String.Empty } );
                 }
                 
@@ -313,20 +312,20 @@ namespace galrerel
             
             Framework.UpdateDeviceGallery(path);
             
-            if (callbackMethodIdentifier != 0)
+            if (receiverIdentifier != 0)
             {
-                miberen.NativeMessageHandler.FireNativeCallback(callbackMethodIdentifier, receiverIdentifier, String.Empty,
+                miberen.NativeMessageHandler.FireNativeCallback(receiverIdentifier, actionIdentifier, String.Empty,
                                                                    new string[] { "1", path } );
             }
         }
         
         public static void SaveToGallery(string inputFilePath, string galleryName, string outputFileName, Action<bool, string> callback)
         {
-            int callbackMethodIdentifier = 0, receiverIdentifier = 0;
+            int receiverIdentifier = 0, actionIdentifier = 0;
             if (callback != null)
             {
-                callbackMethodIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
-                receiverIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
+                receiverIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
+                actionIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
                     bool resultCode = args[0].Equals("1");
                     string filePath = args[1];
                     callback(resultCode, filePath);
@@ -345,9 +344,9 @@ namespace galrerel
 
             Framework.UpdateDeviceGallery(path);
 
-            if (callbackMethodIdentifier != 0)
+            if (receiverIdentifier != 0)
             {
-                miberen.NativeMessageHandler.FireNativeCallback(callbackMethodIdentifier, receiverIdentifier, String.Empty,
+                miberen.NativeMessageHandler.FireNativeCallback(receiverIdentifier, actionIdentifier, String.Empty,
                                                                    new string[] { "1", path } );
             }
         }
@@ -368,25 +367,25 @@ namespace galrerel
             string path = Application.persistentDataPath + "/galrerel_shared/Framework-" + System.IO.Path.GetRandomFileName() + ".jpg";
             System.IO.File.WriteAllBytes(path, texture.EncodeToJPG(100));
             
-            int callbackMethodIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
-            int receiverIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
+            int receiverIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
+            int actionIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
                 System.IO.File.Delete(path);
             }, true);
-            sFrameworkClass.CallStatic("share", callbackMethodIdentifier, receiverIdentifier, title, message, path);
+            sFrameworkClass.CallStatic("share", receiverIdentifier, actionIdentifier, title, message, path);
         }
         
         public static void ShowNewsPage(Action completionCallback, string platform = "", string url = "")
         {
-            int callbackMethodIdentifier = 0, receiverIdentifier = 0;
+            int receiverIdentifier = 0, actionIdentifier = 0;
             if (completionCallback != null)
             {
-                callbackMethodIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
-                receiverIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
+                receiverIdentifier = miberen.LambdaReceiver.Instance.GetReceiverId();
+                actionIdentifier = miberen.LambdaReceiver.CreateReceiver((args, data) => {
                     completionCallback();
                 }, true);
             }
             
-            sFrameworkClass.CallStatic("showNewsPage", callbackMethodIdentifier, receiverIdentifier, platform, url);
+            sFrameworkClass.CallStatic("showNewsPage", receiverIdentifier, actionIdentifier, platform, url);
         }
         
         public static void SetKeepScreenOn(bool enable)
