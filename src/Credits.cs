@@ -153,7 +153,7 @@ public class Credits : MonoBehaviour
     {
         // Each enable restarts the opening pause and clears any pending exit, so the screen can be
         // shown again from the beginning.
-        PauseTimer = 1.5f;
+        PauseTimer = PauseTimerInterval;
         StartMoving = false;
         StartExiting = false;
         ExitTimer = 0;
@@ -191,13 +191,13 @@ public class Credits : MonoBehaviour
 
     void LoadEntries()
     {
-        int paused = EntriesDoc.Descendants("pause").Count();
+        int pauseCount = EntriesDoc.Descendants("pause").Count();
         IEnumerable<XElement> entryElements = EntriesDoc.Descendants();
 
         // Every descendant element is counted, so the XML must hold exactly one element per style
         // plus the pause elements besides the image and string entries; any other wrapper element
         // leaves unused trailing slots whose default Rect.y of 0 can end the scroll early.
-        Entries = new Entry[entryElements.Count() - Styles.Count() - paused];
+        Entries = new Entry[entryElements.Count() - Styles.Count() - pauseCount];
         EntriesOriginalY = new float[Entries.Length];
 
 
@@ -224,7 +224,7 @@ public class Credits : MonoBehaviour
 
             // Margins are authored for a 600-pixel-high screen; at 1200 pixels high a top margin
             // of 20 advances LastY by 40.
-            LastY += entry.Style.margin.top * (Screen.height / 600f);
+            LastY += entry.Style.margin.top * (Screen.height / Helpers.BaseResolutionHeight);
 
             if (element.Name == "image")
             {
@@ -255,10 +255,10 @@ public class Credits : MonoBehaviour
 
 
                 entry.Rect = new Rect(
-                    BaseX + entry.Style.margin.left * Screen.width / 800f,
+                    BaseX + entry.Style.margin.left * Screen.width / Helpers.BaseResolutionWidth,
                     LastYLogo,
-                    entry.Texture.width * (Screen.width / 800f),
-                    entry.Texture.height * Screen.height / 600f);
+                    entry.Texture.width * (Screen.width / Helpers.BaseResolutionWidth),
+                    entry.Texture.height * Screen.height / Helpers.BaseResolutionHeight);
             }
             else if (element.Name == "string") 
             {
@@ -276,17 +276,17 @@ public class Credits : MonoBehaviour
                 // KeyNotFoundException.
                 entry.Text = Names[element.Attribute("text").Value];
                 entry.Rect = new Rect(
-                    BaseX + entry.Style.margin.left * Screen.width / 800f,
+                    BaseX + entry.Style.margin.left * Screen.width / Helpers.BaseResolutionWidth,
                     LastY,
-                    200 * (Screen.width / 800f),
-                    50 * (Screen.height / 600f));
+                    200 * (Screen.width / Helpers.BaseResolutionWidth),
+                    50 * (Screen.height / Helpers.BaseResolutionHeight));
             }
 
             // Original y positions are kept so OnEnable can restart the scroll without parsing the
             // XML again.
             EntriesOriginalY[cont] = entry.Rect.y;
             Entries[cont++] = entry;
-            LastY += entry.Style.margin.bottom * (Screen.height / 600f);
+            LastY += entry.Style.margin.bottom * (Screen.height / Helpers.BaseResolutionHeight);
         }
     }
 
@@ -321,8 +321,8 @@ public class Credits : MonoBehaviour
 
     public float CalculateFontSize(int adjust)
     {
-        FinalWidth = (float)Screen.width / (float)DefaultWidth;
-        FinalHeight = Screen.height / (float)DefaultHeight;
+        FinalWidth = Screen.width / DefaultWidth;
+        FinalHeight = Screen.height / DefaultHeight;
         // Averages the width and height ratios against 1024x768 and scales by 10; 2048x1536 gives
         // (2 + 2) * 10 = 40.
         FontSize = (FinalWidth + FinalHeight) * 10;
