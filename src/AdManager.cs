@@ -37,9 +37,8 @@ public class AdManager : MonoBehaviour
 
     void Start()
     {
-        string gameId = string.Empty;
         // Only the Android id is ever used, on every platform.
-        gameId = AD_ANDROID_GAME_ID;
+        string gameId = AD_ANDROID_GAME_ID;
 
         // Initializes once; later scenes reuse the persistent instance.
         if (!Advertisement.isInitialized)
