@@ -5,7 +5,7 @@ using UnityEngine;
 public class RoutineActionHitPawn : RoutineAction
 {
     public  AnimationState[] HitPawnSequence;
-    private int              ItemIndex;
+    private int              OlgaActionIndex;
     private int              RottItemIndex;
 
     internal override bool IsAtActionLocation(Pawn pawn)
@@ -30,10 +30,10 @@ public class RoutineActionHitPawn : RoutineAction
             Target.AnimController.Hidden = true;
         // Whatever the target, Olga's current action item is revealed if it asks to be shown when
         // affected.
-        ItemIndex = GameInfo.Instance.Olga.ActionManager.getActiveIndex;
-        if (GameInfo.Instance.Olga.ActionManager.Actions[ItemIndex].Item.ShowItemWhenAffected)
+        OlgaActionIndex = GameInfo.Instance.Olga.ActionManager.getActiveIndex;
+        if (GameInfo.Instance.Olga.ActionManager.Actions[OlgaActionIndex].Item.ShowItemWhenAffected)
         {
-            GameInfo.Instance.Olga.ActionManager.Actions[ItemIndex].Item.SetObjectHidden(false);
+            GameInfo.Instance.Olga.ActionManager.Actions[OlgaActionIndex].Item.SetObjectHidden(false);
         }
 
         ActionManager.Owner.AnimController.PlayAnimationSequence(HitPawnSequence);
