@@ -9,7 +9,7 @@ public class RoutineActionMove : RoutineAction
 {
            internal RoutineAction NextAction;
 
-           internal bool Flag;
+           internal bool RottPosStored;
            Door RottweilerLastDoor;
            Vector3 RottPos;
 
@@ -48,7 +48,7 @@ public class RoutineActionMove : RoutineAction
     protected override void OnActionStarted(RoutineAction PrevAction)
     {
         base.OnActionStarted(PrevAction);
-        Flag = false;
+        RottPosStored = false;
         ActionManager.Owner.ContinueMovement();
         if (NextAction.Item != null)
         {
@@ -106,7 +106,7 @@ public class RoutineActionMove : RoutineAction
     /// <summary>
     /// Only for the "Dog" and "Chili" items and only when urgent. The first call stores position
     /// and last door; it returns true once x and y both reach the door's exit offset added to that
-    /// position, then clears Flag for the next use.
+    /// position, then clears RottPosStored for the next use.
     /// </summary>
     internal bool SameZone()
     {
@@ -116,9 +116,9 @@ public class RoutineActionMove : RoutineAction
             {
                 if (IsUrgent())
                 {
-                    if (!Flag)
+                    if (!RottPosStored)
                     {
-                        Flag = true;
+                        RottPosStored = true;
                         RottPos = ActionManager.Owner.transform.position;
                         RottweilerLastDoor = ActionManager.Owner.RottLastDoor;
                     }
@@ -127,7 +127,7 @@ public class RoutineActionMove : RoutineAction
                     {
                         if (ActionManager.Owner.transform.position.y >= RottweilerLastDoor.RottweilerExitLocation.y + RottPos.y)
                         {
-                            Flag = false;
+                            RottPosStored = false;
                             return true;
                         }
                             
