@@ -68,7 +68,7 @@
         /// Item captured at start so StopAction can clear TrickCamera on the same object, since
         /// subclasses may reassign Item before stopping.
         /// </summary>
-        internal Item TrickItem;
+        internal Item TrickCameraItem;
 
 
         /// <summary>
@@ -116,10 +116,10 @@
             base.OnActionStarted(PrevAction);
             // Captured before MoveOnly returns early, so TrickCamera is set even for move-only
             // steps.
-            TrickItem = Item;
-            if (TrickItem != null)
+            TrickCameraItem = Item;
+            if (TrickCameraItem != null)
             {
-                TrickItem.TrickCamera = true;
+                TrickCameraItem.TrickCamera = true;
             }
             if (MoveOnly)
             {
@@ -293,10 +293,10 @@
                         // target.
                         GameObjectToTrickAfterUse.Tricked = !GameObjectToTrickAfterUse.Tricked;
                     }
-                    var item = Item as TrickItem;
-                    if (item != null && item.IsBed)
+                    var trickItem = Item as TrickItem;
+                    if (trickItem != null && trickItem.IsBed)
                     {
-                        item.IsRottweilerSleeping = true;
+                        trickItem.IsRottweilerSleeping = true;
                     }
                 }
             }
@@ -348,10 +348,10 @@
             // before that pawn's mutex is aborted.
             if (PawnToAbortMutexOnFinish != null)
             {
-                Pawn pawn = ActionManager.Owner;
+                Pawn owner = ActionManager.Owner;
                 ActionManager.Owner = PawnToAbortMutexOnFinish;
                 ActionManager.Owner.SetHidden(false);
-                ActionManager.Owner = pawn;
+                ActionManager.Owner = owner;
                 PawnToAbortMutexOnFinish.GetActionManager().AbortActiveMutex();
             }
             // Owner is told before the item so the owner's reaction sees the item still in use.
@@ -374,9 +374,9 @@
         /// </summary>
         internal override void StopAction(bool canPostponeStop)
         {
-            if (TrickItem != null)
+            if (TrickCameraItem != null)
             {
-                TrickItem.TrickCamera = false;
+                TrickCameraItem.TrickCamera = false;
             }
             // The unlock arrays must be non-null, even if empty, or the loops throw.
             for (int i = 0; i < DoorsToUnlock.Length; i++)
@@ -528,17 +528,17 @@
                 {
                     GameObjectToShowAfterUse.SetActiveObjectHidden(false);
                 }
-                TrickItem trickItem = null;
+                TrickItem linkedTrickItem = null;
                 if (ti != null && ti.LinkedItemTrick != null)
                 {
-                    trickItem = Item.LinkedItemTrick as TrickItem;
+                    linkedTrickItem = Item.LinkedItemTrick as TrickItem;
                 }
                 // Harpoon case: the angry reaction targets the linked harpoon once, guarded by
                 // harpoonAux which is cleared here.
-                if (ActionManager.Owner is Rottweiler && canPostponeStop && trickItem != null && trickItem.Tricked && trickItem.name.Equals("Harpoon") && Item.harpoonAux)
+                if (ActionManager.Owner is Rottweiler && canPostponeStop && linkedTrickItem != null && linkedTrickItem.Tricked && linkedTrickItem.name.Equals("Harpoon") && Item.harpoonAux)
                 {
                     Item.harpoonAux = false;
-                    ActionManager.Owner.PlayAngryAnimation(trickItem);
+                    ActionManager.Owner.PlayAngryAnimation(linkedTrickItem);
                 }
                 else if (ActionManager.Owner is Rottweiler && canPostponeStop && ti != null && ti.IsTricked())
                 {
