@@ -155,7 +155,7 @@ public class TutorialScriptCameraNFH2206 : MonoBehaviour {
 
                 break;
             case RottweilerState.Hold2:
-                if (Rottweiler.ActionManager.ActiveActionIndex == 2 && ((Item)Rottweiler.ActionManager.Actions[2].Item).name.Equals("Pillows") 
+                if (Rottweiler.ActionManager.ActiveActionIndex == 2 && Rottweiler.ActionManager.Actions[2].Item.name.Equals("Pillows") 
                     && Rottweiler.ActionManager.Actions[2].Item.Tricked && !OneTime)
                 {
                     Rottweiler.ActionManager.RemoveActionByIndex(4);
