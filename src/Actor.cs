@@ -44,7 +44,7 @@ public class Actor : MonoBehaviour
 
 	protected const string BaseIconPath = "Textures/Bubbles/";
 
-	protected const string BaseIconPath2 = "Textures/NFH2/Bubbles/";
+	protected const string NFH2BaseIconPath = "Textures/NFH2/Bubbles/";
 
 	// In some levels we need different behavior (ie: Customer 3)
 	public bool UseNFH2Bubbles;
@@ -84,7 +84,7 @@ public class Actor : MonoBehaviour
 
 	protected string GetBaseIconPath()
 	{
-		return UseNFH2Bubbles ? BaseIconPath2 : BaseIconPath;
+		return UseNFH2Bubbles ? NFH2BaseIconPath : BaseIconPath;
 	}
 
 	/// <summary>
