@@ -19,7 +19,7 @@ public class ActionManager : Actor
     public bool LoopFromSelectedIndex;
     public bool Frozen;        
     public bool RenderGizmos = true;
-    bool Walk;
+    bool DelayedAdvanceDone;
     internal bool ActionChanged;
     public bool AlarmNextAction;
     public bool StopDogAction;
@@ -508,10 +508,10 @@ public class ActionManager : Actor
 
         if (Owner is Rottweiler && Actions != null && Actions[ActiveActionIndex].Item != null && (Actions[ActiveActionIndex].Item.name.Equals("BridgeRail")))
         {
-            TrickItem item = GameObject.Find("Submarine").GetComponent<TrickItem>();
-            item.SetObjectHidden(false);
-            item.GetComponent<Collider>().enabled = true;
-            item.AnimController.PlaySingleAnimation(item.PrimedFuckedUp);
+            TrickItem submarine = GameObject.Find("Submarine").GetComponent<TrickItem>();
+            submarine.SetObjectHidden(false);
+            submarine.GetComponent<Collider>().enabled = true;
+            submarine.AnimController.PlaySingleAnimation(submarine.PrimedFuckedUp);
             GameInfo.Instance.Rottweiler.kid.KidRemote = true;
         }
         #endregion
@@ -634,7 +634,7 @@ public class ActionManager : Actor
 
     internal void AdvanceToNextAction()
     {
-        Walk = false;
+        DelayedAdvanceDone = false;
         
         if (Frozen) return;
 
@@ -669,26 +669,26 @@ public class ActionManager : Actor
         {
             AdvanceActionIndex(ref ActiveActionIndex);
             StartNextAction();
-            Walk = false;
+            DelayedAdvanceDone = false;
         }
         // A positive duration schedules one delayed advance, unless one is pending already.
-        else if (ActiveAction.frozenDuration > 0 && !Walk && !IsInvoking("FreezeWithDuration"))
+        else if (ActiveAction.frozenDuration > 0 && !DelayedAdvanceDone && !IsInvoking("FreezeWithDuration"))
         {
             Invoke("FreezeWithDuration", ActiveAction.frozenDuration); 
         }
     }
 
     /// <summary>
-    /// Runs through Invoke after the frozen duration. Walk set to true stops a second advance until
+    /// Runs through Invoke after the frozen duration. DelayedAdvanceDone set to true stops a second advance until
     /// AdvanceToNextAction clears it.
     /// </summary>
     void FreezeWithDuration()
     {
-        if (!Walk)
+        if (!DelayedAdvanceDone)
         {
             AdvanceActionIndex(ref ActiveActionIndex);
             StartNextAction();
-            Walk = true;
+            DelayedAdvanceDone = true;
         }
      }
 
@@ -903,7 +903,7 @@ public class ActionManager : Actor
     {
         RoutineActionUse[] tempActions = this.Actions;
 
-        List<RoutineActionUse> ActionsList = new List<RoutineActionUse>();
+        List<RoutineActionUse> keptActions = new List<RoutineActionUse>();
         List<RoutineActionUse> auxlist = new List<RoutineActionUse>();
        
         
@@ -923,16 +923,16 @@ public class ActionManager : Actor
                 }
                 if (tempActions[i].Item != item)
                 {
-                    ActionsList.Add(tempActions[i]);
+                    keptActions.Add(tempActions[i]);
                 }
                 // Matched against CurrentAction; if it was the removed item, the index points at
                 // the kept action just before it.
                 if (tempActions[i] == CurrentAction)
                 {
-                   ActiveActionIndex = ActionsList.Count - 1;
+                   ActiveActionIndex = keptActions.Count - 1;
                 }
             }
-            this.Actions = ActionsList.ToArray(); 
+            this.Actions = keptActions.ToArray(); 
             
             if (RemoveNow)
             {
@@ -945,11 +945,11 @@ public class ActionManager : Actor
         // at index 2.
         if (item.name.Equals("WateringCan") && !RemoveWateringCan)
         {
-          List<RoutineActionUse> ActionsList2 = new List<RoutineActionUse>(); 
-          ActionsList2.Add(Actions[0]);
-          ActionsList2.Add(auxlist[0]);
-          ActionsList2.Add(Actions[1]);
-          Actions = ActionsList2.ToArray();
+          List<RoutineActionUse> reorderedActions = new List<RoutineActionUse>(); 
+          reorderedActions.Add(Actions[0]);
+          reorderedActions.Add(auxlist[0]);
+          reorderedActions.Add(Actions[1]);
+          Actions = reorderedActions.ToArray();
           RemoveWateringCan = true;
         }
     }
@@ -1004,9 +1004,8 @@ public class ActionManager : Actor
     /// </summary>
     void AddActions(RoutineActionUse[] actionsToAdd, int index)
     {
-        RoutineActionUse[] oldList = this.Actions;
         List<RoutineActionUse> newList = new List<RoutineActionUse>();
-        newList.AddRange(oldList);
+        newList.AddRange(this.Actions);
         int cont = 0;
 
         for (int i = index; i < actionsToAdd.Length + index; i++)
@@ -1023,9 +1022,8 @@ public class ActionManager : Actor
     /// </summary>
     internal void RemoveActionByIndex(int index)
     {
-        RoutineActionUse[] actions = this.Actions;
         List<RoutineActionUse> newList = new List<RoutineActionUse>();
-        newList.AddRange(actions);
+        newList.AddRange(this.Actions);
 
         newList.RemoveAt(index);
 
@@ -1042,7 +1040,7 @@ public class ActionManager : Actor
         {
             return this.Actions.Length - 1;
         }
-        return currentIndex = currentIndex - 1;
+        return currentIndex - 1;
     }
 
     /// <summary>
