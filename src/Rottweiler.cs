@@ -355,11 +355,11 @@ public class Rottweiler : Pawn
       GameInfo.Instance.FinishAnimationEnded();
       return false;
     }
-    bool flag = base.OnAnimationSequenceEnded();
+    bool handled = base.OnAnimationSequenceEnded();
     if (IsTestingAnimation)
     {
       AnimController.PlayAnimationSequence(TestSequence);
-      flag = false;
+      handled = false;
     }
     // The tricked item is fixed only after the angry and fix animations have played.
     FixTrickedItem();
@@ -377,13 +377,13 @@ public class Rottweiler : Pawn
     {
       ShouldStopAction = false;
       this.ActionManager.StopCurrentAction();
-      flag = true;
+      handled = true;
     }
     else if (ShouldRestartAction)
     {
       ShouldRestartAction = false;
       this.ActionManager.RestartCurrentAction();
-      flag = true;
+      handled = true;
     }    
     if (IsPlayingAngryAnimation)
     {
@@ -425,7 +425,7 @@ public class Rottweiler : Pawn
       }
     }
     
-    return flag;
+    return handled;
   }
 
   private void BehaviorOnAnimationSequenceEnded()
@@ -456,9 +456,9 @@ public class Rottweiler : Pawn
 
   internal override void PlayAngryAnimation(Item Item)
   {
-    bool lastMeter = false;
+    bool meterAtMaximum = false;
 
-    List<AnimationState> list = new List<AnimationState>();
+    List<AnimationState> angrySequence = new List<AnimationState>();
 
     if (GameInfo.Instance.StartTrickCamera) {
       GameInfo.Instance.StartTrickCamera = false;
@@ -482,9 +482,9 @@ public class Rottweiler : Pawn
       Item.HideObjectDuringAnimation.SetObjectHidden(false);
     
     if(Item.name.Equals("ChairAssemblyBook")) {
-      TrickItem ti = GameObject.Find("ChairAssembly").GetComponent<TrickItem>();
-      if(ti != null) {
-        ti.SetObjectHidden(false);
+      TrickItem chairAssembly = GameObject.Find("ChairAssembly").GetComponent<TrickItem>();
+      if(chairAssembly != null) {
+        chairAssembly.SetObjectHidden(false);
       }
     }
 
@@ -501,12 +501,12 @@ public class Rottweiler : Pawn
     if (GameInfo.Instance.GameMode == GameMode.Classic && !GameInfo.Instance.Woody.NFH2Path) {
       //Classic Version
       if (this.AngryMeter <= 0.0) {
-        list = new List<AnimationState>(new []{Item.AnimationAngryEasyUp});
+        angrySequence = new List<AnimationState>(new []{Item.AnimationAngryEasyUp});
         this.Woody.HUD.PlayRottweilerAngry(RottweilerAngerLevel.Level1);
         PlayAudienceLaugh(AudienceLaugh.Medium);
       } else {
         AngryCountTicks += 1;
-        list = new List<AnimationState>(new []{Item.AnimationAngryEasyDown, Item.AnimationAngryHard});
+        angrySequence = new List<AnimationState>(new []{Item.AnimationAngryEasyDown, Item.AnimationAngryHard});
         this.Woody.HUD.PlayRottweilerAngry(RottweilerAngerLevel.Level3);
         Item.OnCompoundTrickDone();
         PlayAudienceLaugh(AudienceLaugh.Big);
@@ -556,7 +556,7 @@ public class Rottweiler : Pawn
       
       if (this.AngryMeter > this.AngryMeterMaximum) {
         this.AngryMeter = this.AngryMeterMaximum;
-        lastMeter = true;
+        meterAtMaximum = true;
       }
 
       // Ratio of the clamped meter to this item's own anger amount picks the reaction tier.
@@ -566,20 +566,20 @@ public class Rottweiler : Pawn
       float meterState = this.AngryMeter / Item.AngerAmount;
       // Forcing 3 skips the first two tiers. The meter was just clamped to the maximum, so the
       // freak-out branch below is the one that runs.
-      if (lastMeter)
+      if (meterAtMaximum)
         meterState = 3f;
       if (meterState <= 1.0) {
-        list = new List<AnimationState>(new []{Item.AnimationAngryEasyUp});
+        angrySequence = new List<AnimationState>(new []{Item.AnimationAngryEasyUp});
         this.Woody.HUD.PlayRottweilerAngry(RottweilerAngerLevel.Level1);
       } else if (meterState <= 2.0) {
-        list = new List<AnimationState>(new []{Item.AnimationAngryEasyUp, Item.AnimationAngryHard});
+        angrySequence = new List<AnimationState>(new []{Item.AnimationAngryEasyUp, Item.AnimationAngryHard});
         this.Woody.HUD.PlayRottweilerAngry(RottweilerAngerLevel.Level2);
       } else if (this.AngryMeter < this.AngryMeterMaximum) {
-        list = new List<AnimationState>(new []{Item.AnimationAngryEasyUp, Item.AnimationAngryHard});
+        angrySequence = new List<AnimationState>(new []{Item.AnimationAngryEasyUp, Item.AnimationAngryHard});
         this.Woody.HUD.PlayRottweilerAngry(RottweilerAngerLevel.Level3);
       } else {
         AngryCountTicks += 1;
-        list = new List<AnimationState>(new []{RandomFreakOut()});
+        angrySequence = new List<AnimationState>(new []{RandomFreakOut()});
         this.Woody.HUD.PlayRottweilerAngry(RottweilerAngerLevel.Level3);
         this.Woody.HUD.PlayStatueAchieved();
         this.Woody.HUD.PlayWhistle();
@@ -590,7 +590,7 @@ public class Rottweiler : Pawn
     if (Item.ObjectToShowBeforeAngryAnimation != null)
       Item.ObjectToShowBeforeAngryAnimation.GetComponent<Renderer>().enabled = true;
 
-    TrickedItem = (TrickItem) (Item as TrickItem);
+    TrickedItem = Item as TrickItem;
     if (TrickedItem != null) {
       TrickedItem.PlayBeforeAngry();
       if (TrickedItem.Compound && TrickedItem.CompoundTricked && !GameInfo.Instance.Woody.NFH2Path)
@@ -639,21 +639,21 @@ public class Rottweiler : Pawn
         if (Item.LinkedItemTrick != null && Item.Tricked && Item.LinkedItemTrick.Tricked) {
           // Extra angry animations go first, then the fix animation or sequence is appended, so
           // fixing plays last.
-          list.InsertRange(0, Item.GetRottweilerExtraAngryAnimation());
+          angrySequence.InsertRange(0, Item.GetRottweilerExtraAngryAnimation());
         }
       } else {
-        list.InsertRange(0, Item.GetRottweilerExtraAngryAnimation());
+        angrySequence.InsertRange(0, Item.GetRottweilerExtraAngryAnimation());
       }
 
       if (Item.CanFix) {
         if (Item.UseFixSequence)
-          list.AddRange(Item.FixSequence);
+          angrySequence.AddRange(Item.FixSequence);
         else if (!Item.FixWithoutAnimations)
-          list.Add(Item.FixAnimation);
+          angrySequence.Add(Item.FixAnimation);
       }
 
         IsPlayingAngryAnimation = true;
-        AnimController.PlayAnimationSequence(list.ToArray());
+        AnimController.PlayAnimationSequence(angrySequence.ToArray());
     }
     if (Item.FixDirectly)
       Item.Fix();
@@ -676,8 +676,7 @@ public class Rottweiler : Pawn
   {
     // The integer Range upper bound is exclusive, so every list entry can be picked and the index
     // stays in range.
-    int random = UnityEngine.Random.Range(0, FreakOutAnimations.Count);
-    return FreakOutAnimations[random];
+    return FreakOutAnimations[UnityEngine.Random.Range(0, FreakOutAnimations.Count)];
   }
 
   private void PlayAudienceLaugh(AudienceLaugh audienceLaugh)
@@ -687,10 +686,10 @@ public class Rottweiler : Pawn
       case AudienceLaugh.Medium:
         // Random.Range with ints excludes the upper bound, so indices are 0 to 2. Both laugh
         // arrays need at least three clips.
-        Helpers.PlaySound(MediumLaughs[UnityEngine.Random.Range(0, 3)], transform.position, LaughVolume * 20f);
+        Helpers.PlaySound(MediumLaughs[UnityEngine.Random.Range(0, MaxLaughs)], transform.position, LaughVolume * 20f);
         break;
       case AudienceLaugh.Big:
-        Helpers.PlaySound(BigLaughs[UnityEngine.Random.Range(0, 3)], transform.position, LaughVolume * 20f);
+        Helpers.PlaySound(BigLaughs[UnityEngine.Random.Range(0, MaxLaughs)], transform.position, LaughVolume * 20f);
         break;
     }
   }
@@ -793,7 +792,7 @@ public class Rottweiler : Pawn
     
     // Starts the routine once, after a 1.5 second delay counted only while CanStart is true. After
     // that DelayStart stays at or below zero and this is skipped.
-    if (!CanStart || !((double) DelayStart > 0.0))
+    if (!CanStart || !(DelayStart > 0.0))
       return;
     DelayStart -= Time.deltaTime;
     if (DelayStart > 0.0)
@@ -910,7 +909,7 @@ public class Rottweiler : Pawn
     Vector3 normalized = (MoveLocation - transform.position).normalized;
     WalkingDirection walkingDirection = WalkingDirection.Down;
     // Ties go to horizontal. A zero vector normalizes to zero and ends up as Left.
-    if (Mathf.Abs(normalized.x) >= (double) Mathf.Abs(normalized.y))
+    if (Mathf.Abs(normalized.x) >= Mathf.Abs(normalized.y))
     {
       if (normalized.x > 0.0)
         walkingDirection = WalkingDirection.Right;
@@ -960,18 +959,18 @@ public class Rottweiler : Pawn
   {
     if (ActionManager.CurrentAction is RoutineActionSurpriseNear)
       return true;
-    RoutineActionSurpriseFar currentAction1 = ActionManager.CurrentAction as RoutineActionSurpriseFar;
-    if (currentAction1 != null && currentAction1.PostponeAlarm)
+    RoutineActionSurpriseFar surpriseFarAction = ActionManager.CurrentAction as RoutineActionSurpriseFar;
+    if (surpriseFarAction != null && surpriseFarAction.PostponeAlarm)
       return true;
-    RoutineActionMove currentAction2 = ActionManager.CurrentAction as RoutineActionMove;
-    if (currentAction2 != null && currentAction2.NextAction.IsAlarmPostponed())
+    RoutineActionMove moveAction = ActionManager.CurrentAction as RoutineActionMove;
+    if (moveAction != null && moveAction.NextAction.IsAlarmPostponed())
       return true;
-    RoutineActionGrab currentAction3 = ActionManager.CurrentAction as RoutineActionGrab;
-    if (currentAction3 != null && currentAction3.PostponeAlarm)
+    RoutineActionGrab grabAction = ActionManager.CurrentAction as RoutineActionGrab;
+    if (grabAction != null && grabAction.PostponeAlarm)
       return true;
-    RoutineActionUse currentAction4 = ActionManager.CurrentAction as RoutineActionUse;
-    if (currentAction4 != null)
-      return currentAction4.PostponeAlarm || currentAction4.PostponeAlarmDuringUseOnly || currentAction4.Item != null && currentAction4.Item.IsTricked();
+    RoutineActionUse useAction = ActionManager.CurrentAction as RoutineActionUse;
+    if (useAction != null)
+      return useAction.PostponeAlarm || useAction.PostponeAlarmDuringUseOnly || useAction.Item != null && useAction.Item.IsTricked();
     return false;
   }
 
@@ -1059,21 +1058,21 @@ public class Rottweiler : Pawn
 
   internal void MoveToEmptySpace()
   {
-    Door door = null;
-    foreach (Door door1 in Zone.Doors)
+    Door nearestDoor = null;
+    foreach (Door door in Zone.Doors)
     {
       // Picks the non-walk-up door closest to Woody. On a tie the first door found is kept.
-      if (!door1.ShouldWalkUp && (door == null || !(Mathf.Abs((GameInfo.Instance.Woody.transform.position - door1.transform.position).magnitude) >= Mathf.Abs((GameInfo.Instance.Woody.transform.position - door.transform.position).magnitude))))
-        door = door1;
+      if (!door.ShouldWalkUp && (nearestDoor == null || !(Mathf.Abs((GameInfo.Instance.Woody.transform.position - door.transform.position).magnitude) >= Mathf.Abs((GameInfo.Instance.Woody.transform.position - nearestDoor.transform.position).magnitude))))
+        nearestDoor = door;
     }
     // Zones with only walk-up doors leave the position unchanged.
-    if ((UnityEngine.Object) door == (UnityEngine.Object) null)
+    if (nearestDoor == null)
       return;
     // Snaps to Woody, then moves away from the door if closer than MinDistanceToNearestDoor.
     // Example: door 0.2 left of Woody with the default 0.6 moves 0.6 to the right.
     transform.position = GameInfo.Instance.Woody.transform.position;
-    float x = GameInfo.Instance.Woody.transform.position.x - door.transform.position.x;
-    if (Mathf.Abs(x) >= (double) MinDistanceToNearestDoor)
+    float x = GameInfo.Instance.Woody.transform.position.x - nearestDoor.transform.position.x;
+    if (Mathf.Abs(x) >= MinDistanceToNearestDoor)
       return;
     transform.position += new Vector3(MinDistanceToNearestDoor * Mathf.Sign(x), 0.0f, 0.0f);
   }
