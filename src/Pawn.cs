@@ -1467,7 +1467,7 @@ public class Pawn : Actor
 	{
 
 		//Trick items Elephant
-		ItemAnimationState[] S = new ItemAnimationState[2];  
+		ItemAnimationState[] elephantSequence = new ItemAnimationState[2];  
 		// The elephant sequence runs once per trick, guarded by ElephantBehaviorAux, and only when
 		// Woody moves into a zone other than the trick item's zone.
 		if (GameInfo.Instance.Woody.ItemBehavior != null && zone != GameInfo.Instance.Woody.ItemBehavior.Zone && !GameInfo.Instance.Woody.ItemBehavior.ElephantBehaviorAux) {
@@ -1475,17 +1475,17 @@ public class Pawn : Actor
 			if (this is Woody && GameInfo.Instance.Woody.ItemBehavior != null && GameInfo.Instance.Woody.ItemBehavior.name.Equals ("AngryElephant") && GameInfo.Instance.Woody.ItemBehavior.Primed && GameInfo.Instance.Woody.ItemBehavior.Tricked) {
 				
 				GameInfo.Instance.Woody.ItemBehavior.ElephantBehaviorAux = true;
-				S [0] = ItemAnimationState.N2TrickItemPrimedTricked;
-				S [1] = ItemAnimationState.N2TrickItemIdleTricked;
-				GameInfo.Instance.Woody.ItemBehavior.AnimController.PlayAnimationSequence (S);
+				elephantSequence [0] = ItemAnimationState.N2TrickItemPrimedTricked;
+				elephantSequence [1] = ItemAnimationState.N2TrickItemIdleTricked;
+				GameInfo.Instance.Woody.ItemBehavior.AnimController.PlayAnimationSequence (elephantSequence);
 
 				GameInfo.Instance.Woody.ItemBehavior.ObjectToPrimeWhenPrimed.Locked = true;
 			} else if (this is Woody && GameInfo.Instance.Woody.ItemBehavior != null && GameInfo.Instance.Woody.ItemBehavior.name.Equals ("AngryElephant") && GameInfo.Instance.Woody.ItemBehavior.Primed && !GameInfo.Instance.Woody.ItemBehavior.Tricked) {
 				
 				GameInfo.Instance.Woody.ItemBehavior.ElephantBehaviorAux = true;
-				S [0] = ItemAnimationState.N2TrickItemPrimedNormal;
-				S [1] = ItemAnimationState.N2TrickItemIdleNormal;
-				GameInfo.Instance.Woody.ItemBehavior.AnimController.PlayAnimationSequence (S);
+				elephantSequence [0] = ItemAnimationState.N2TrickItemPrimedNormal;
+				elephantSequence [1] = ItemAnimationState.N2TrickItemIdleNormal;
+				GameInfo.Instance.Woody.ItemBehavior.AnimController.PlayAnimationSequence (elephantSequence);
 
 				GameInfo.Instance.Woody.ItemBehavior.ObjectToPrimeWhenPrimed.Locked = true;
 			}
@@ -1498,21 +1498,21 @@ public class Pawn : Actor
 			// Entering a new zone resets DonePassingToOtherZone, which re-enables the catch checks
 			// that require it to be false.
 			DonePassingToOtherZone = false;
-			foreach (SearchItem items in zone.ZoneEnterSearch) {
-				items.PlayFullanimationZoneEnter ();			
+			foreach (SearchItem searchItem in zone.ZoneEnterSearch) {
+				searchItem.PlayFullanimationZoneEnter ();			
 			}
-			foreach (SearchItem items in Zone.ZoneLeaveSearch) {
-				items.PlayFullanimationZoneLeave ();
+			foreach (SearchItem searchItem in Zone.ZoneLeaveSearch) {
+				searchItem.PlayFullanimationZoneLeave ();
 			}
 			if (GameInfo.Instance.Woody.NFH2Path) {
-				foreach (TrickItem items in Zone.ZoneLeave) {
-					if (!items.Primed) {
-						items.PlayZoneLeave ();
+				foreach (TrickItem trickItem in Zone.ZoneLeave) {
+					if (!trickItem.Primed) {
+						trickItem.PlayZoneLeave ();
 					}
 				}
-				foreach (TrickItem items in zone.ZoneEnter) {
-					if (!items.Primed) {
-						items.PlayZoneEnter ();
+				foreach (TrickItem trickItem in zone.ZoneEnter) {
+					if (!trickItem.Primed) {
+						trickItem.PlayZoneEnter ();
 					}
 				}
 			}
