@@ -36,7 +36,7 @@ public class Mother : Pawn {
     protected override void AddItemStep(ref Path path, Item targetItem) {
         // Doors use the shared path step; other items are reached at the mother's own offset.
         if (targetItem is Door) {
-            base.AddItemStep(ref path, targetItem as Door);
+            base.AddItemStep(ref path, targetItem);
         } else {
             path.Steps.Add(new Step(targetItem, targetItem.DeltaMotherLocation));
         }
@@ -77,8 +77,7 @@ public class Mother : Pawn {
             GameInfo.Instance.FinishAnimationEnded();
             return false;
         }
-        bool result = base.OnAnimationSequenceEnded();
-        return result;
+        return base.OnAnimationSequenceEnded();
     }
 
     internal override ActionManager GetActionManager() {

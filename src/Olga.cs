@@ -87,7 +87,7 @@ public class Olga : Pawn {
 
     protected override void AddItemStep(ref nfh.Path path, Item targetItem) {
         if (targetItem is Door) {
-            base.AddItemStep(ref path, targetItem as Door);
+            base.AddItemStep(ref path, targetItem);
         } else {
             path.Steps.Add(new Step(targetItem, targetItem.DeltaOlgaLocation));
         }

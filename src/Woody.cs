@@ -700,7 +700,7 @@ public class Woody : Pawn {
 
     protected override void AddItemStep(ref Path path, Item targetItem) {
         if (targetItem is Door)
-            base.AddItemStep(ref path, (Door)targetItem );
+            base.AddItemStep(ref path, targetItem );
         else
             path.Steps.Add(new Step(targetItem, targetItem.DeltaWoodyLocation));
     }
