@@ -207,7 +207,7 @@ public class Pawn : Actor
 	
 	//////////////////////////////////////////NFH2///////////////
 	Item lastItem;
-	Zone lastZone2;
+	Zone previousFrameZone;
 	Zone originalZone;
 	Zone auxZone;
 
@@ -236,7 +236,7 @@ public class Pawn : Actor
 		base.Update ();
 
 		/////////////////////NFH2
-		if (lastZone2 != Zone) {
+		if (previousFrameZone != Zone) {
 			if (this is Woody && PassingComplexMove) {
 				
 				CheckForNeighbour = true;
@@ -266,7 +266,7 @@ public class Pawn : Actor
 		}
 		/////////////////////
 
-		lastZone2 = Zone;
+		previousFrameZone = Zone;
 		
 		if (GoZone != null || DoorClicked != null) {
 			// This is a vertical band test around the y recorded at the click. Moving below y
