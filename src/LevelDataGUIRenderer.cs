@@ -181,19 +181,19 @@ public class LevelDataGUIRenderer : MonoBehaviour
 	public float CalculateFontSize(int adjust)
 	{
 		// 1024x768 gives (1 + 1) * 10 = 20; 2048x1536 gives 40.
-		CalculatedtWidth = (float)Screen.width / DefaultWidth;
-		CalculatedtHeight = (float)Screen.height / DefaultHeight;
+		CalculatedtWidth = Screen.width / DefaultWidth;
+		CalculatedtHeight = Screen.height / DefaultHeight;
 		FontSize = (CalculatedtWidth + CalculatedtHeight) * 10f;
-		return FontSize - (float)adjust;
+		return FontSize - adjust;
 	}
 
 	public float CalculateFontSizeDescription(int adjust)
 	{
-		CalculatedtWidth = (float)Screen.width / DefaultWidth;
-		CalculatedtHeight = (float)Screen.height / DefaultHeight;
+		CalculatedtWidth = Screen.width / DefaultWidth;
+		CalculatedtHeight = Screen.height / DefaultHeight;
 		// Width only: 1024 wide gives 13.
 		FontSize = CalculatedtWidth * 13f;
-		return FontSize - (float)adjust;
+		return FontSize - adjust;
 	}
 
 	public void Initialize()
@@ -278,7 +278,7 @@ public class LevelDataGUIRenderer : MonoBehaviour
 	{
 		// Rects are authored for 1024x768; this matrix scales them to the real screen and is reset
 		// after drawing.
-		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3((float)Screen.width / DefaultWidth, (float)Screen.height / DefaultHeight, 1f));
+		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(Screen.width / DefaultWidth, Screen.height / DefaultHeight, 1f));
 		Helpers.SetGUIDepth(GUIDepth.MainMenuFont);
 		if (Event.current.type != EventType.Repaint)
 		{
@@ -369,7 +369,7 @@ public class LevelDataGUIRenderer : MonoBehaviour
 		// One level per image, counting from level index 18.
 		for (int i = 0; i < LevelImages.Length; i++)
 		{
-			result += Level.GetTricksPlayed(i - -18);
+			result += Level.GetTricksPlayed(i + 18);
 		}
 		return result;
 	}
