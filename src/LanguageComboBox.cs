@@ -88,7 +88,7 @@ public class LanguageComboBox : MonoBehaviour
             // On wide screens the GUI uses a virtual height of 648 and a width that follows the
             // aspect ratio. For 1920x1080 the scale is 1.667 and the width is 1152.
             GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3((float)Screen.height / 648 , (float)Screen.height / 648, 1f) );
-            width = (float) Screen.width / (float) Screen.height * 648;
+            width = (float) Screen.width / Screen.height * 648;
             height = 648;
         }
         else

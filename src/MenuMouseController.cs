@@ -38,7 +38,7 @@ public class MenuMouseController : MonoBehaviour
 	{
 		Vector3 mousePosition = Input.mousePosition;
 		// Input measures y from the bottom and GUI from the top, so y is flipped.
-		mousePosition.y = (float)Screen.height - mousePosition.y;
+		mousePosition.y = Screen.height - mousePosition.y;
 		mousePosition += TextureDeltaLoc;
 		base.transform.position = mousePosition;
 	}
