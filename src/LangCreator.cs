@@ -83,29 +83,29 @@ public class LangCreator : MonoBehaviour {
     {
         IEnumerable<XElement> xmlStrings = document.Descendants(StringTag);
 
-        List<XmlContent> document2 = new List<XmlContent>();
+        List<XmlContent> entries = new List<XmlContent>();
 
         foreach (XElement element in xmlStrings)
         {
             // Each string element needs text, xml and line attributes, and the last two must parse
             // as integers or int.Parse throws.
-            document2.Add(new XmlContent(element.Attribute(TextTag).Value, int.Parse(element.Attribute(XmlTag).Value), int.Parse(element.Attribute(LineTag).Value)));
+            entries.Add(new XmlContent(element.Attribute(TextTag).Value, int.Parse(element.Attribute(XmlTag).Value), int.Parse(element.Attribute(LineTag).Value)));
         }
-        return document2;
+        return entries;
     }
     List<Identifier> LoadEntries2(XDocument document)
     {
         IEnumerable<XElement> xmlStrings = document.Descendants(StringTag);
 
-        List<Identifier> document2 = new List<Identifier>();
+        List<Identifier> entries = new List<Identifier>();
 
         foreach (XElement element in xmlStrings)
         {
             // number holds an index into the language entry list, or MissValue when the id has no
             // counterpart.
-            document2.Add(new Identifier(element.Attribute(IdTag).Value, int.Parse(element.Attribute(NumberTag).Value)));
+            entries.Add(new Identifier(element.Attribute(IdTag).Value, int.Parse(element.Attribute(NumberTag).Value)));
         }
-        return document2;
+        return entries;
     }
 
     void Main2()

@@ -39,9 +39,9 @@ public class TemplateLangCreator : MonoBehaviour
     public string Path;
     public string FileName;
 
-    private int count;
-    private int count2;
-    private int count3;
+    private int missingCount;
+    private int newKeyCount;
+    private int tutorialCount;
 
     // Use this for initialization
     void Start()
@@ -83,13 +83,13 @@ public class TemplateLangCreator : MonoBehaviour
     {
         IEnumerable<XElement> xmlStrings = document.Descendants(StringTag);
 
-        List<string> document2 = new List<string>();
+        List<string> entries = new List<string>();
 
         foreach (XElement element in xmlStrings)
         {
-            document2.Add(element.Attribute(TextTag).Value);
+            entries.Add(element.Attribute(TextTag).Value);
         }
-        return document2;
+        return entries;
     }
 
     void Main2()
@@ -115,13 +115,13 @@ public class TemplateLangCreator : MonoBehaviour
             if(IsTutorial(key))
             {
                 template.Add(key + "<>" + TutorialStr);
-                count3++;
+                tutorialCount++;
                 continue;
             }
             if(NewKeys.Contains(key, StringComparer.OrdinalIgnoreCase))
             {
                 template.Add(key + "<>" + NewKey);
-                count2++;
+                newKeyCount++;
                 continue;
             }
             // An exact case-insensitive match keeps the text; otherwise a text within edit
@@ -134,9 +134,9 @@ public class TemplateLangCreator : MonoBehaviour
             else if(!SimilarString(xml, OriginalLang[key]))
             {
                 template.Add(key + "<>" + MissingStr);
-                // count, count2 and count3 tally missing, new and tutorial keys; they are only
+                // missingCount, newKeyCount and tutorialCount tally their keys; they are only
                 // incremented here.
-                count++;
+                missingCount++;
                 continue;
             }
             template.Add(key + "<>" + OriginalLang[key]);

@@ -85,19 +85,19 @@ public class TemplateXMLCreator : MonoBehaviour
     {
         IEnumerable<XElement> xmlStrings = document.Descendants(StringTag);
 
-        List<XmlContent> document2 = new List<XmlContent>();
+        List<XmlContent> entries = new List<XmlContent>();
 
         foreach (XElement element in xmlStrings)
         {
-            document2.Add(new XmlContent(element.Attribute(TextTag).Value, int.Parse(element.Attribute(XmlTag).Value), int.Parse(element.Attribute(LineTag).Value)));
+            entries.Add(new XmlContent(element.Attribute(TextTag).Value, int.Parse(element.Attribute(XmlTag).Value), int.Parse(element.Attribute(LineTag).Value)));
         }
-        return document2;
+        return entries;
     }
 
     void Main2()
     {
         string byPass = String.Empty;
-        int a, b;
+        int xmlIndex;
         string xmlTxt = string.Empty;
 
         List<Identifier> template = new List<Identifier>();
@@ -115,9 +115,9 @@ public class TemplateXMLCreator : MonoBehaviour
         // Each key of the loaded language gets the position of its text in the XML.
         foreach (KeyValuePair<string, string> entry in LangText)
         {
-            a = SearchString(xml, entry.Value, entry.Key);
-            if (a >= 0)
-                template.Add(new Identifier(entry.Key, a));
+            xmlIndex = SearchString(xml, entry.Value, entry.Key);
+            if (xmlIndex >= 0)
+                template.Add(new Identifier(entry.Key, xmlIndex));
             else
                 MissingStrings += entry.Key + "<>" + entry.Value + "\n";
         }
