@@ -111,20 +111,20 @@ public class XMLExample : MonoBehaviour
     private void DiferenceXML() {
 
         string text = string.Empty;
-        int doubles = 0;
+        int emptyCount = 0;
 
         // Guardar os valores de cada xml
         List <string> entries1 = LoadEntries(NameDoc);
         List <string> entries2 = LoadEntries(Name2Doc);
 
-        // Count doubles
+        // Count empty texts
         foreach (string e in entries2) {
-            // Counts empty text attributes, not repeated ones, despite the counter's name.
+            // Counts empty text attributes, not repeated ones.
             if (e.Equals(string.Empty)) {
-                doubles++;
+                emptyCount++;
             }
         }
-        Debug.Log("---" + doubles + "---");
+        Debug.Log("---" + emptyCount + "---");
 
     }
 
